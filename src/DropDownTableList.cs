@@ -1,0 +1,46 @@
+using System.Collections.Generic;
+using System.Windows.Forms;
+
+using ESRI.ArcGIS.JTXExt.Properties;
+
+using ESRI.ArcGIS.Geodatabase;
+
+using ESRI.ArcGIS.JTXUI;
+using System.ComponentModel;
+
+namespace ESRI.ArcGIS.JTXExt
+{
+    // From MSDN: http://msdn.microsoft.com/en-us/library/4y26239y(v=VS.80).aspx
+    class DropDownTableList : TypeConverter
+    {
+        /// <summary>
+        /// Closed picklist of FieldPair values supplied by the caller. The list is kept by
+        /// reference, so later changes to it by the caller appear in the drop-down.
+        /// </summary>
+        List<FieldPair> m_TableListValues;
+
+        public DropDownTableList(List<FieldPair> pRecords)
+        {
+            m_TableListValues = pRecords;
+        }
+        // Override "GetStandardValuesSupported" and indicate we support a picklist.
+        public override bool GetStandardValuesSupported(ITypeDescriptorContext context)
+        {
+            return true;
+        }
+
+        // Override the "GetStandardValues" method of TypeConverter.
+        public override StandardValuesCollection GetStandardValues(ITypeDescriptorContext context)
+        {
+            // Create a collection object with the list of values for the dropdown.
+            return new StandardValuesCollection(m_TableListValues);
+
+        }
+
+        // Override "GetStandardValuesExclusive" and indicate that the list is a "closed list".
+        public override bool GetStandardValuesExclusive(ITypeDescriptorContext context)
+        {
+            return true;
+        }
+    }
+}

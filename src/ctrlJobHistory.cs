@@ -1,0 +1,339 @@
+namespace ESRI.ArcGIS.JTXExt
+{
+    using ESRI.ArcGIS.JTX;
+    using ESRI.ArcGIS.JTX.CommonUtilities;
+    using ESRI.ArcGIS.JTXExt.Properties;
+    using ESRI.ArcGIS.JTXUI;
+    using System;
+    using System.Collections;
+    using System.Collections.Generic;
+    using System.ComponentModel;
+    using System.Drawing;
+    using System.Globalization;
+    using System.Windows.Forms;
+
+    public class ctrlJobHistory : UserControl
+    {
+        private Button addcommentButton;
+        private IContainer components;
+        private static ctrlJobHistory m_Control = null;
+        private IJTXDatabase m_database = null;
+        private IJTXJob m_Job = null;
+        private TreeView jobHistoryTree;
+        private Label jobHistoryTitle;
+
+        public ctrlJobHistory()
+        {
+            this.InitializeComponent();
+            m_Control = this;
+        }
+
+        /// <summary>
+        /// Opens the comment dialog modally for the current job; the history reloads through the
+        /// OnCommentAdded handler, not after the dialog closes.
+        /// </summary>
+        private void addcommentButton_Click(object sender, EventArgs e)
+        {
+            AddCommentForm form = new AddCommentForm(this.m_Job);
+            form.OnCommentAdded += new OnCommentAddedEventHandler(this.commentForm_OnCommentAdded);
+            form.ShowDialog();
+        }
+
+        private void commentForm_OnCommentAdded(object sender, CommentAddedArgs e)
+        {
+            this.LoadJobHistory();
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && (this.components != null))
+            {
+                this.components.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+
+        /// <summary>
+        /// Returns the day of the month on which the record's week starts, with Monday as the first
+        /// day. For Wednesday the 17th that is 17 - 2 = 15. Near the start of a month the result
+        /// can be zero or negative, such as -3 for Sunday the 3rd. The day name is compared with
+        /// resource strings, so a day matches only if its DayOfWeek name equals the resource text.
+        /// If no day matches, the result is 0.
+        /// </summary>
+        private int FindStartofWeek(DateTime recordDate)
+        {
+            int num = 0;
+            if (recordDate.DayOfWeek.ToString().Equals(Resources.JobHistoryGroupMonday))
+            {
+                return recordDate.Day;
+            }
+            if (recordDate.DayOfWeek.ToString().Equals(Resources.JobHistoryGroupTuesday))
+            {
+                return (recordDate.Day - 1);
+            }
+            if (recordDate.DayOfWeek.ToString().Equals(Resources.JobHistoryGroupWednesday))
+            {
+                return (recordDate.Day - 2);
+            }
+            if (recordDate.DayOfWeek.ToString().Equals(Resources.JobHistoryGroupThursday))
+            {
+                return (recordDate.Day - 3);
+            }
+            if (recordDate.DayOfWeek.ToString().Equals(Resources.JobHistoryGroupFriday))
+            {
+                return (recordDate.Day - 4);
+            }
+            if (recordDate.DayOfWeek.ToString().Equals(Resources.JobHistoryGroupSaturday))
+            {
+                return (recordDate.Day - 5);
+            }
+            if (recordDate.DayOfWeek.ToString().Equals(Resources.JobHistoryGroupSunday))
+            {
+                num = recordDate.Day - 6;
+            }
+            return num;
+        }
+
+        /// <summary>
+        /// Picks the group label for a record, such as today, a weekday name, last week, 2 or 3
+        /// weeks ago, last month or older. Records with the same label end up under one group node.
+        /// </summary>
+        private string GetDay(IJTXActivityRecord record)
+        {
+            string str = null;
+            DateTime date = record.Date;
+            // Only this test converts the record date to local time. The month tests below use
+            // record.Date as it is.
+            if (date.ToLocalTime().Date.Equals(DateTime.Today.Date.ToLocalTime()))
+            {
+                str = Resources.JobHistoryGroupToday;
+            }
+            else if (record.Date.Month != DateTime.Today.Month)
+            {
+                DateTime today = DateTime.Today;
+                int month = today.Month;
+                date = record.Date;
+                if ((month - date.Month) == 1)
+                {
+                    str = Resources.JobHistoryGroupLastMonth;
+                }
+                else
+                {
+                    today = DateTime.Today;
+                    month = today.Month;
+                    date = record.Date;
+                    // A record month later than the current month means an earlier year. For
+                    // example, a December record seen in January gives 1 - 12 = -11, which is
+                    // Older.
+                    if (((month - date.Month) > 1) || (record.Date.Month > DateTime.Today.Month))
+                    {
+                        str = Resources.JobHistoryGroupOlder;
+                    }
+                    else
+                    {
+                        str = record.Date.DayOfWeek.ToString();
+                    }
+                }
+            }
+            else
+            {
+                DateTime today = DateTime.Today;
+                today = today.Date;
+                // Week starts are compared as day numbers within the same month. For example, with
+                // today Wednesday the 17th (start 15) and a record on Thursday the 4th (start 1),
+                // the gap is 14, which gives 2 weeks ago. A gap under 7 means the same week, so
+                // the weekday name is shown.
+                int num2 = this.FindStartofWeek(today.Date);
+                int num3 = this.FindStartofWeek(record.Date);
+                if ((num2 - num3) < 7)
+                {
+                    str = record.Date.DayOfWeek.ToString();
+                }
+                else if ((num2 - num3) >= 0x15)
+                {
+                    str = Resources.JobHistoryGroup3WeeksAgo;
+                }
+                else if ((num2 - num3) >= 14)
+                {
+                    str = Resources.JobHistoryGroup2WeeksAgo;
+                }
+                else if ((num2 - num3) >= 7)
+                {
+                    str = Resources.JobHistoryGroupLastWeek;
+                }
+            }
+            return str;
+        }
+
+        private void InitializeComponent()
+        {
+            ComponentResourceManager resources = new ComponentResourceManager(typeof(ctrlJobHistory));
+            this.jobHistoryTree = new TreeView();
+            this.addcommentButton = new Button();
+            this.jobHistoryTitle = new Label();
+            base.SuspendLayout();
+            resources.ApplyResources(this.jobHistoryTree, "jobHistoryTree");
+            this.jobHistoryTree.BackColor = SystemColors.Window;
+            this.jobHistoryTree.BorderStyle = BorderStyle.FixedSingle;
+            this.jobHistoryTree.FullRowSelect = true;
+            this.jobHistoryTree.LineColor = Color.White;
+            this.jobHistoryTree.Name = "jobHistoryTree";
+            this.jobHistoryTree.ShowLines = false;
+            this.jobHistoryTree.ShowNodeToolTips = true;
+            this.jobHistoryTree.ShowPlusMinus = false;
+            this.jobHistoryTree.ShowRootLines = false;
+            resources.ApplyResources(this.addcommentButton, "addcommentButton");
+            this.addcommentButton.Name = "addcommentButton";
+            this.addcommentButton.UseVisualStyleBackColor = true;
+            this.addcommentButton.Click += new EventHandler(this.addcommentButton_Click);
+            resources.ApplyResources(this.jobHistoryTitle, "jobHistoryTitle");
+            this.jobHistoryTitle.Name = "jobHistoryTitle";
+            resources.ApplyResources(this, "$this");
+            base.AutoScaleMode = AutoScaleMode.Font;
+            this.BorderStyle = BorderStyle.FixedSingle;
+            base.Controls.Add(this.jobHistoryTitle);
+            base.Controls.Add(this.addcommentButton);
+            base.Controls.Add(this.jobHistoryTree);
+            base.Name = "ctrlJobHistory";
+            base.ResumeLayout(false);
+            base.PerformLayout();
+        }
+
+        /// <summary>
+        /// Clears the tree and then rebuilds it from the job's activity records. It needs both the
+        /// job and the database, so SetDatabase must come before SetJob or the tree stays empty.
+        /// </summary>
+        private void LoadJobHistory()
+        {
+            // The tree is reached through the static m_Control, which is the most recently
+            // constructed instance, not necessarily this one.
+            m_Control.jobHistoryTree.Nodes.Clear();
+            if ((this.m_Job != null) && (this.m_database != null))
+            {
+                try
+                {
+                    SortedList<string, string> userList = ConfigurationCache.GetUserList();
+                    DateTimeFormatInfo currentInfo = DateTimeFormatInfo.CurrentInfo;
+                    string str2 = currentInfo.ShortDatePattern + " " + currentInfo.LongTimePattern;
+                    IJTXJobHolds m_Job = this.m_Job as IJTXJobHolds;
+                    // Without holds, commenting is not restricted by privilege. With any hold, the
+                    // user also needs the held-job comment privilege.
+                    bool flag = true;
+                    if (m_Job.Holds.Count > 0)
+                    {
+                        flag = ConfigurationCache.GetPrivileges().Contains(Constants.PRIV_CAN_ADD_COMMENTS_FOR_HELD_JOBS);
+                    }
+                    this.addcommentButton.Enabled = ((this.m_Job.Stage != jtxJobStage.jtxJobStageClosed) && string.IsNullOrEmpty(((IJTXJob5)this.m_Job).UnavailableBy) && ConfigurationCache.IsValidEditorOfJob(this.m_Job)) && flag;
+                    IJTXActivityRecordSet activities = this.m_Job.Activities;
+                    int count = activities.Count;
+                    List<IJTXActivityRecord> list = new List<IJTXActivityRecord>();
+                    for (int j = 0; j < count; j++)
+                    {
+                        IJTXActivityRecord item = activities[j];
+                        list.Add(item);
+                    }
+                    // Sorts the records oldest first with a swap sort. Group nodes are created in
+                    // the order their first record appears, so the order of the groups follows
+                    // this sort.
+                    for (int i = 0; i < (count - 1); i++)
+                    {
+                        for (int num5 = 0; num5 < (count - 1); num5++)
+                        {
+                            if (list[num5].Date > list[num5 + 1].Date)
+                            {
+                                IJTXActivityRecord record = list[num5];
+                                list[num5] = list[num5 + 1];
+                                list[num5 + 1] = record;
+                            }
+                        }
+                    }
+                    count = list.Count;
+                    for (int k = 0; k < count; k++)
+                    {
+                        IJTXActivityRecord record2 = list[k];
+                        IJTXActivityType type = ConfigurationCache.GetActivityTypeIDs()[record2.ActivityTypeID];
+                        string day = this.GetDay(record2);
+                        // Records whose activity type is not found are left out of the tree.
+                        if (type != null)
+                        {
+                            string str3 = userList.ContainsKey(record2.User) ? userList[record2.User] : record2.User;
+                            m_Control.jobHistoryTree.BeginUpdate();
+                            if (m_Control.jobHistoryTree.Nodes.Count == 0)
+                            {
+                                m_Control.jobHistoryTree.Nodes.Add(day);
+                                m_Control.jobHistoryTree.Nodes[0].BackColor = Color.LightGray;
+                                m_Control.jobHistoryTree.Nodes[0].Nodes.Add(type.Name + "(" + str3 + ")");
+                                m_Control.jobHistoryTree.Nodes[0].Nodes[0].Nodes.Add("Message: " + record2.Message + " [" + record2.Date.ToLocalTime() + "]");
+                            }
+                            else
+                            {
+                                // Groups are matched by their label text. Each record adds a type
+                                // node with one message child, placed at the end of its group.
+                                int num4 = this.NodeExists(m_Control.jobHistoryTree.Nodes, day);
+                                if (num4 == -1)
+                                {
+                                    m_Control.jobHistoryTree.Nodes.Add(day);
+                                    int nodeCount = m_Control.jobHistoryTree.Nodes.Count;
+                                    m_Control.jobHistoryTree.Nodes[nodeCount - 1].BackColor = Color.LightGray;
+                                    m_Control.jobHistoryTree.Nodes[nodeCount - 1].Nodes.Add(type.Name + "(" + str3 + ")");
+                                    m_Control.jobHistoryTree.Nodes[nodeCount - 1].Nodes[0].Nodes.Add("Message: " + record2.Message + " [" + record2.Date.ToLocalTime() + "]");
+                                }
+                                else
+                                {
+                                    m_Control.jobHistoryTree.Nodes[num4].Nodes.Add(type.Name + "(" + str3 + ")");
+                                    int num6 = m_Control.jobHistoryTree.Nodes[num4].Nodes.Count;
+                                    m_Control.jobHistoryTree.Nodes[num4].Nodes[num6 - 1].Nodes.Add("Message: " + record2.Message + " [" + record2.Date.ToLocalTime() + "]");
+                                }
+                            }
+                            m_Control.jobHistoryTree.EndUpdate();
+                        }
+                    }
+                }
+                catch (Exception exception)
+                {
+                    // Any failure stops the rebuild, so the tree may hold only the records added
+                    // so far.
+                    MessageBox.Show(this, exception.Message, Resources.JobHistoryError, MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Returns the index of the first node whose text matches findText exactly, or -1 if none
+        /// does.
+        /// </summary>
+        private int NodeExists(TreeNodeCollection treeNodeCollection, string findText)
+        {
+            int count = treeNodeCollection.Count;
+            int num2 = 0;
+            while (true)
+            {
+                if (num2 >= count)
+                {
+                    return -1;
+                }
+                TreeNode node = treeNodeCollection[num2];
+                if (node.Text.Equals(findText))
+                {
+                    break;
+                }
+                num2++;
+            }
+            return num2;
+        }
+
+        public void SetDatabase(IJTXDatabase pDB)
+        {
+            this.m_database = pDB;
+        }
+
+        /// <summary>
+        /// Loading happens right away, so the database has to be set before this call.
+        /// </summary>
+        public void SetJob(IJTXJob pJob)
+        {
+            this.m_Job = pJob;
+            this.LoadJobHistory();
+        }
+    }
+}
