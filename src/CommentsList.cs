@@ -33,12 +33,6 @@ namespace ESRI.ArcGIS.JTXExt
 			set { m_pComment = value; }
 		}
 	}
-    /// <summary>
-    /// event data class called when any of the definition queries changes for a JobManager attached layer
-    /// </summary>
-    public class QueryChangedArgs : EventArgs
-    {
-    }
 	#endregion
 
     #region Event Data Classes...

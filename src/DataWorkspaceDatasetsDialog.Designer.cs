@@ -10,6 +10,7 @@ namespace ESRI.ArcGIS.JTXExt
     using ESRI.ArcGIS.Geodatabase;
     using ESRI.ArcGIS.Geometry;
     using ESRI.ArcGIS.JTX;
+    using ESRI.ArcGIS.esriSystem;
     
     using JTXExt.Properties;
 

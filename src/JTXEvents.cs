@@ -26,14 +26,4 @@ namespace ESRI.ArcGIS.JTXExt
             get { return this.m_ipQuery; }
         }
     }
-
-    public class CommentAddedArgs : EventArgs
-    {
-        public CommentAddedArgs() { }
-    }
-
-    public class JobStepUpdatedEventArgs : EventArgs
-    {
-        public JobStepUpdatedEventArgs() { }
-    }
 }

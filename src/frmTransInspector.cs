@@ -68,6 +68,12 @@ namespace ESRI.ArcGIS.JTXExt
 		private System.Windows.Forms.Panel pnlTransactionInfo;
 		private System.Windows.Forms.Button bannerNoLinkProps;
 		private ESRI.ArcGIS.ArcMapUI.IDocumentEvents_ActiveViewChangedEventHandler m_AVCDocument;
+		public frmTransInspector()
+		{
+			InitializeComponent();
+			m_AfterDraw = new ESRI.ArcGIS.Carto.IActiveViewEvents_AfterDrawEventHandler(AfterDraw);
+		}
+
 		protected override void Dispose( bool disposing )
 		{
 			if( disposing )
@@ -105,6 +111,17 @@ namespace ESRI.ArcGIS.JTXExt
 			get
 			{
 				return m_pActiveView;
+			}
+			set
+			{
+				if (m_pActiveView != null)
+					((ESRI.ArcGIS.Carto.IActiveViewEvents_Event)m_pActiveView).AfterDraw -= m_AfterDraw;
+				m_pActiveView = value;
+				if (m_pActiveView != null)
+				{
+					((ESRI.ArcGIS.Carto.IActiveViewEvents_Event)m_pActiveView).AfterDraw += m_AfterDraw;
+					m_pSpatRefMap = ((IMap)m_pActiveView).SpatialReference;
+				}
 			}
 		}
 

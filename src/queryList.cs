@@ -9,27 +9,6 @@ using Infragistics.Win.UltraWinTree;
 namespace ESRI.ArcGIS.JTXExt
 {
   /// <summary>
-  /// Signature of the event queryList raises when OK is clicked with a query selected.
-  /// </summary>
-  public delegate void OnQueryChangedEventHandler(object sender, QueryChangedArgs e);
-
-  /// <summary>
-  /// Carries the query chosen in queryList to OnQueryChanged subscribers.
-  /// </summary>
-  public class QueryChangedArgs : EventArgs
-  {
-    private IJTXJobQuery m_JobQuery;
-    public QueryChangedArgs(IJTXJobQuery JobQuery)
-    {
-      m_JobQuery = JobQuery;
-    }
-    public IJTXJobQuery JobQuery
-    {
-      get { return m_JobQuery; }
-    }
-  }
-
-  /// <summary>
   /// Shows the public and current-user query containers as a folder tree. OK raises OnQueryChanged
   /// with the chosen query and hides the form rather than closing it.
   /// </summary>

@@ -1,0 +1,9 @@
+namespace ESRI.ArcGIS.JTXExt
+{
+  public partial class JTXExtension
+  {
+    private void InitializeEditor()
+    {
+    }
+  }
+}

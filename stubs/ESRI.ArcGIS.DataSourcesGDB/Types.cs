@@ -1,0 +1,35 @@
+// Stand-in for ESRI.ArcGIS.DataSourcesGDB (generated skeleton).
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Drawing;
+using System.Drawing.Design;
+using System.Windows.Forms;
+using ESRI.ArcGIS.ADF.CATIDs;
+using ESRI.ArcGIS.ArcMapUI;
+using ESRI.ArcGIS.Carto;
+using ESRI.ArcGIS.Catalog;
+using ESRI.ArcGIS.CatalogUI;
+using ESRI.ArcGIS.DataSourcesGDB;
+using ESRI.ArcGIS.Display;
+using ESRI.ArcGIS.Editor;
+using ESRI.ArcGIS.Framework;
+using ESRI.ArcGIS.GeoDatabaseUI;
+using ESRI.ArcGIS.Geodatabase;
+using ESRI.ArcGIS.Geometry;
+using ESRI.ArcGIS.JTX;
+using ESRI.ArcGIS.JTX.CommonUtilities;
+using ESRI.ArcGIS.JTXUI;
+using ESRI.ArcGIS.JTXUI.Forms;
+using ESRI.ArcGIS.SystemUI;
+using ESRI.ArcGIS.esriSystem;
+using Infragistics.Win.UltraWinTree;
+
+namespace ESRI.ArcGIS.DataSourcesGDB
+{
+  public partial class SdeWorkspaceFactoryClass : IWorkspaceFactory
+  {
+    public IWorkspace Open(IPropertySet ConnectionProperties, int hWnd) { throw new NotImplementedException(); }
+  }
+
+}
