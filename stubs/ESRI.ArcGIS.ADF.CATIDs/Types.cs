@@ -1,4 +1,5 @@
-// Stand-in for ESRI.ArcGIS.ADF.CATIDs (generated skeleton).
+// Stand-in for ESRI.ArcGIS.ADF.CATIDs: component categories, recorded as COM registration would
+// record them, so that a host stand-in can find the classes registered under each category.
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -29,44 +30,51 @@ namespace ESRI.ArcGIS.ADF.CATIDs
 {
   public static partial class GxCommandBars
   {
-    public static void Register(string regKey) { throw new NotImplementedException(); }
-    public static void Unregister(string regKey) { throw new NotImplementedException(); }
+    const string CATEGORY = "GxCommandBars";
+    public static void Register(string regKey) { CategoryRegistry.Register(CATEGORY, regKey); }
+    public static void Unregister(string regKey) { CategoryRegistry.Unregister(CATEGORY, regKey); }
   }
 
   public static partial class GxExtensions
   {
-    public static void Register(string regKey) { throw new NotImplementedException(); }
-    public static void Unregister(string regKey) { throw new NotImplementedException(); }
+    const string CATEGORY = "GxExtensions";
+    public static void Register(string regKey) { CategoryRegistry.Register(CATEGORY, regKey); }
+    public static void Unregister(string regKey) { CategoryRegistry.Unregister(CATEGORY, regKey); }
   }
 
   public static partial class GxRootObjects
   {
-    public static void Register(string regKey) { throw new NotImplementedException(); }
-    public static void Unregister(string regKey) { throw new NotImplementedException(); }
+    const string CATEGORY = "GxRootObjects";
+    public static void Register(string regKey) { CategoryRegistry.Register(CATEGORY, regKey); }
+    public static void Unregister(string regKey) { CategoryRegistry.Unregister(CATEGORY, regKey); }
   }
 
   public static partial class MxCommandBars
   {
-    public static void Register(string regKey) { throw new NotImplementedException(); }
-    public static void Unregister(string regKey) { throw new NotImplementedException(); }
+    const string CATEGORY = "MxCommandBars";
+    public static void Register(string regKey) { CategoryRegistry.Register(CATEGORY, regKey); }
+    public static void Unregister(string regKey) { CategoryRegistry.Unregister(CATEGORY, regKey); }
   }
 
   public static partial class MxCommands
   {
-    public static void Register(string regKey) { throw new NotImplementedException(); }
-    public static void Unregister(string regKey) { throw new NotImplementedException(); }
+    const string CATEGORY = "MxCommands";
+    public static void Register(string regKey) { CategoryRegistry.Register(CATEGORY, regKey); }
+    public static void Unregister(string regKey) { CategoryRegistry.Unregister(CATEGORY, regKey); }
   }
 
   public static partial class MxDockableWindows
   {
-    public static void Register(string regKey) { throw new NotImplementedException(); }
-    public static void Unregister(string regKey) { throw new NotImplementedException(); }
+    const string CATEGORY = "MxDockableWindows";
+    public static void Register(string regKey) { CategoryRegistry.Register(CATEGORY, regKey); }
+    public static void Unregister(string regKey) { CategoryRegistry.Unregister(CATEGORY, regKey); }
   }
 
   public static partial class MxExtension
   {
-    public static void Register(string regKey) { throw new NotImplementedException(); }
-    public static void Unregister(string regKey) { throw new NotImplementedException(); }
+    const string CATEGORY = "MxExtension";
+    public static void Register(string regKey) { CategoryRegistry.Register(CATEGORY, regKey); }
+    public static void Unregister(string regKey) { CategoryRegistry.Unregister(CATEGORY, regKey); }
   }
 
 }

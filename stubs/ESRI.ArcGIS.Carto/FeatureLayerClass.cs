@@ -1,0 +1,14 @@
+// Stand-in for the mapping library's feature layer: a named, visible layer over a feature class.
+using ESRI.ArcGIS.Geodatabase;
+using ESRI.ArcGIS.Geometry;
+
+namespace ESRI.ArcGIS.Carto
+{
+  public partial class FeatureLayerClass : IFeatureLayer
+  {
+    public string Name { get; set; }
+    public ISpatialReference SpatialReference { get; set; }
+    public IFeatureClass FeatureClass { get; set; }
+    public bool Visible { get; set; }
+  }
+}
