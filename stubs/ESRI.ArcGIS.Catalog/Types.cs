@@ -66,10 +66,16 @@ namespace ESRI.ArcGIS.Catalog
 
   public interface IGxObject
   {
+    string BaseName { get; }
+    string Category { get; }
+    UID ClassID { get; }
     string FullName { get; }
+    IName InternalObjectName { get; }
+    bool IsValid { get; }
     string Name { get; }
     IGxObject Parent { get; }
     void Attach(IGxObject Parent, IGxCatalog pCatalog);
+    void Detach();
     void Refresh();
   }
 
@@ -85,23 +91,41 @@ namespace ESRI.ArcGIS.Catalog
 
   public interface IGxObjectContainer
   {
+    bool AreChildrenViewable { get; }
+    IEnumGxObject Children { get; }
+    bool HasChildren { get; }
+    IGxObject AddChild(IGxObject child);
     void DeleteChild(IGxObject child);
   }
 
   public interface IGxObjectEdit
   {
+    bool CanCopy();
+    bool CanDelete();
+    bool CanRename();
+    void Delete();
+    void EditProperties(int hParent);
+    void Rename(string newShortName);
   }
 
   public interface IGxObjectSortAlwaysOnTop
   {
+    bool SortEnabled { get; set; }
   }
 
   public interface IGxObjectUI
   {
+    UID ContextMenu { get; }
+    int LargeImage { get; }
+    int LargeSelectedImage { get; }
+    UID NewMenu { get; }
+    int SmallImage { get; }
+    int SmallSelectedImage { get; }
   }
 
   public interface IGxObjectWizard
   {
+    void Invoke(int hParentWnd);
   }
 
 }

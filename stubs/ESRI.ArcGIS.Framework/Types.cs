@@ -85,11 +85,17 @@ namespace ESRI.ArcGIS.Framework
 
   public interface IDockableWindowDef
   {
+    string Caption { get; }
+    int ChildHWND { get; }
     string Name { get; }
+    object UserData { get; }
+    void OnCreate(object hook);
+    void OnDestroy();
   }
 
   public interface IDockableWindowImageDef
   {
+    int Bitmap { get; }
   }
 
   public interface IDockableWindowManager

@@ -246,10 +246,19 @@ namespace ESRI.ArcGIS.JTX
 
   public interface IJTXExtension2
   {
+    void AttachListener(IJTXJobListener pObserver);
+    void DetachListener(IJTXJobListener pObserver);
   }
 
   public interface IJTXExtension3
   {
+    bool DelayJobLoad { get; set; }
+    object GetValue(string strKey);
+    void LoadTaskAssistantWorkflow(string taWorkflow);
+    void LoadTaskAssistantWorkflow2(string taWorkflow);
+    void SetValue(string strKey, object pVal);
+    bool StoreMXD(bool overrideChecks);
+    void UpdateJob(string listenerName);
   }
 
   public interface IJTXExtension4
@@ -257,6 +266,7 @@ namespace ESRI.ArcGIS.JTX
     IJTXJob Job { get; }
     void AttachUpdater(IJTXExtensionJobUpdater pObserver);
     void DetachUpdater(IJTXExtensionJobUpdater pObserver);
+    void PrepareMXD();
     void UpdateJob(string listenerName);
   }
 

@@ -90,10 +90,15 @@ namespace ESRI.ArcGIS.esriSystem
 
   public interface IExtension
   {
+    string Name { get; }
+    void Shutdown();
+    void Startup(ref object initializationData);
   }
 
   public interface IExtensionConfig
   {
+    string Description { get; }
+    string ProductName { get; }
     esriExtensionState State { get; set; }
   }
 
@@ -104,6 +109,9 @@ namespace ESRI.ArcGIS.esriSystem
 
   public interface IPersistVariant
   {
+    UID ID { get; }
+    void Load(IVariantStream Stream);
+    void Save(IVariantStream Stream);
   }
 
   public interface IPropertySet
