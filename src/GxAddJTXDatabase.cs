@@ -169,7 +169,7 @@ namespace ESRI.ArcGIS.JTXExt
 
             // We want to invoke the Add Connection wizard and save the
             // connection in the Catalog Tree.
-            IApplication pApp = Activator.CreateInstance(Type.GetTypeFromCLSID(typeof(AppRefClass).GUID)) as IApplication;
+            IApplication pApp = new AppRefClass() as IApplication;
 
             IExtensionConfig pExtConfig = null;
             if (pApp != null)

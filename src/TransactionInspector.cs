@@ -120,6 +120,8 @@ namespace ESRI.ArcGIS.JTXExt
             if (hook is IApplication)
             {
                 m_pApp = hook as IApplication;
+                m_AVCDocument = new IDocumentEvents_ActiveViewChangedEventHandler(OnActiveViewChanged);
+                ((IDocumentEvents_Event)m_pApp.Document).ActiveViewChanged += m_AVCDocument;
 
                 m_frmInspector = new frmTransInspector();
 				// TopMost keeps the inspector above the map window while the user keeps clicking.

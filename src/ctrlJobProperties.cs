@@ -329,8 +329,7 @@ namespace ESRI.ArcGIS.JTXExt
             pDatabase2 = (IJTXDatabase2)m_ipApplication.CurrentDatabase;
             // AppRef returns the running application object. Workspace and version editing are
             // only set up when that application is ArcMap.
-            Type pType = System.Type.GetTypeFromCLSID(typeof(AppRefClass).GUID);
-            object ao = Activator.CreateInstance(pType);
+            object ao = new AppRefClass();
             var app = ao as IApplication;
             IMxDocument pMxDoc = null;
             if (app is IMxApplication)

@@ -67,10 +67,9 @@ namespace ESRI.ArcGIS.JTXExt
             try
             {
                 // Get the IApplication object from the AppRef object...
-                System.Type appType = System.Type.GetTypeFromCLSID(typeof(AppRefClass).GUID);
                 // Creating an AppRef returns the running application, which is cast here to its
                 // dockable window manager.
-                object app = Activator.CreateInstance(appType);
+                object app = new AppRefClass();
                 IDockableWindowManager dockWinMan = (IDockableWindowManager)app;
 
                 // Find the dockable window we need...
@@ -303,11 +302,13 @@ namespace ESRI.ArcGIS.JTXExt
                 m_pWorkflowPanel.AutoRunCurrentStep();
             else
                 m_pWorkflowPanel.RunCurrentStep();
+            if (OnJobStepUpdated != null) OnJobStepUpdated(this, new JobStepUpdatedEventArgs());
         }
 
         private void checkButton_Click(object sender, EventArgs e)
         {
             m_pWorkflowPanel.CheckCurrentStep();
+            if (OnJobStepUpdated != null) OnJobStepUpdated(this, new JobStepUpdatedEventArgs());
         }
     }
 }

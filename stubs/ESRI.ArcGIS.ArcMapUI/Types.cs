@@ -34,6 +34,8 @@ namespace ESRI.ArcGIS.ArcMapUI
   public interface IDocumentEvents_Event
   {
     event IDocumentEvents_ActiveViewChangedEventHandler ActiveViewChanged;
+    event IDocumentEvents_CloseDocumentEventHandler CloseDocument;
+    event IDocumentEvents_NewDocumentEventHandler NewDocument;
   }
 
   public delegate void IDocumentEvents_NewDocumentEventHandler();

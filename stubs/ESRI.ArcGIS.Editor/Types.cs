@@ -35,6 +35,8 @@ namespace ESRI.ArcGIS.Editor
 
   public interface IEditEvents_Event
   {
+    event IEditEvents_OnStartEditingEventHandler OnStartEditing;
+    event IEditEvents_OnStopEditingEventHandler OnStopEditing;
   }
 
   public delegate void IEditEvents_OnStartEditingEventHandler();
