@@ -33,6 +33,15 @@ namespace ESRI.ArcGIS.ADF.CATIDs
         list.Remove(ClassID(regKey));
     }
 
+    /// <summary>Registers an assembly's classes as regasm does: calls each class's [ComRegisterFunction] with its key.</summary>
+    public static void RegisterAssembly(System.Reflection.Assembly assembly)
+    {
+      foreach (Type t in assembly.GetTypes().Where(t => t.IsClass && !t.IsAbstract))
+        foreach (var m in t.GetMethods(System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic))
+          if (m.IsDefined(typeof(System.Runtime.InteropServices.ComRegisterFunctionAttribute), false))
+            m.Invoke(null, new object[] { @"HKEY_CLASSES_ROOT\CLSID\{" + t.GUID.ToString().ToUpperInvariant() + "}" });
+    }
+
     /// <summary>The classes registered under a category (e.g. "MxCommandBars"), in registration order.</summary>
     public static IList<Type> Types(string category)
     {
@@ -53,7 +62,7 @@ namespace ESRI.ArcGIS.ADF.CATIDs
       Guid clsid;
       if (Guid.TryParse(id, out clsid))
         return FindType(clsid);
-      return AllTypes().FirstOrDefault(t => t.IsClass && (string.Equals(t.FullName, id, StringComparison.OrdinalIgnoreCase) || ProgID(t) == id));
+      return AllTypes().FirstOrDefault(t => t.IsClass && (string.Equals(t.FullName, id, StringComparison.OrdinalIgnoreCase) || string.Equals(ProgID(t), id, StringComparison.OrdinalIgnoreCase)));
     }
 
     static string ProgID(Type t)
