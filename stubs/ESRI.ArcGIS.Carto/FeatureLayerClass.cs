@@ -6,6 +6,11 @@ namespace ESRI.ArcGIS.Carto
 {
   public partial class FeatureLayerClass : IFeatureLayer
   {
+    public FeatureLayerClass()
+    {
+      Visible = true;
+    }
+
     public string Name { get; set; }
     public ISpatialReference SpatialReference { get; set; }
     public IFeatureClass FeatureClass { get; set; }

@@ -1,62 +1,15 @@
-// Stand-in for ESRI.ArcGIS.Carto (generated skeleton).
-using System;
-using System.Collections.Generic;
-using System.ComponentModel;
-using System.Drawing;
-using System.Drawing.Design;
-using System.Windows.Forms;
-using ESRI.ArcGIS.ADF.CATIDs;
-using ESRI.ArcGIS.ArcMapUI;
-using ESRI.ArcGIS.Carto;
-using ESRI.ArcGIS.Catalog;
-using ESRI.ArcGIS.CatalogUI;
-using ESRI.ArcGIS.DataSourcesGDB;
+// Stand-in for the mapping library's interfaces, enums and delegates (the members the plug-in uses,
+// plus Next/DeleteAllElements on IGraphicsContainer for the map host). Classes: MapClass.cs,
+// Layers.cs, Elements.cs.
 using ESRI.ArcGIS.Display;
-using ESRI.ArcGIS.Editor;
-using ESRI.ArcGIS.Framework;
-using ESRI.ArcGIS.GeoDatabaseUI;
 using ESRI.ArcGIS.Geodatabase;
 using ESRI.ArcGIS.Geometry;
-using ESRI.ArcGIS.JTX;
-using ESRI.ArcGIS.JTX.CommonUtilities;
-using ESRI.ArcGIS.JTXUI;
-using ESRI.ArcGIS.JTXUI.Forms;
-using ESRI.ArcGIS.SystemUI;
-using ESRI.ArcGIS.esriSystem;
-using Infragistics.Win.UltraWinTree;
 
 namespace ESRI.ArcGIS.Carto
 {
-  public partial class CompositeGraphicsLayerClass : ILayer
-  {
-    public string Name { get { throw new NotImplementedException(); } set { throw new NotImplementedException(); } }
-    public ISpatialReference SpatialReference { set { throw new NotImplementedException(); } }
-  }
-
-  public partial class ElementCollectionClass : IElementCollection
-  {
-    public int Count { get { throw new NotImplementedException(); } }
-    public void Add(IElement Element, int zorder) { throw new NotImplementedException(); }
-    public void QueryItem(int Index, out IElement Element, out int zorder) { throw new NotImplementedException(); }
-  }
-
   public enum esriViewDrawPhase
   {
     esriViewForeground,
-  }
-
-  public partial class GroupElementClass : IGroupElement
-  {
-    public int ElementCount { get { throw new NotImplementedException(); } }
-    public void AddElement(IElement Element) { throw new NotImplementedException(); }
-    public IElement get_Element(int Index) { throw new NotImplementedException(); }
-  }
-
-  public partial class GroupLayerClass : IGroupLayer
-  {
-    public string Name { get { throw new NotImplementedException(); } set { throw new NotImplementedException(); } }
-    public void Add(ILayer Layer) { throw new NotImplementedException(); }
-    public ISpatialReference SpatialReference { set { throw new NotImplementedException(); } }
   }
 
   public interface IActiveView
@@ -138,7 +91,9 @@ namespace ESRI.ArcGIS.Carto
   public interface IGraphicsContainer
   {
     void AddElement(IElement Element, int zorder);
+    void DeleteAllElements();
     IEnumElement LocateElements(IPoint Point, double Tolerance);
+    IElement Next();
     void Reset();
   }
 
@@ -187,27 +142,11 @@ namespace ESRI.ArcGIS.Carto
     ISimpleMarkerSymbol Symbol { set; }
   }
 
-  public partial class LineElementClass : ILineElement
-  {
-    public ISimpleLineSymbol Symbol { set { throw new NotImplementedException(); } }
-  }
-
   public interface Map
   {
-  }
-
-  public partial class MarkerElementClass : IMarkerElement
-  {
-    public ISimpleMarkerSymbol Symbol { set { throw new NotImplementedException(); } }
   }
 
   public interface PageLayout
   {
   }
-
-  public partial class PolygonElementClass : IFillShapeElement
-  {
-    public IFillSymbol Symbol { set { throw new NotImplementedException(); } }
-  }
-
 }

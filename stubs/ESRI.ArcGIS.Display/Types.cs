@@ -1,34 +1,12 @@
-// Stand-in for ESRI.ArcGIS.Display (generated skeleton).
-using System;
-using System.Collections.Generic;
-using System.ComponentModel;
-using System.Drawing;
-using System.Drawing.Design;
-using System.Windows.Forms;
-using ESRI.ArcGIS.ADF.CATIDs;
-using ESRI.ArcGIS.ArcMapUI;
-using ESRI.ArcGIS.Carto;
-using ESRI.ArcGIS.Catalog;
-using ESRI.ArcGIS.CatalogUI;
-using ESRI.ArcGIS.DataSourcesGDB;
-using ESRI.ArcGIS.Display;
-using ESRI.ArcGIS.Editor;
-using ESRI.ArcGIS.Framework;
-using ESRI.ArcGIS.GeoDatabaseUI;
-using ESRI.ArcGIS.Geodatabase;
+// Stand-in for the display library's interfaces and enums (the members the plug-in uses). Colours
+// and symbols are in Symbols.cs, the recording screen display in ScreenDisplay.cs.
 using ESRI.ArcGIS.Geometry;
-using ESRI.ArcGIS.JTX;
-using ESRI.ArcGIS.JTX.CommonUtilities;
-using ESRI.ArcGIS.JTXUI;
-using ESRI.ArcGIS.JTXUI.Forms;
-using ESRI.ArcGIS.SystemUI;
-using ESRI.ArcGIS.esriSystem;
-using Infragistics.Win.UltraWinTree;
 
 namespace ESRI.ArcGIS.Display
 {
   public enum esriRasterOpCode
   {
+    esriROPCopyPen,
     esriROPNotXOrPen,
   }
 
@@ -74,7 +52,7 @@ namespace ESRI.ArcGIS.Display
     int Red { set; }
   }
 
-  public interface IScreenDisplay
+  public interface IScreenDisplay : IDisplay
   {
     IDisplayTransformation DisplayTransformation { get; }
     void DrawPoint(IGeometry Point);
@@ -110,46 +88,11 @@ namespace ESRI.ArcGIS.Display
     esriRasterOpCode ROP2 { set; }
   }
 
-  public partial class LineFillSymbolClass : ILineFillSymbol
-  {
-    public double Angle { set { throw new NotImplementedException(); } }
-    public IColor Color { set { throw new NotImplementedException(); } }
-  }
-
-  public partial class RgbColorClass : IRgbColor
-  {
-    public int Blue { set { throw new NotImplementedException(); } }
-    public int Green { set { throw new NotImplementedException(); } }
-    public int Red { set { throw new NotImplementedException(); } }
-  }
-
-  public partial class SimpleFillSymbolClass : ISimpleFillSymbol, ISymbol
-  {
-    public IColor Color { set { throw new NotImplementedException(); } }
-    public ISimpleLineSymbol Outline { set { throw new NotImplementedException(); } }
-    public esriRasterOpCode ROP2 { set { throw new NotImplementedException(); } }
-  }
-
-  public partial class SimpleLineSymbolClass : ISimpleLineSymbol, ISymbol
-  {
-    public IColor Color { set { throw new NotImplementedException(); } }
-    public double Width { set { throw new NotImplementedException(); } }
-    public esriRasterOpCode ROP2 { set { throw new NotImplementedException(); } }
-  }
-
-  public partial class SimpleMarkerSymbolClass : ISimpleMarkerSymbol, ISymbol
-  {
-    public IColor Color { set { throw new NotImplementedException(); } }
-    public bool Outline { set { throw new NotImplementedException(); } }
-    public double Size { set { throw new NotImplementedException(); } }
-    public esriSimpleMarkerStyle Style { set { throw new NotImplementedException(); } }
-    public esriRasterOpCode ROP2 { set { throw new NotImplementedException(); } }
-  }
-
   public struct tagRECT
   {
     public int left;
+    public int top;
     public int right;
+    public int bottom;
   }
-
 }

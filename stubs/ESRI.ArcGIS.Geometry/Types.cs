@@ -1,29 +1,5 @@
-// Stand-in for ESRI.ArcGIS.Geometry (generated skeleton).
-using System;
-using System.Collections.Generic;
-using System.ComponentModel;
-using System.Drawing;
-using System.Drawing.Design;
-using System.Windows.Forms;
-using ESRI.ArcGIS.ADF.CATIDs;
-using ESRI.ArcGIS.ArcMapUI;
-using ESRI.ArcGIS.Carto;
-using ESRI.ArcGIS.Catalog;
-using ESRI.ArcGIS.CatalogUI;
-using ESRI.ArcGIS.DataSourcesGDB;
-using ESRI.ArcGIS.Display;
-using ESRI.ArcGIS.Editor;
-using ESRI.ArcGIS.Framework;
-using ESRI.ArcGIS.GeoDatabaseUI;
-using ESRI.ArcGIS.Geodatabase;
-using ESRI.ArcGIS.Geometry;
-using ESRI.ArcGIS.JTX;
-using ESRI.ArcGIS.JTX.CommonUtilities;
-using ESRI.ArcGIS.JTXUI;
-using ESRI.ArcGIS.JTXUI.Forms;
-using ESRI.ArcGIS.SystemUI;
-using ESRI.ArcGIS.esriSystem;
-using Infragistics.Win.UltraWinTree;
+// Stand-in for the geometry library's interfaces and enums (the members the plug-in and the other
+// stand-ins use). The classes are in Geometries.cs; the geometric work is done by NetTopologySuite.
 
 namespace ESRI.ArcGIS.Geometry
 {
@@ -33,19 +9,13 @@ namespace ESRI.ArcGIS.Geometry
     esriGeometryPoint,
     esriGeometryPolygon,
     esriGeometryPolyline,
+    esriGeometryEnvelope,
+    esriGeometryBag,
   }
 
   public enum esriSegmentExtension
   {
     esriExtendTangents,
-  }
-
-  public partial class GeometryBagClass : IGeometryCollection
-  {
-    public int GeometryCount { get { throw new NotImplementedException(); } }
-    public void AddGeometry(IGeometry inGeometry, ref object before, ref object after) { throw new NotImplementedException(); }
-    public void AddGeometryCollection(IGeometryCollection newGeometries) { throw new NotImplementedException(); }
-    public IGeometry get_Geometry(int Index) { throw new NotImplementedException(); }
   }
 
   public interface IEnvelope : IGeometry
@@ -62,6 +32,7 @@ namespace ESRI.ArcGIS.Geometry
   {
     IEnvelope Envelope { get; }
     esriGeometryType GeometryType { get; }
+    bool IsEmpty { get; }
     ISpatialReference SpatialReference { get; set; }
     void Project(ISpatialReference newReferenceSystem);
   }
@@ -111,15 +82,4 @@ namespace ESRI.ArcGIS.Geometry
   {
     string Name { get; }
   }
-
-  public partial class PointClass : IPoint
-  {
-    public double X { get { throw new NotImplementedException(); } set { throw new NotImplementedException(); } }
-    public double Y { get { throw new NotImplementedException(); } set { throw new NotImplementedException(); } }
-    public IEnvelope Envelope { get { throw new NotImplementedException(); } }
-    public esriGeometryType GeometryType { get { throw new NotImplementedException(); } }
-    public ISpatialReference SpatialReference { get { throw new NotImplementedException(); } set { throw new NotImplementedException(); } }
-    public void Project(ISpatialReference newReferenceSystem) { throw new NotImplementedException(); }
-  }
-
 }
