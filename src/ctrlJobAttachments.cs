@@ -77,7 +77,7 @@ namespace ESRI.ArcGIS.JTXExt
             }
             catch (Exception e)
             {
-                ShowError(e);
+                ShowError(e.Message);
             }
             finally
             {
@@ -113,9 +113,9 @@ namespace ESRI.ArcGIS.JTXExt
             btnAdd.Enabled = txtReference.Text.Trim().Length > 0;
         }
 
-        private void ShowError(Exception e)
+        private void ShowError(string message)
         {
-            MessageBox.Show(this, e.Message, Resources.AttachmentError, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+            MessageBox.Show(this, message, Resources.ManageAttachments, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
         }
 
         /// <summary>
@@ -125,8 +125,7 @@ namespace ESRI.ArcGIS.JTXExt
         {
             if (File.Exists(path))
                 return true;
-            MessageBox.Show(this, string.Format(Resources.AttachmentNotExist, path), Resources.AttachmentError,
-                MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+            ShowError(Resources.AttachmentNotExist + Environment.NewLine + path);
             return false;
         }
 
@@ -150,7 +149,7 @@ namespace ESRI.ArcGIS.JTXExt
             }
             catch (Exception ex)
             {
-                ShowError(ex);
+                ShowError(ex.Message);
             }
         }
 
@@ -169,7 +168,7 @@ namespace ESRI.ArcGIS.JTXExt
             }
             catch (Exception ex)
             {
-                ShowError(ex);
+                ShowError(ex.Message);
             }
             LoadAttachments();
         }
@@ -199,7 +198,7 @@ namespace ESRI.ArcGIS.JTXExt
             }
             catch (Exception ex)
             {
-                ShowError(ex);
+                ShowError(Resources.AttachmentError + Environment.NewLine + ex.Message);
             }
         }
 
@@ -214,7 +213,7 @@ namespace ESRI.ArcGIS.JTXExt
             }
             catch (Exception ex)
             {
-                ShowError(ex);
+                ShowError(ex.Message);
             }
             LoadAttachments();
         }

@@ -126,29 +126,17 @@ namespace ESRI.ArcGIS.JTXExt
                 case "JOB_NAME":
                     value = pJob.Name;
                     break;
-                case "JOB_TYPE_ID":
+                case "JOB_TYPE":
                     value = pJob.JobType == null ? null : pJob.JobType.Name;
                     break;
                 case "ASSIGNED_TO":
                     value = pJob.AssignedTo;
                     break;
-                case "JOB_OWNER":
-                    value = pJob.OwnedBy;
-                    break;
                 case "STATUS":
                     value = pJob.Status == null ? null : pJob.Status.Name;
                     break;
-                case "PRIORITY":
-                    value = pJob.Priority == null ? null : pJob.Priority.Name;
-                    break;
                 case "DUE_DATE":
                     value = pJob.DueDate;
-                    break;
-                case "START_DATE":
-                    value = pJob.StartDate;
-                    break;
-                case "DESCRIPTION":
-                    value = pJob.Description;
                     break;
             }
             if (value is DateTime && (DateTime)value == Constants.NullDate)
