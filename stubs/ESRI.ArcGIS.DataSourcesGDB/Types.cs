@@ -1,35 +1,33 @@
-// Stand-in for ESRI.ArcGIS.DataSourcesGDB (generated skeleton).
+// Stand-in for the geodatabase library's database-server workspace factory: the connection names a
+// workspace file ("DATABASE") and a version ("VERSION", DEFAULT when absent); Open gives that
+// version's workspace (one object per file and version).
 using System;
-using System.Collections.Generic;
-using System.ComponentModel;
-using System.Drawing;
-using System.Drawing.Design;
-using System.Windows.Forms;
-using ESRI.ArcGIS.ADF.CATIDs;
-using ESRI.ArcGIS.ArcMapUI;
-using ESRI.ArcGIS.Carto;
-using ESRI.ArcGIS.Catalog;
-using ESRI.ArcGIS.CatalogUI;
-using ESRI.ArcGIS.DataSourcesGDB;
-using ESRI.ArcGIS.Display;
-using ESRI.ArcGIS.Editor;
-using ESRI.ArcGIS.Framework;
-using ESRI.ArcGIS.GeoDatabaseUI;
+using System.Runtime.InteropServices;
 using ESRI.ArcGIS.Geodatabase;
-using ESRI.ArcGIS.Geometry;
-using ESRI.ArcGIS.JTX;
-using ESRI.ArcGIS.JTX.CommonUtilities;
-using ESRI.ArcGIS.JTXUI;
-using ESRI.ArcGIS.JTXUI.Forms;
-using ESRI.ArcGIS.SystemUI;
 using ESRI.ArcGIS.esriSystem;
-using Infragistics.Win.UltraWinTree;
 
 namespace ESRI.ArcGIS.DataSourcesGDB
 {
-  public partial class SdeWorkspaceFactoryClass : IWorkspaceFactory
+  public class SdeWorkspaceFactoryClass : IWorkspaceFactory
   {
-    public IWorkspace Open(IPropertySet ConnectionProperties, int hWnd) { throw new NotImplementedException(); }
+    public IWorkspace Open(IPropertySet ConnectionProperties, int hWnd)
+    {
+      object names, values;
+      ConnectionProperties.GetAllProperties(out names, out values);
+      string database = null, version = null;
+      var n = (Array)names;
+      var v = (Array)values;
+      for (int i = 0; i < n.Length; i++)
+      {
+        string key = Convert.ToString(n.GetValue(i));
+        if (string.Equals(key, "DATABASE", StringComparison.OrdinalIgnoreCase))
+          database = Convert.ToString(v.GetValue(i));
+        else if (string.Equals(key, "VERSION", StringComparison.OrdinalIgnoreCase))
+          version = Convert.ToString(v.GetValue(i));
+      }
+      if (string.IsNullOrEmpty(database) || !System.IO.File.Exists(database))
+        throw new COMException("No workspace file at DATABASE: " + database);
+      return GdbWorkspace.Open(GdbStore.Open(database), version);
+    }
   }
-
 }

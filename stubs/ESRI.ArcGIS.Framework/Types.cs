@@ -33,7 +33,7 @@ namespace ESRI.ArcGIS.Framework
 
   public partial class ComPropertyPageSiteClass : IPropertyPageSiteConfig, IPropertyPageSite
   {
-    public int hWnd { set { throw new NotImplementedException(); } }
+    public int hWnd { get { throw new NotImplementedException(); } set { throw new NotImplementedException(); } }
     public IPropertyPage Page { set { throw new NotImplementedException(); } }
   }
 
@@ -143,7 +143,7 @@ namespace ESRI.ArcGIS.Framework
 
   public interface IPropertyPageSiteConfig
   {
-    int hWnd { set; }
+    int hWnd { get; set; }
     IPropertyPage Page { set; }
   }
 

@@ -1,29 +1,10 @@
-// Stand-in for ESRI.ArcGIS.GeoDatabaseUI (generated skeleton).
+// Stand-in for the geodatabase UI library's query property page: a plain page that shows, in the window
+// its property-page site names, the table's fields (double-click adds one) above an expression box, and
+// hands back a query filter with that where-clause.
 using System;
-using System.Collections.Generic;
-using System.ComponentModel;
-using System.Drawing;
-using System.Drawing.Design;
 using System.Windows.Forms;
-using ESRI.ArcGIS.ADF.CATIDs;
-using ESRI.ArcGIS.ArcMapUI;
-using ESRI.ArcGIS.Carto;
-using ESRI.ArcGIS.Catalog;
-using ESRI.ArcGIS.CatalogUI;
-using ESRI.ArcGIS.DataSourcesGDB;
-using ESRI.ArcGIS.Display;
-using ESRI.ArcGIS.Editor;
 using ESRI.ArcGIS.Framework;
-using ESRI.ArcGIS.GeoDatabaseUI;
 using ESRI.ArcGIS.Geodatabase;
-using ESRI.ArcGIS.Geometry;
-using ESRI.ArcGIS.JTX;
-using ESRI.ArcGIS.JTX.CommonUtilities;
-using ESRI.ArcGIS.JTXUI;
-using ESRI.ArcGIS.JTXUI.Forms;
-using ESRI.ArcGIS.SystemUI;
-using ESRI.ArcGIS.esriSystem;
-using Infragistics.Win.UltraWinTree;
 
 namespace ESRI.ArcGIS.GeoDatabaseUI
 {
@@ -35,12 +16,56 @@ namespace ESRI.ArcGIS.GeoDatabaseUI
     ITable Table { set; }
   }
 
-  public partial class QueryPropertyPageClass : IQueryPropertyPage
+  public class QueryPropertyPageClass : IQueryPropertyPage, IPropertyPage
   {
-    public string Expression { set { throw new NotImplementedException(); } }
-    public string ExpressionLabel { set { throw new NotImplementedException(); } }
-    public IQueryFilter QueryFilter { get { throw new NotImplementedException(); } }
-    public ITable Table { set { throw new NotImplementedException(); } }
-  }
+    readonly ListBox m_fields = new ListBox { Dock = DockStyle.Left, Width = 120 };
+    readonly Label m_label = new Label { Dock = DockStyle.Top, AutoSize = true };
+    readonly TextBox m_expression = new TextBox { Dock = DockStyle.Fill, Multiline = true, ScrollBars = ScrollBars.Vertical };
 
+    public QueryPropertyPageClass()
+    {
+      m_fields.DoubleClick += (s, e) =>
+      {
+        if (m_fields.SelectedItem != null)
+          m_expression.SelectedText = m_fields.SelectedItem + " ";
+      };
+    }
+
+    public string Expression
+    {
+      set { m_expression.Text = value ?? ""; }
+    }
+
+    public string ExpressionLabel
+    {
+      set { m_label.Text = value; }
+    }
+
+    public ITable Table
+    {
+      set
+      {
+        m_fields.Items.Clear();
+        for (int i = 0; value != null && i < value.Fields.FieldCount; i++)
+          if (value.Fields.get_Field(i).Type != esriFieldType.esriFieldTypeGeometry)
+            m_fields.Items.Add(value.Fields.get_Field(i).Name);
+      }
+    }
+
+    public IQueryFilter QueryFilter
+    {
+      get { return new QueryFilterClass { WhereClause = m_expression.Text.Trim() }; }
+    }
+
+    /// <summary>Shows the page in the window (a managed control) whose handle the site holds.</summary>
+    public void SetPageSite(IPropertyPageSite pPageSite)
+    {
+      Control parent = Control.FromHandle(new IntPtr(((IPropertyPageSiteConfig)pPageSite).hWnd));
+      if (parent == null)
+        throw new ArgumentException("The property page site names no window of this program.");
+      parent.Controls.Add(m_expression);
+      parent.Controls.Add(m_fields);
+      parent.Controls.Add(m_label);
+    }
+  }
 }

@@ -1,29 +1,8 @@
-// Stand-in for ESRI.ArcGIS.Geodatabase (generated skeleton).
+// Stand-in for the geodatabase library's interfaces, enums and delegates (the members the plug-in, the
+// hosts and the other stand-ins call).
 using System;
-using System.Collections.Generic;
-using System.ComponentModel;
-using System.Drawing;
-using System.Drawing.Design;
-using System.Windows.Forms;
-using ESRI.ArcGIS.ADF.CATIDs;
-using ESRI.ArcGIS.ArcMapUI;
-using ESRI.ArcGIS.Carto;
-using ESRI.ArcGIS.Catalog;
-using ESRI.ArcGIS.CatalogUI;
-using ESRI.ArcGIS.DataSourcesGDB;
-using ESRI.ArcGIS.Display;
-using ESRI.ArcGIS.Editor;
-using ESRI.ArcGIS.Framework;
-using ESRI.ArcGIS.GeoDatabaseUI;
-using ESRI.ArcGIS.Geodatabase;
 using ESRI.ArcGIS.Geometry;
-using ESRI.ArcGIS.JTX;
-using ESRI.ArcGIS.JTX.CommonUtilities;
-using ESRI.ArcGIS.JTXUI;
-using ESRI.ArcGIS.JTXUI.Forms;
-using ESRI.ArcGIS.SystemUI;
 using ESRI.ArcGIS.esriSystem;
-using Infragistics.Win.UltraWinTree;
 
 namespace ESRI.ArcGIS.Geodatabase
 {
@@ -45,6 +24,7 @@ namespace ESRI.ArcGIS.Geodatabase
     esriFieldTypeGlobalID,
     esriFieldTypeGUID,
     esriFieldTypeInteger,
+    esriFieldTypeOID,
     esriFieldTypeSingle,
     esriFieldTypeSmallInteger,
     esriFieldTypeString,
@@ -70,6 +50,7 @@ namespace ESRI.ArcGIS.Geodatabase
   public interface IDataset
   {
     string Name { get; }
+    IWorkspace Workspace { get; }
   }
 
   public interface IDatasetName
@@ -90,17 +71,16 @@ namespace ESRI.ArcGIS.Geodatabase
     void Reset();
   }
 
-  public interface IFeature
+  public interface IFeature : IRow
   {
-    IFields Fields { get; }
-    IGeometry Shape { set; }
+    IGeometry Shape { get; set; }
     IGeometry ShapeCopy { get; }
-    object get_Value(int Index);
   }
 
-  public interface IFeatureClass
+  public interface IFeatureClass : IObjectClass
   {
     string ShapeFieldName { get; }
+    esriGeometryType ShapeType { get; }
     IFeatureCursor Search(IQueryFilter filter, bool Recycling);
   }
 
@@ -125,11 +105,13 @@ namespace ESRI.ArcGIS.Geodatabase
   public interface IFeatureWorkspace
   {
     IQueryDef CreateQueryDef();
+    IFeatureClass OpenFeatureClass(string Name);
     ITable OpenTable(string Name);
   }
 
   public interface IField
   {
+    string AliasName { get; }
     IDomain Domain { get; }
     bool Editable { get; }
     bool IsNullable { get; }
@@ -151,6 +133,7 @@ namespace ESRI.ArcGIS.Geodatabase
 
   public interface IObjectClass
   {
+    string AliasName { get; }
     IFields Fields { get; }
   }
 
@@ -172,6 +155,10 @@ namespace ESRI.ArcGIS.Geodatabase
 
   public interface IRow
   {
+    IFields Fields { get; }
+    int OID { get; }
+    ITable Table { get; }
+    void Delete();
     object get_Value(int Index);
     void set_Value(int Index, object Value);
     void Store();
@@ -184,9 +171,9 @@ namespace ESRI.ArcGIS.Geodatabase
 
   public interface ISpatialFilter : IQueryFilter
   {
-    IGeometry Geometry { set; }
-    string GeometryField { set; }
-    esriSpatialRelEnum SpatialRel { set; }
+    IGeometry Geometry { get; set; }
+    string GeometryField { get; set; }
+    esriSpatialRelEnum SpatialRel { get; set; }
   }
 
   public interface ISQLSyntax
@@ -205,6 +192,7 @@ namespace ESRI.ArcGIS.Geodatabase
     IFields Fields { get; }
     IRow CreateRow();
     int FindField(string Name);
+    int RowCount(IQueryFilter QueryFilter);
     ICursor Search(IQueryFilter QueryFilter, bool Recycling);
     ICursor Update(IQueryFilter QueryFilter, bool Recycling);
   }
@@ -225,6 +213,8 @@ namespace ESRI.ArcGIS.Geodatabase
     IVersion ReconcileVersion { get; }
     bool CanPost();
     void Post(string versionName);
+    /// <summary>Merges the target version's changes into this one; true when both changed a row.</summary>
+    bool Reconcile(string targetVersionName);
   }
 
   public interface IVersionedWorkspace
@@ -264,7 +254,11 @@ namespace ESRI.ArcGIS.Geodatabase
 
   public interface IWorkspaceEdit
   {
+    void AbortEditOperation();
+    bool IsBeingEdited();
+    void StartEditing(bool withUndoRedo);
     void StartEditOperation();
+    void StopEditing(bool saveEdits);
     void StopEditOperation();
   }
 
@@ -272,18 +266,4 @@ namespace ESRI.ArcGIS.Geodatabase
   {
     IWorkspace Open(IPropertySet ConnectionProperties, int hWnd);
   }
-
-  public partial class QueryFilterClass : IQueryFilter
-  {
-    public string WhereClause { get { throw new NotImplementedException(); } set { throw new NotImplementedException(); } }
-  }
-
-  public partial class SpatialFilterClass : ISpatialFilter
-  {
-    public IGeometry Geometry { set { throw new NotImplementedException(); } }
-    public string GeometryField { set { throw new NotImplementedException(); } }
-    public esriSpatialRelEnum SpatialRel { set { throw new NotImplementedException(); } }
-    public string WhereClause { get { throw new NotImplementedException(); } set { throw new NotImplementedException(); } }
-  }
-
 }
