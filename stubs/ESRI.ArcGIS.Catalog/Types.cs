@@ -1,54 +1,13 @@
-// Stand-in for ESRI.ArcGIS.Catalog (generated skeleton).
-using System;
-using System.Collections.Generic;
-using System.ComponentModel;
-using System.Drawing;
-using System.Drawing.Design;
-using System.Windows.Forms;
-using ESRI.ArcGIS.ADF.CATIDs;
-using ESRI.ArcGIS.ArcMapUI;
-using ESRI.ArcGIS.Carto;
-using ESRI.ArcGIS.Catalog;
-using ESRI.ArcGIS.CatalogUI;
-using ESRI.ArcGIS.DataSourcesGDB;
-using ESRI.ArcGIS.Display;
-using ESRI.ArcGIS.Editor;
-using ESRI.ArcGIS.Framework;
-using ESRI.ArcGIS.GeoDatabaseUI;
-using ESRI.ArcGIS.Geodatabase;
-using ESRI.ArcGIS.Geometry;
-using ESRI.ArcGIS.JTX;
-using ESRI.ArcGIS.JTX.CommonUtilities;
-using ESRI.ArcGIS.JTXUI;
-using ESRI.ArcGIS.JTXUI.Forms;
-using ESRI.ArcGIS.SystemUI;
+// Stand-in for the catalog library's interfaces: the catalog's nodes (IGxObject and its companions, which
+// the plug-in's classes implement), the object arrays and the catalog itself.
 using ESRI.ArcGIS.esriSystem;
-using Infragistics.Win.UltraWinTree;
 
 namespace ESRI.ArcGIS.Catalog
 {
-  public partial class GxObjectArray : IGxObjectArray
-  {
-    public int Count { get { throw new NotImplementedException(); } }
-    public void Empty() { throw new NotImplementedException(); }
-    public IGxObject get_Item(int Index) { throw new NotImplementedException(); }
-    public void Insert(int Index, IGxObject @object) { throw new NotImplementedException(); }
-    public IGxObject Item(int Index) { throw new NotImplementedException(); }
-    public void Remove(int Index) { throw new NotImplementedException(); }
-  }
-
-  public partial class GxObjectArrayClass : GxObjectArray, IGxObjectArray, IEnumGxObject
-  {
-    public int Count { get { throw new NotImplementedException(); } }
-    public void Empty() { throw new NotImplementedException(); }
-    public IGxObject get_Item(int Index) { throw new NotImplementedException(); }
-    public void Insert(int Index, IGxObject @object) { throw new NotImplementedException(); }
-    public IGxObject Item(int Index) { throw new NotImplementedException(); }
-    public void Remove(int Index) { throw new NotImplementedException(); }
-  }
-
   public interface IEnumGxObject
   {
+    IGxObject Next();
+    void Reset();
   }
 
   public interface IGxBasicObject
