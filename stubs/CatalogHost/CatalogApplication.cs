@@ -34,13 +34,17 @@ namespace CatalogHost
     public CatalogApplication()
     {
       MainForm = new Form { Text = "Catalog", Size = new Size(480, 600) };
-      Tree = new TreeView { Dock = DockStyle.Fill, LabelEdit = true, HideSelection = false, ImageList = m_images };
+      Tree = new TreeView { Dock = DockStyle.Fill, LabelEdit = true, HideSelection = false };
       var statusStrip = new StatusStrip();
       statusStrip.Items.Add(m_status);
       MainForm.Controls.Add(Tree);
       MainForm.Controls.Add(statusStrip);
-      m_images.ColorDepth = ColorDepth.Depth32Bit;
-      m_images.Images.Add(new Bitmap(16, 16));
+      if (s_handleImages)
+      {
+        m_images.ColorDepth = ColorDepth.Depth32Bit;
+        m_images.Images.Add(new Bitmap(16, 16));
+        Tree.ImageList = m_images;
+      }
 
       Tree.BeforeExpand += (s, e) => Populate(e.Node);
       Tree.AfterSelect += (s, e) => m_catalog.SelectedObject = e.Node.Tag as IGxObject;
