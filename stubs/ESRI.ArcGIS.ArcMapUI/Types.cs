@@ -1,29 +1,6 @@
-// Stand-in for ESRI.ArcGIS.ArcMapUI (generated skeleton).
-using System;
-using System.Collections.Generic;
-using System.ComponentModel;
-using System.Drawing;
-using System.Drawing.Design;
-using System.Windows.Forms;
-using ESRI.ArcGIS.ADF.CATIDs;
-using ESRI.ArcGIS.ArcMapUI;
+// Stand-in for ESRI.ArcGIS.ArcMapUI: the map application's and map document's interfaces and document
+// events. The map host (stubs/MapHost) implements them.
 using ESRI.ArcGIS.Carto;
-using ESRI.ArcGIS.Catalog;
-using ESRI.ArcGIS.CatalogUI;
-using ESRI.ArcGIS.DataSourcesGDB;
-using ESRI.ArcGIS.Display;
-using ESRI.ArcGIS.Editor;
-using ESRI.ArcGIS.Framework;
-using ESRI.ArcGIS.GeoDatabaseUI;
-using ESRI.ArcGIS.Geodatabase;
-using ESRI.ArcGIS.Geometry;
-using ESRI.ArcGIS.JTX;
-using ESRI.ArcGIS.JTX.CommonUtilities;
-using ESRI.ArcGIS.JTXUI;
-using ESRI.ArcGIS.JTXUI.Forms;
-using ESRI.ArcGIS.SystemUI;
-using ESRI.ArcGIS.esriSystem;
-using Infragistics.Win.UltraWinTree;
 
 namespace ESRI.ArcGIS.ArcMapUI
 {
@@ -31,12 +8,14 @@ namespace ESRI.ArcGIS.ArcMapUI
 
   public delegate void IDocumentEvents_CloseDocumentEventHandler();
 
+  public delegate void IDocumentEvents_NewDocumentEventHandler();
+
   public interface IDocumentEvents_Event
   {
     event IDocumentEvents_ActiveViewChangedEventHandler ActiveViewChanged;
+    event IDocumentEvents_CloseDocumentEventHandler CloseDocument;
+    event IDocumentEvents_NewDocumentEventHandler NewDocument;
   }
-
-  public delegate void IDocumentEvents_NewDocumentEventHandler();
 
   public interface IMxApplication
   {
@@ -45,8 +24,9 @@ namespace ESRI.ArcGIS.ArcMapUI
   public interface IMxDocument
   {
     IActiveView ActiveView { get; }
-    bool DelayUpdateContents { set; }
+    bool DelayUpdateContents { get; set; }
     IMap FocusMap { get; }
+    /// <summary>Every map of the document (an IList of IMap).</summary>
     object Maps { get; }
     object PageLayout { get; }
     void UpdateContents();
@@ -55,5 +35,4 @@ namespace ESRI.ArcGIS.ArcMapUI
   public interface MxDocument
   {
   }
-
 }

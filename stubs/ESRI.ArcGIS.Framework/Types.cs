@@ -1,46 +1,14 @@
-// Stand-in for ESRI.ArcGIS.Framework (generated skeleton).
-using System;
-using System.Collections.Generic;
-using System.ComponentModel;
-using System.Drawing;
-using System.Drawing.Design;
-using System.Windows.Forms;
-using ESRI.ArcGIS.ADF.CATIDs;
-using ESRI.ArcGIS.ArcMapUI;
-using ESRI.ArcGIS.Carto;
-using ESRI.ArcGIS.Catalog;
-using ESRI.ArcGIS.CatalogUI;
-using ESRI.ArcGIS.DataSourcesGDB;
-using ESRI.ArcGIS.Display;
-using ESRI.ArcGIS.Editor;
-using ESRI.ArcGIS.Framework;
-using ESRI.ArcGIS.GeoDatabaseUI;
-using ESRI.ArcGIS.Geodatabase;
-using ESRI.ArcGIS.Geometry;
-using ESRI.ArcGIS.JTX;
-using ESRI.ArcGIS.JTX.CommonUtilities;
-using ESRI.ArcGIS.JTXUI;
-using ESRI.ArcGIS.JTXUI.Forms;
-using ESRI.ArcGIS.SystemUI;
+// Stand-in for ESRI.ArcGIS.Framework: the desktop application framework's interfaces (application,
+// document, command bars, dockable windows, status bar, progress dialog, property pages). The hosts in
+// stubs/MapHost and the catalog host implement the application side.
 using ESRI.ArcGIS.esriSystem;
-using Infragistics.Win.UltraWinTree;
 
 namespace ESRI.ArcGIS.Framework
 {
-  public partial class AppRefClass
-  {
-  }
-
-  public partial class ComPropertyPageSiteClass : IPropertyPageSiteConfig, IPropertyPageSite
-  {
-    public int hWnd { set { throw new NotImplementedException(); } }
-    public IPropertyPage Page { set { throw new NotImplementedException(); } }
-  }
-
   public enum esriDockFlags
   {
-    esriDockHide,
     esriDockShow,
+    esriDockHide,
   }
 
   public enum esriProgressAnimationTypes
@@ -68,6 +36,7 @@ namespace ESRI.ArcGIS.Framework
 
   public interface ICommandBars
   {
+    /// <summary>The command bar (ICommandBar) or command item (ICommandItem) with that UID; null if none.</summary>
     object Find(object identifier, bool noRecurse, bool noCreate);
   }
 
@@ -120,9 +89,9 @@ namespace ESRI.ArcGIS.Framework
 
   public interface IProgressDialog2
   {
-    esriProgressAnimationTypes Animation { set; }
-    string Description { set; }
-    string Title { set; }
+    esriProgressAnimationTypes Animation { get; set; }
+    string Description { get; set; }
+    string Title { get; set; }
     void HideDialog();
     void ShowDialog();
   }
@@ -137,8 +106,10 @@ namespace ESRI.ArcGIS.Framework
     void SetPageSite(IPropertyPageSite pPageSite);
   }
 
+  /// <summary>The site a property page draws into: hWnd is the window of the panel that holds the page.</summary>
   public interface IPropertyPageSite
   {
+    int hWnd { get; }
   }
 
   public interface IPropertyPageSiteConfig
@@ -161,15 +132,4 @@ namespace ESRI.ArcGIS.Framework
     int Count { get; }
     string this[int index] { get; }
   }
-
-  public partial class MouseCursorClass : IMouseCursor
-  {
-    public void SetCursor(object cursor) { throw new NotImplementedException(); }
-  }
-
-  public partial class ProgressDialogFactoryClass : IProgressDialogFactory
-  {
-    public object Create(object trackCancel, int parentWindow) { throw new NotImplementedException(); }
-  }
-
 }

@@ -70,6 +70,7 @@ namespace ESRI.ArcGIS.Geodatabase
   public interface IDataset
   {
     string Name { get; }
+    IWorkspace Workspace { get; }
   }
 
   public interface IDatasetName
@@ -125,6 +126,7 @@ namespace ESRI.ArcGIS.Geodatabase
   public interface IFeatureWorkspace
   {
     IQueryDef CreateQueryDef();
+    IFeatureClass OpenFeatureClass(string Name);
     ITable OpenTable(string Name);
   }
 
@@ -225,6 +227,7 @@ namespace ESRI.ArcGIS.Geodatabase
     IVersion ReconcileVersion { get; }
     bool CanPost();
     void Post(string versionName);
+    bool Reconcile(string targetVersionName);
   }
 
   public interface IVersionedWorkspace
@@ -254,6 +257,7 @@ namespace ESRI.ArcGIS.Geodatabase
 
   public interface IWorkspace
   {
+    IPropertySet ConnectionProperties { get; }
     IEnumDatasetName get_DatasetNames(esriDatasetType DatasetType);
   }
 
@@ -264,6 +268,8 @@ namespace ESRI.ArcGIS.Geodatabase
 
   public interface IWorkspaceEdit
   {
+    void StartEditing(bool withUndoRedo);
+    void StopEditing(bool saveEdits);
     void StartEditOperation();
     void StopEditOperation();
   }

@@ -1,41 +1,7 @@
-// Stand-in for ESRI.ArcGIS.esriSystem (generated skeleton).
-using System;
-using System.Collections.Generic;
-using System.ComponentModel;
-using System.Drawing;
-using System.Drawing.Design;
-using System.Windows.Forms;
-using ESRI.ArcGIS.ADF.CATIDs;
-using ESRI.ArcGIS.ArcMapUI;
-using ESRI.ArcGIS.Carto;
-using ESRI.ArcGIS.Catalog;
-using ESRI.ArcGIS.CatalogUI;
-using ESRI.ArcGIS.DataSourcesGDB;
-using ESRI.ArcGIS.Display;
-using ESRI.ArcGIS.Editor;
-using ESRI.ArcGIS.Framework;
-using ESRI.ArcGIS.GeoDatabaseUI;
-using ESRI.ArcGIS.Geodatabase;
-using ESRI.ArcGIS.Geometry;
-using ESRI.ArcGIS.JTX;
-using ESRI.ArcGIS.JTX.CommonUtilities;
-using ESRI.ArcGIS.JTXUI;
-using ESRI.ArcGIS.JTXUI.Forms;
-using ESRI.ArcGIS.SystemUI;
-using ESRI.ArcGIS.esriSystem;
-using Infragistics.Win.UltraWinTree;
-
+// Stand-in for ESRI.ArcGIS.esriSystem: the system library's interfaces and enums (identifiers, property
+// sets, string lists, licence codes); the small working classes are in the other files of this folder.
 namespace ESRI.ArcGIS.esriSystem
 {
-  public partial class AoInitializeClass : IAoInitialize
-  {
-    public esriLicenseStatus CheckInExtension(esriLicenseExtensionCode extensionCode) { throw new NotImplementedException(); }
-    public esriLicenseStatus CheckOutExtension(esriLicenseExtensionCode extensionCode) { throw new NotImplementedException(); }
-    public esriLicenseProductCode InitializedProduct() { throw new NotImplementedException(); }
-    public bool IsExtensionCheckedOut(esriLicenseExtensionCode extensionCode) { throw new NotImplementedException(); }
-    public esriLicenseStatus IsExtensionCodeAvailable(esriLicenseProductCode productCode, esriLicenseExtensionCode extensionCode) { throw new NotImplementedException(); }
-  }
-
   public enum esriExtensionState
   {
     esriESDisabled,
@@ -49,19 +15,37 @@ namespace ESRI.ArcGIS.esriSystem
 
   public enum esriLicenseProductCode
   {
-    esriLicenseProductCodeAdvanced,
+    esriLicenseProductCodeNotInitialized,
     esriLicenseProductCodeStandard,
+    esriLicenseProductCodeAdvanced,
   }
 
   public enum esriLicenseStatus
   {
     esriLicenseAvailable,
     esriLicenseCheckedOut,
+    esriLicenseCheckedIn,
+    esriLicenseNotLicensed,
+    esriLicenseUnavailable,
+    esriLicenseNotInitialized,
   }
 
+  /// <summary>Length units; job settings store them as the integer value.</summary>
   public enum esriUnits
   {
+    esriUnknownUnits,
+    esriInches,
+    esriPoints,
+    esriFeet,
+    esriYards,
+    esriMiles,
+    esriNauticalMiles,
+    esriMillimeters,
+    esriCentimeters,
     esriMeters,
+    esriKilometers,
+    esriDecimalDegrees,
+    esriDecimeters,
   }
 
   public interface IAoInitialize
@@ -124,47 +108,30 @@ namespace ESRI.ArcGIS.esriSystem
   public interface IStepProgressor
   {
     int MaxRange { get; set; }
-    string Message { set; }
-    int MinRange { set; }
+    string Message { get; set; }
+    int MinRange { get; set; }
     int Position { get; set; }
-    int StepValue { set; }
+    int StepValue { get; set; }
     void Step();
   }
 
   public interface IStringArray
   {
+    int Count { get; }
     void Add(string bstr);
+    string get_Element(int index);
   }
 
   public interface IUID
   {
-    object Value { set; }
+    object Value { get; set; }
   }
 
   public interface IVariantStream
   {
   }
 
-  public partial class PropertySetClass : IPropertySet
+  public interface UID : IUID
   {
-    public void GetAllProperties(out object names, out object values) { throw new NotImplementedException(); }
-    public object GetProperty(string Name) { throw new NotImplementedException(); }
-    public void SetProperty(string Name, object Value) { throw new NotImplementedException(); }
   }
-
-  public partial class StrArray : IStringArray
-  {
-    public void Add(string bstr) { throw new NotImplementedException(); }
-  }
-
-  public interface UID
-  {
-    object Value { set; }
-  }
-
-  public partial class UIDClass : UID, IUID
-  {
-    public object Value { set { throw new NotImplementedException(); } }
-  }
-
 }
