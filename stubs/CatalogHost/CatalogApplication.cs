@@ -33,6 +33,7 @@ namespace CatalogHost
     /// <summary>Builds the window, starts the registered catalog extensions and creates the registered root objects, without showing anything.</summary>
     public CatalogApplication()
     {
+      AppRefClass.Running = this;
       MainForm = new Form { Text = "Catalog", Size = new Size(480, 600) };
       Tree = new TreeView { Dock = DockStyle.Fill, LabelEdit = true, HideSelection = false };
       var statusStrip = new StatusStrip();
@@ -245,7 +246,7 @@ namespace CatalogHost
       var items = new List<HostItemDef>();
       var ui = obj as IGxObjectUI;
       UID uid = ui == null ? null : Try(() => ui.ContextMenu, null, obj.Name + " ContextMenu");
-      string id = uid == null ? null : UidText(uid);
+      string id = uid == null ? null : UIDClass.ToID(uid);
       if (id == null)
         return items;
       Type t = CategoryRegistry.FindType(id);
@@ -422,13 +423,6 @@ namespace CatalogHost
     #endregion
 
     // UID.Value is declared write-only in the used surface: read it from whichever declaration has a getter.
-    static string UidText(UID uid)
-    {
-      var property = new[] { typeof(UID), typeof(IUID), uid.GetType() }.Select(t => t.GetProperty("Value")).FirstOrDefault(p => p != null && p.CanRead);
-      object value = property == null ? null : property.GetValue(uid, null);
-      return value is Guid ? ((Guid)value).ToString("B") : value as string;
-    }
-
     static T Try<T>(Func<T> f, T fallback, string what)
     {
       try { return f(); }

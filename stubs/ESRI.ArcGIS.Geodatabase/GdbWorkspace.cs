@@ -56,6 +56,18 @@ namespace ESRI.ArcGIS.Geodatabase
       get { return System.IO.Path.GetFileNameWithoutExtension(Store.Path); }
     }
 
+    /// <summary>DATABASE (the workspace file) and VERSION, as SdeWorkspaceFactoryClass.Open reads them.</summary>
+    public IPropertySet ConnectionProperties
+    {
+      get
+      {
+        IPropertySet props = new PropertySetClass();
+        props.SetProperty("DATABASE", Store.Path);
+        props.SetProperty("VERSION", VersionName);
+        return props;
+      }
+    }
+
     public IWorkspace Workspace
     {
       get { return this; }

@@ -244,6 +244,7 @@ namespace ESRI.ArcGIS.Geodatabase
 
   public interface IWorkspace
   {
+    IPropertySet ConnectionProperties { get; }
     IEnumDatasetName get_DatasetNames(esriDatasetType DatasetType);
   }
 
