@@ -13,6 +13,7 @@ using System.Windows.Forms;
 using ESRI.ArcGIS.ADF.CATIDs;
 using ESRI.ArcGIS.ArcMapUI;
 using ESRI.ArcGIS.Carto;
+using ESRI.ArcGIS.Display;
 using ESRI.ArcGIS.Editor;
 using ESRI.ArcGIS.Framework;
 using ESRI.ArcGIS.Geodatabase;
@@ -110,7 +111,7 @@ namespace Hosts
         MapDocument.WriteEmpty(normalTemplate);
       m_doc = new MapDocument(this, normalTemplate);
       m_doc.ContentsChanged += delegate { Guard("table of contents", RefreshContents); };
-      m_doc.ActiveViewChanged += delegate { m_mapView.Invalidate(); };
+      m_doc.ActiveViewChanged += delegate { SyncDeviceFrame(); m_mapView.Invalidate(); };
 
       m_form = new Form { Text = "Map host", Size = new Size(1100, 750) };
       m_menu = new MenuStrip();
@@ -129,6 +130,8 @@ namespace Hosts
       split.SplitterDistance = 220;
       m_form.FormClosing += delegate { m_closing = true; Shutdown(); };
       m_mapView.Paint += OnPaintMap;
+      m_mapView.Resize += delegate { SyncDeviceFrame(); };
+      SyncDeviceFrame();
       HookTool();
       m_refreshTimer.Tick += delegate { RefreshCommands(); };
       IntPtr unused = m_form.Handle;
@@ -560,6 +563,15 @@ namespace Hosts
     {
       Keys k = Control.ModifierKeys;
       return ((k & Keys.Shift) != 0 ? 1 : 0) | ((k & Keys.Control) != 0 ? 2 : 0) | ((k & Keys.Alt) != 0 ? 4 : 0);
+    }
+
+    /// <summary>The focus map's device frame is the map view's client area, in pixels.</summary>
+    void SyncDeviceFrame()
+    {
+      var view = m_doc.FocusMap as IActiveView;
+      var transformation = view == null ? null : view.ScreenDisplay.DisplayTransformation as DisplayTransformationClass;
+      if (transformation != null)
+        transformation.DeviceFrame = new tagRECT { left = 0, top = 0, right = m_mapView.ClientSize.Width, bottom = m_mapView.ClientSize.Height };
     }
 
     void OnPaintMap(object sender, PaintEventArgs e)
