@@ -1,35 +1,16 @@
-// Stand-in for ESRI.ArcGIS.JTX (generated skeleton).
+// Stand-in for the job-tracking library's interfaces and enums: the members the plug-in calls, plus the
+// few the other stand-ins and the demo data need (marked "for the other stand-ins").
 using System;
-using System.Collections.Generic;
-using System.ComponentModel;
-using System.Drawing;
-using System.Drawing.Design;
-using System.Windows.Forms;
-using ESRI.ArcGIS.ADF.CATIDs;
-using ESRI.ArcGIS.ArcMapUI;
 using ESRI.ArcGIS.Carto;
-using ESRI.ArcGIS.Catalog;
-using ESRI.ArcGIS.CatalogUI;
-using ESRI.ArcGIS.DataSourcesGDB;
-using ESRI.ArcGIS.Display;
-using ESRI.ArcGIS.Editor;
-using ESRI.ArcGIS.Framework;
-using ESRI.ArcGIS.GeoDatabaseUI;
 using ESRI.ArcGIS.Geodatabase;
 using ESRI.ArcGIS.Geometry;
-using ESRI.ArcGIS.JTX;
-using ESRI.ArcGIS.JTX.CommonUtilities;
-using ESRI.ArcGIS.JTXUI;
-using ESRI.ArcGIS.JTXUI.Forms;
-using ESRI.ArcGIS.SystemUI;
 using ESRI.ArcGIS.esriSystem;
-using Infragistics.Win.UltraWinTree;
 
 namespace ESRI.ArcGIS.JTX
 {
   public enum esriJTXLogMessageType
   {
-    esriJTXLogMessageTypeDebug,
+    esriJTXLogMessageTypeDebug = 5,
   }
 
   public interface IJTXActivityRecord
@@ -49,6 +30,35 @@ namespace ESRI.ArcGIS.JTX
   public interface IJTXActivityType
   {
     string Name { get; }
+    // for the other stand-ins:
+    int ID { get; }
+    string Message { get; }
+  }
+
+  public interface IJTXActivityTypeSet
+  {
+    int Count { get; }
+    IJTXActivityType this[int index] { get; }
+  }
+
+  public enum jtxFileStorageType
+  {
+    jtxFileStorageTypeLink = 0,
+    jtxFileStorageTypeURL = 1,
+    jtxFileStorageTypeEmbedded = 2,
+  }
+
+  public interface IJTXAttachment
+  {
+    int ID { get; }
+    string FileReference { get; }
+    jtxFileStorageType StorageType { get; }
+  }
+
+  public interface IJTXAttachmentSet
+  {
+    int Count { get; }
+    IJTXAttachment this[int index] { get; }
   }
 
   public interface IJTXAnnoTransaction
@@ -121,6 +131,11 @@ namespace ESRI.ArcGIS.JTX
 
   public interface IJTXComment
   {
+    // for the other stand-ins:
+    int ID { get; }
+    string Comment { get; }
+    string CommentedBy { get; }
+    DateTime CommentDate { get; }
   }
 
   public interface IJTXConfiguration
@@ -133,6 +148,11 @@ namespace ESRI.ArcGIS.JTX
     IJTXUserGroup GetUserGroup(string GroupName);
     IJTXJobQueryContainer GetUserQueryContainer(string UserName);
     bool IsLayerRegistered(string LayerName);
+    // for the other stand-ins:
+    IJTXUserSet Users { get; }
+    IJTXUserGroupSet UserGroups { get; }
+    IJTXPrioritySet Priorities { get; }
+    IJTXActivityTypeSet ActivityTypes { get; }
   }
 
   public interface IJTXConfiguration2
@@ -179,6 +199,8 @@ namespace ESRI.ArcGIS.JTX
     IJTXWorkspaceConfiguration JTXSystemWorkspace { get; }
     IJTXWorkspaceConfiguration get_DataWorkspace(int Index);
     void RemoveDataWorkspace(int Index);
+    // for the other stand-ins:
+    IJTXWorkspaceConfiguration AddDataWorkspace(string Name, IPropertySet ConnectionProperties);
   }
 
   public interface IJTXDatabaseConnectionManager
@@ -189,6 +211,8 @@ namespace ESRI.ArcGIS.JTX
     IJTXDatabaseConnection GetConnection(string Name);
     void RemoveConnection(string Name);
     void SetActiveDatabase(string Name);
+    // for the other stand-ins: writes (or rewrites) the connection file of that name.
+    IJTXDatabaseConnection AddConnection(string Name, IPropertySet ConnectionProperties);
   }
 
   public interface IJTXDatabaseConnectionShutdown
@@ -303,11 +327,17 @@ namespace ESRI.ArcGIS.JTX
     void LogJobAction(IJTXActivityType pActType, IPropertySet pOverrides, string comment);
     void Store();
     bool VersionExists();
+    // for the other stand-ins: comments and attachments.
+    IJTXComment AddComment(string comment);
+    IJTXAttachmentSet Attachments { get; }
+    int AddAttachment(string fileReference, jtxFileStorageType storageType);
+    void DeleteAttachment(int attachmentID);
+    string RetrieveAttachment(int attachmentID, string folder);
   }
 
   public interface IJTXJob2 : IJTXJob
   {
-    IJTXDataWorkspaceName ActiveDatabase { get; }
+    IJTXDataWorkspaceName ActiveDatabase { get; set; }
     IPolygon AOIExtent { get; }
     string AssignedTo { get; set; }
     jtxAssignmentType AssignedType { get; set; }
@@ -362,11 +392,21 @@ namespace ESRI.ArcGIS.JTX
   public interface IJTXJobManager
   {
     IJTXJob GetJob(int jobID);
+    // for the other stand-ins: the jobs a query's where-clause selects.
+    IJTXJobSet ExecuteQuery(IJTXJobQuery query);
+  }
+
+  public interface IJTXJobSet
+  {
+    int Count { get; }
+    IJTXJob this[int index] { get; }
   }
 
   public interface IJTXJobQuery
   {
     string Name { get; }
+    // for the other stand-ins: a where-clause over the jobs table (JTX_JOBS).
+    string WhereClause { get; }
   }
 
   public interface IJTXJobQueryContainer
@@ -412,6 +452,14 @@ namespace ESRI.ArcGIS.JTX
   public interface IJTXPriority
   {
     string Name { get; }
+    // for the other stand-ins:
+    int Value { get; }
+  }
+
+  public interface IJTXPrioritySet
+  {
+    int Count { get; }
+    IJTXPriority this[int index] { get; }
   }
 
   public interface IJTXRegisteredLayerEdit
@@ -457,11 +505,15 @@ namespace ESRI.ArcGIS.JTX
 
   public interface IJTXStep
   {
+    // for the other stand-ins:
+    int ID { get; }
   }
 
   public interface IJTXStepType
   {
     string Name { get; }
+    // for the other stand-ins: the command (ProgID or command line) the step runs, "" for none.
+    string Program { get; }
   }
 
   public interface IJTXStepType2
@@ -536,11 +588,22 @@ namespace ESRI.ArcGIS.JTX
     string FullName { get; }
     string UserName { get; }
     bool HasNamedPrivilege(string privilegeName);
+    // for the other stand-ins:
+    IJTXUserGroupSet Groups { get; }
+    string[] Privileges { get; }
   }
 
   public interface IJTXUserGroup
   {
     IJTXUserSet Users { get; }
+    // for the other stand-ins:
+    string Name { get; }
+  }
+
+  public interface IJTXUserGroupSet
+  {
+    int Count { get; }
+    IJTXUserGroup this[int index] { get; }
   }
 
   public interface IJTXUserSet
@@ -563,6 +626,9 @@ namespace ESRI.ArcGIS.JTX
   public interface IJTXWorkflowExecution
   {
     int[] GetCurrentSteps();
+    // for the other stand-ins: records the run of a current step; marking it done moves the job on.
+    void RunStep(int stepID);
+    void MarkStepAsDone(int stepID);
   }
 
   public interface IJTXWorkspaceConfiguration
@@ -575,100 +641,60 @@ namespace ESRI.ArcGIS.JTX
 
   public enum jtxAssignmentType
   {
-    jtxAssignmentTypeGroup,
-    jtxAssignmentTypeUnassigned,
-    jtxAssignmentTypeUser,
-  }
-
-  public partial class JTXDatabaseConnectionManager : IJTXDatabaseConnectionManager
-  {
-    public string ActiveDatabaseName { get { throw new NotImplementedException(); } }
-    public string[] DatabaseNames { get { throw new NotImplementedException(); } }
-    public IPropertySet GetBasicConnectionProps(string Name) { throw new NotImplementedException(); }
-    public IJTXDatabaseConnection GetConnection(string Name) { throw new NotImplementedException(); }
-    public void RemoveConnection(string Name) { throw new NotImplementedException(); }
-    public void SetActiveDatabase(string Name) { throw new NotImplementedException(); }
-  }
-
-  public partial class JTXDatabaseConnectionManagerClass : JTXDatabaseConnectionManager, IJTXDatabaseConnectionManager
-  {
-    public string ActiveDatabaseName { get { throw new NotImplementedException(); } }
-    public string[] DatabaseNames { get { throw new NotImplementedException(); } }
-    public IPropertySet GetBasicConnectionProps(string Name) { throw new NotImplementedException(); }
-    public IJTXDatabaseConnection GetConnection(string Name) { throw new NotImplementedException(); }
-    public void RemoveConnection(string Name) { throw new NotImplementedException(); }
-    public void SetActiveDatabase(string Name) { throw new NotImplementedException(); }
-  }
-
-  public partial class JTXDatabaseManagerClass : IJTXDatabaseManager
-  {
-    public IJTXDatabase GetActiveDatabase(bool bPrompt) { throw new NotImplementedException(); }
-    public IJTXDatabase GetDatabase(string Name) { throw new NotImplementedException(); }
-  }
-
-  public partial class JTXDBLoginClass : IJTXDBLogin
-  {
-    public string Database { get { throw new NotImplementedException(); } set { throw new NotImplementedException(); } }
-    public string Instance { get { throw new NotImplementedException(); } set { throw new NotImplementedException(); } }
-    public string Key { get { throw new NotImplementedException(); } set { throw new NotImplementedException(); } }
-    public string Password { set { throw new NotImplementedException(); } }
-    public string Server { get { throw new NotImplementedException(); } set { throw new NotImplementedException(); } }
-    public string UserName { get { throw new NotImplementedException(); } set { throw new NotImplementedException(); } }
-    public string Version { set { throw new NotImplementedException(); } }
-    public bool TestConnection() { throw new NotImplementedException(); }
+    jtxAssignmentTypeUnassigned = 0,
+    jtxAssignmentTypeUser = 1,
+    jtxAssignmentTypeGroup = 2,
   }
 
   public enum jtxExtendedPropertiesDisplayType
   {
-    jtxExtendedPropertiesDisplayTypeDate,
-    jtxExtendedPropertiesDisplayTypeDefault,
-    jtxExtendedPropertiesDisplayTypeDomainList,
-    jtxExtendedPropertiesDisplayTypeFile,
-    jtxExtendedPropertiesDisplayTypeFileGx,
-    jtxExtendedPropertiesDisplayTypeFolder,
-    jtxExtendedPropertiesDisplayTypeTableList,
-    jtxExtendedPropertiesDisplayTypeTableListMultiLevel,
-    jtxExtendedPropertiesDisplayTypeTextBox,
+    jtxExtendedPropertiesDisplayTypeDefault = 0,
+    jtxExtendedPropertiesDisplayTypeTextBox = 1,
+    jtxExtendedPropertiesDisplayTypeDate = 2,
+    jtxExtendedPropertiesDisplayTypeDomainList = 3,
+    jtxExtendedPropertiesDisplayTypeTableList = 4,
+    jtxExtendedPropertiesDisplayTypeFile = 5,
+    jtxExtendedPropertiesDisplayTypeFileGx = 6,
+    jtxExtendedPropertiesDisplayTypeFolder = 7,
+    jtxExtendedPropertiesDisplayTypeTableListMultiLevel = 8,
   }
 
   public enum jtxJobStage
   {
-    jtxJobStageClosed,
+    jtxJobStageCreated = 1,
+    jtxJobStageWorking = 2,
+    jtxJobStageClosed = 3,
   }
 
   public enum jtxStepDescriptionType
   {
-    jtxStepDescriptionTypeEmbedded,
-    jtxStepDescriptionTypeHTMLContent,
-    jtxStepDescriptionTypeNone,
-    jtxStepDescriptionTypeURLContent,
+    jtxStepDescriptionTypeNone = 0,
+    jtxStepDescriptionTypeEmbedded = 1,
+    jtxStepDescriptionTypeHTMLContent = 2,
+    jtxStepDescriptionTypeURLContent = 3,
   }
 
+  // Add/Insert and Modify/Update are the same kinds under the two names the plug-in uses.
   public enum jtxTransactionType
   {
-    jtxTransactionTypeAdd,
-    jtxTransactionTypeAll,
-    jtxTransactionTypeDelete,
-    jtxTransactionTypeInsert,
-    jtxTransactionTypeModify,
-    jtxTransactionTypeUpdate,
-    jtxTransTypeCheckin,
+    jtxTransactionTypeAll = 0,
+    jtxTransactionTypeInsert = 1,
+    jtxTransactionTypeAdd = 1,
+    jtxTransactionTypeUpdate = 2,
+    jtxTransactionTypeModify = 2,
+    jtxTransactionTypeDelete = 3,
+    jtxTransTypeCheckin = 4,
   }
 
-  public partial class JTXVersionChangesClass : IJTXVersionChanges
-  {
-    public IJTXChangeSet GetAllChanges(IJTXDatabase2 pDatabase, int jobID, string dataWorkspaceID, IVersion pChildVersion, IVersion pParentVersion) { throw new NotImplementedException(); }
-  }
-
-  public static partial class LogMessageSeverity
+  public static class LogMessageSeverity
   {
     public const int AGS_INFORMATION = 3;
   }
 
   public enum WorkflowMessageType
   {
-    esriWorkflowMessageDebug,
-    esriWorkflowMessageError,
+    esriWorkflowMessageError = 1,
+    esriWorkflowMessageDebug = 5,
   }
 
 }
