@@ -79,8 +79,8 @@ namespace ESRI.ArcGIS.JTX
     }
 
     /// <summary>An activity type; its message may hold [COLUMN] (a JTX_JOBS column), [USER] and
-    /// override names. The jobs log "Comment", "ExecuteStep", "CompleteStep" and "CloseJob" when
-    /// the database has activity types of those names.</summary>
+    /// override names. Running and finishing steps log "ExecuteStep", "CompleteStep" and "CloseJob"
+    /// when the database has activity types of those names.</summary>
     public int AddActivityType(string name, string message)
     {
       return Key(Db.Insert("JTX_ACTIVITY_TYPES", "NAME", name, "MESSAGE", message));
@@ -184,7 +184,7 @@ namespace ESRI.ArcGIS.JTX
 
     public void SetJobStatus(int jobID, int statusID)
     {
-      SetJob(jobID, "STATUS_ID", statusID);
+      SetJob(jobID, "STATUS", statusID);
     }
 
     /// <summary>The job's area (polygon WKT) and location (any WKT, or null) of interest.</summary>

@@ -11,7 +11,7 @@ using ESRI.ArcGIS.esriSystem;
 
 namespace ESRI.ArcGIS.JTX
 {
-  internal class JTXJobManager : IJTXJobManager
+  internal class JTXJobManager : IJTXJobManager, IJTXJobManager2
   {
     readonly JTXDatabase m_database;
 
@@ -28,9 +28,9 @@ namespace ESRI.ArcGIS.JTX
       return new JTXJob(m_database, r);
     }
 
-    public IJTXJobSet ExecuteQuery(IJTXJobQuery query)
+    public IJTXJobSet ExecuteQuery(IJTXJobQuery pQuery)
     {
-      return new JobList(JobDb.Select(m_database.Db.Table("JTX_JOBS"), query.WhereClause, "JOB_ID").Select(r => new JTXJob(m_database, r)));
+      return new JobList(JobDb.Select(m_database.Db.Table("JTX_JOBS"), pQuery.WhereClause, "JOB_ID").Select(r => new JTXJob(m_database, r)));
     }
 
     /// <summary>Adds a job of a job type: created now by the current user, unassigned, at the
@@ -42,7 +42,7 @@ namespace ESRI.ArcGIS.JTX
         throw new ArgumentException("No job type with ID " + jobTypeID);
       int firstStep = db.Rows("JTX_STEPS", "JOB_TYPE_ID", jobTypeID).OrderBy(s => JobDb.Int(s["STEP_ORDER"])).Select(s => (int)s["OBJECTID"]).FirstOrDefault();
       DataRow r = db.Insert("JTX_JOBS", "JOB_NAME", name, "JOB_TYPE_ID", jobTypeID, "CREATED_DATE", DateTime.UtcNow,
-        "CREATED_BY", JobDb.CurrentUser, "OWNED_BY", JobDb.CurrentUser, "ASSIGNED_TYPE", jtxAssignmentType.jtxAssignmentTypeUnassigned,
+        "CREATED_BY", JobDb.CurrentUser, "JOB_OWNER", JobDb.CurrentUser, "ASSIGNED_TYPE", jtxAssignmentType.jtxAssignmentTypeUnassigned,
         "ASSIGNED_TO", "", "STAGE", jtxJobStage.jtxJobStageCreated, "CURRENT_STEP", firstStep);
       foreach (DataRow aux in db.Rows("JTX_AUX_TABLES", "JOB_TYPE_ID", jobTypeID))
         db.Insert(JobDb.Str(aux["TABLE_NAME"]), "JOB_ID", r["JOB_ID"]);
@@ -50,8 +50,8 @@ namespace ESRI.ArcGIS.JTX
     }
   }
 
-  internal class JTXJob : JobRecord, IJTXJob2, IJTXJob3, IJTXJob5, IJTXJob7, IJTXJobHolds, IJTXAuxProperties,
-    IJTXWorkflowConfiguration, IJTXWorkflowExecution
+  internal class JTXJob : JobRecord, IJTXJob2, IJTXJob3, IJTXJob5, IJTXJob7, IJTXJobHolds, IJTXJobAttachments,
+    IJTXAuxProperties, IJTXWorkflowConfiguration, IJTXWorkflowExecution
   {
     readonly JTXDatabase m_database;
 
@@ -66,7 +66,7 @@ namespace ESRI.ArcGIS.JTX
     public string Notes { get { return S("NOTES"); } set { Set("NOTES", value); } }
     public string AssignedTo { get { return S("ASSIGNED_TO"); } set { Set("ASSIGNED_TO", value); } }
     public jtxAssignmentType AssignedType { get { return (jtxAssignmentType)I("ASSIGNED_TYPE"); } set { Set("ASSIGNED_TYPE", value); } }
-    public string OwnedBy { get { return S("OWNED_BY"); } set { Set("OWNED_BY", value); } }
+    public string OwnedBy { get { return S("JOB_OWNER"); } set { Set("JOB_OWNER", value); } }
     public DateTime StartDate { get { return D("START_DATE"); } set { Set("START_DATE", value); } }
     public DateTime DueDate { get { return D("DUE_DATE"); } set { Set("DUE_DATE", value); } }
     public DateTime StartedDate { get { return D("STARTED_DATE"); } }
@@ -82,20 +82,22 @@ namespace ESRI.ArcGIS.JTX
       get { return new JTXJobType(Db, Db.Find("JTX_JOB_TYPES", "OBJECTID", I("JOB_TYPE_ID"))); }
     }
 
+    /// <summary>The priority whose VALUE the job's PRIORITY holds.</summary>
     public IJTXPriority Priority
     {
-      get { return Named("JTX_PRIORITIES", I("PRIORITY_ID")); }
-      set { Set("PRIORITY_ID", value == null ? (object)null : ((JTXNamed)value).ID); }
+      get { return Named("JTX_PRIORITIES", "VALUE", Get("PRIORITY")); }
+      set { Set("PRIORITY", value == null ? (object)null : value.Value); }
     }
 
+    /// <summary>The status whose OBJECTID the job's STATUS holds.</summary>
     public IJTXStatus Status
     {
-      get { return Named("JTX_STATUSES", I("STATUS_ID")); }
+      get { return Named("JTX_STATUSES", "OBJECTID", Get("STATUS")); }
     }
 
-    JTXNamed Named(string table, int id)
+    JTXNamed Named(string table, string column, object value)
     {
-      DataRow r = Db.Find(table, "OBJECTID", id);
+      DataRow r = value == DBNull.Value ? null : Db.Find(table, column, value);
       return r == null ? null : new JTXNamed(Db, r);
     }
 
@@ -165,7 +167,7 @@ namespace ESRI.ArcGIS.JTX
       var values = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
       foreach (DataColumn c in Row.Table.Columns)
         if (c.DataType != typeof(byte[]))
-          values[c.ColumnName] = JobDb.Str(Row[c]);
+          values[c.ColumnName] = JobDb.Str(Get(c.ColumnName));
       values["USER"] = JobDb.CurrentUser;
       if (pOverrides != null)
       {
@@ -191,45 +193,23 @@ namespace ESRI.ArcGIS.JTX
         LogJobAction(type, null, comment);
     }
 
-    /// <summary>Adds a comment, and to the history when the database has a "Comment" activity type.</summary>
-    public IJTXComment AddComment(string comment)
-    {
-      DataRow r = Db.Insert("JTX_COMMENTS", "JOB_ID", ID, "COMMENTED_BY", JobDb.CurrentUser, "COMMENT_DATE", DateTime.UtcNow, "COMMENTS", comment);
-      LogAction("Comment", comment);
-      return new JTXComment(Db, r);
-    }
-
     public IJTXAttachmentSet Attachments
     {
       get { return new AttachmentSet(Db.Rows("JTX_ATTACHMENTS", "JOB_ID", ID).Select(r => new JTXAttachment(Db, r))); }
     }
 
     /// <summary>Attaches a linked file, a URL, or a file whose bytes go into the database.</summary>
-    public int AddAttachment(string fileReference, jtxFileStorageType storageType)
+    public IJTXAttachment AddAttachment(string fileReference, jtxFileStorageType storageType)
     {
-      byte[] content = storageType == jtxFileStorageType.jtxFileStorageTypeEmbedded ? File.ReadAllBytes(fileReference) : null;
-      string reference = storageType == jtxFileStorageType.jtxFileStorageTypeEmbedded ? Path.GetFileName(fileReference) : fileReference;
-      return (int)Db.Insert("JTX_ATTACHMENTS", "JOB_ID", ID, "STORAGE_TYPE", storageType, "FILE_REFERENCE", reference, "CONTENT", content)["OBJECTID"];
+      bool inDB = storageType == jtxFileStorageType.jtxStoreInDB;
+      DataRow r = Db.Insert("JTX_ATTACHMENTS", "JOB_ID", ID, "STORAGE_TYPE", storageType,
+        "FILE_REFERENCE", inDB ? Path.GetFileName(fileReference) : fileReference, "CONTENT", inDB ? File.ReadAllBytes(fileReference) : null);
+      return new JTXAttachment(Db, r);
     }
 
     public void DeleteAttachment(int attachmentID)
     {
       Db.Delete(Db.Rows("JTX_ATTACHMENTS", "JOB_ID", ID).Where(r => JobDb.Int(r["OBJECTID"]) == attachmentID));
-    }
-
-    /// <summary>Where to open an attachment: the linked path, the URL, or the embedded file written
-    /// into the folder.</summary>
-    public string RetrieveAttachment(int attachmentID, string folder)
-    {
-      DataRow r = Db.Rows("JTX_ATTACHMENTS", "JOB_ID", ID).FirstOrDefault(a => JobDb.Int(a["OBJECTID"]) == attachmentID);
-      if (r == null)
-        throw new ArgumentException("Job " + ID + " has no attachment " + attachmentID);
-      if (JobDb.Int(r["STORAGE_TYPE"]) != (int)jtxFileStorageType.jtxFileStorageTypeEmbedded)
-        return JobDb.Str(r["FILE_REFERENCE"]);
-      Directory.CreateDirectory(folder);
-      string path = Path.Combine(folder, JobDb.Str(r["FILE_REFERENCE"]));
-      File.WriteAllBytes(path, (byte[])r["CONTENT"]);
-      return path;
     }
 
     /// <summary>The holds not yet released.</summary>
@@ -355,16 +335,6 @@ namespace ESRI.ArcGIS.JTX
     public string User { get { return S("USER_NAME"); } }
   }
 
-  internal class JTXComment : JobRecord, IJTXComment
-  {
-    public JTXComment(JobDb db, DataRow row) : base(db, row) { }
-
-    public int ID { get { return Key; } }
-    public string Comment { get { return S("COMMENTS"); } }
-    public string CommentedBy { get { return S("COMMENTED_BY"); } }
-    public DateTime CommentDate { get { return D("COMMENT_DATE"); } }
-  }
-
   internal class JTXAttachment : JobRecord, IJTXAttachment
   {
     public JTXAttachment(JobDb db, DataRow row) : base(db, row) { }
@@ -372,6 +342,15 @@ namespace ESRI.ArcGIS.JTX
     public int ID { get { return Key; } }
     public string FileReference { get { return S("FILE_REFERENCE"); } }
     public jtxFileStorageType StorageType { get { return (jtxFileStorageType)I("STORAGE_TYPE"); } }
+
+    /// <summary>Writes the bytes of a file stored in the database to path.</summary>
+    public void RetrieveFile(string path)
+    {
+      byte[] content = Get("CONTENT") as byte[];
+      if (content == null)
+        throw new InvalidOperationException("Attachment " + ID + " is not stored in the database");
+      File.WriteAllBytes(path, content);
+    }
   }
 
   internal class JobList : JobSet<IJTXJob>, IJTXJobSet

@@ -41,25 +41,6 @@ namespace ESRI.ArcGIS.JTX
     IJTXActivityType this[int index] { get; }
   }
 
-  public enum jtxFileStorageType
-  {
-    jtxFileStorageTypeLink = 0,
-    jtxFileStorageTypeURL = 1,
-    jtxFileStorageTypeEmbedded = 2,
-  }
-
-  public interface IJTXAttachment
-  {
-    int ID { get; }
-    string FileReference { get; }
-    jtxFileStorageType StorageType { get; }
-  }
-
-  public interface IJTXAttachmentSet
-  {
-    int Count { get; }
-    IJTXAttachment this[int index] { get; }
-  }
 
   public interface IJTXAnnoTransaction
   {
@@ -131,11 +112,6 @@ namespace ESRI.ArcGIS.JTX
 
   public interface IJTXComment
   {
-    // for the other stand-ins:
-    int ID { get; }
-    string Comment { get; }
-    string CommentedBy { get; }
-    DateTime CommentDate { get; }
   }
 
   public interface IJTXConfiguration
@@ -327,12 +303,6 @@ namespace ESRI.ArcGIS.JTX
     void LogJobAction(IJTXActivityType pActType, IPropertySet pOverrides, string comment);
     void Store();
     bool VersionExists();
-    // for the other stand-ins: comments and attachments.
-    IJTXComment AddComment(string comment);
-    IJTXAttachmentSet Attachments { get; }
-    int AddAttachment(string fileReference, jtxFileStorageType storageType);
-    void DeleteAttachment(int attachmentID);
-    string RetrieveAttachment(int attachmentID, string folder);
   }
 
   public interface IJTXJob2 : IJTXJob
@@ -392,14 +362,6 @@ namespace ESRI.ArcGIS.JTX
   public interface IJTXJobManager
   {
     IJTXJob GetJob(int jobID);
-    // for the other stand-ins: the jobs a query's where-clause selects.
-    IJTXJobSet ExecuteQuery(IJTXJobQuery query);
-  }
-
-  public interface IJTXJobSet
-  {
-    int Count { get; }
-    IJTXJob this[int index] { get; }
   }
 
   public interface IJTXJobQuery
