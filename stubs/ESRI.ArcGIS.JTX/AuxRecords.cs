@@ -63,9 +63,11 @@ namespace ESRI.ArcGIS.JTX
     public string get_TableListDisplayField(int Index) { return Field(Index, "TABLE_LIST_DISPLAY"); }
     public string get_TableListStoreField(int Index) { return Field(Index, "TABLE_LIST_STORE"); }
 
+    /// <summary>The value; a date in local time.</summary>
     public object get_Data(int Index)
     {
-      return Get(get_PropName(Index));
+      object v = Get(get_PropName(Index));
+      return v is DateTime ? (object)JobDb.Date(v).ToLocalTime() : v;
     }
 
     public void set_Data(int Index, object pVal)

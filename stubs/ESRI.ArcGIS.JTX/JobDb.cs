@@ -9,6 +9,7 @@ using System.Linq;
 using System.Text;
 using System.Text.RegularExpressions;
 using ESRI.ArcGIS.Geodatabase;
+using ESRI.ArcGIS.Geometry;
 using ESRI.ArcGIS.esriSystem;
 
 namespace ESRI.ArcGIS.JTX
@@ -135,7 +136,14 @@ namespace ESRI.ArcGIS.JTX
         return false;
       if (a is string || b is string)
         return string.Equals(a.ToString(), b.ToString(), StringComparison.OrdinalIgnoreCase);
-      return a.Equals(Convert.ChangeType(b, a.GetType()));
+      try
+      {
+        return a.Equals(Convert.ChangeType(b, a.GetType()));
+      }
+      catch (Exception)
+      {
+        return false;
+      }
     }
 
     /// <summary>Adds a row with the next key and the given column/value pairs, and saves.</summary>
@@ -231,6 +239,11 @@ namespace ESRI.ArcGIS.JTX
     public static bool Bool(object v)
     {
       return v != null && v != DBNull.Value && Convert.ToBoolean(v);
+    }
+
+    public static ISpatialReference SpatialReference(object name)
+    {
+      return Str(name) == "" ? null : new SpatialReferenceClass(Str(name));
     }
 
     public static DateTime Date(object v)

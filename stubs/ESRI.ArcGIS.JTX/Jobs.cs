@@ -1,6 +1,6 @@
-// Stand-in for the job-tracking library's jobs: a job is a JTX_JOBS row with its history, holds,
-// comments, attachments, map document, extended properties and a linear workflow (the steps of its
-// job type in STEP_ORDER, with the job's current step in CURRENT_STEP).
+// Stand-in for the job-tracking library's jobs: a job is a JTX_JOBS row with its history (comments are
+// history records too), holds, attachments, map document, extended properties and a linear workflow
+// (the steps of its job type in STEP_ORDER, with the job's current step in CURRENT_STEP).
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -41,12 +41,15 @@ namespace ESRI.ArcGIS.JTX
       if (db.Find("JTX_JOB_TYPES", "OBJECTID", jobTypeID) == null)
         throw new ArgumentException("No job type with ID " + jobTypeID);
       int firstStep = db.Rows("JTX_STEPS", "JOB_TYPE_ID", jobTypeID).OrderBy(s => JobDb.Int(s["STEP_ORDER"])).Select(s => (int)s["OBJECTID"]).FirstOrDefault();
-      DataRow r = db.Insert("JTX_JOBS", "JOB_NAME", name, "JOB_TYPE_ID", jobTypeID, "CREATED_DATE", DateTime.UtcNow,
-        "CREATED_BY", JobDb.CurrentUser, "JOB_OWNER", JobDb.CurrentUser, "ASSIGNED_TYPE", jtxAssignmentType.jtxAssignmentTypeUnassigned,
-        "ASSIGNED_TO", "", "STAGE", jtxJobStage.jtxJobStageCreated, "CURRENT_STEP", firstStep);
-      foreach (DataRow aux in db.Rows("JTX_AUX_TABLES", "JOB_TYPE_ID", jobTypeID))
-        db.Insert(JobDb.Str(aux["TABLE_NAME"]), "JOB_ID", r["JOB_ID"]);
-      return new JTXJob(m_database, r);
+      using (db.Batch())
+      {
+        DataRow r = db.Insert("JTX_JOBS", "JOB_NAME", name, "JOB_TYPE_ID", jobTypeID, "CREATED_DATE", DateTime.UtcNow,
+          "CREATED_BY", JobDb.CurrentUser, "JOB_OWNER", JobDb.CurrentUser, "ASSIGNED_TYPE", jtxAssignmentType.jtxAssignmentTypeUnassigned,
+          "ASSIGNED_TO", "", "STAGE", jtxJobStage.jtxJobStageCreated, "CURRENT_STEP", firstStep);
+        foreach (DataRow aux in db.Rows("JTX_AUX_TABLES", "JOB_TYPE_ID", jobTypeID))
+          db.Insert(JobDb.Str(aux["TABLE_NAME"]), "JOB_ID", r["JOB_ID"]);
+        return new JTXJob(m_database, r);
+      }
     }
   }
 
@@ -135,8 +138,7 @@ namespace ESRI.ArcGIS.JTX
 
     IGeometry Geometry(string column)
     {
-      string wkt = S(column);
-      return wkt == "" ? null : GeometryWkt.FromWkt(wkt, new SpatialReferenceClass(S("SPATIAL_REFERENCE")));
+      return GeometryWkt.FromWkt(S(column), JobDb.SpatialReference(Get("SPATIAL_REFERENCE")));
     }
 
     public void StoreMXD(string mxdPath)

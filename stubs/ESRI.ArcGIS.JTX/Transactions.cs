@@ -95,7 +95,7 @@ namespace ESRI.ArcGIS.JTX
       DataRow r = Db.Insert("JTX_TRANSACTIONS", "SESSION_ID", m_session == null ? 0 : m_session["OBJECTID"], "JOB_ID", t.JobID,
         "DATA_WORKSPACE_ID", t.DataWorkspaceID, "TABLENAME", t.TableName, "GFID", t.GFID, "GFID_FIELD", t.GFIDField,
         "TRANS_TYPE", t.TransactionType, "TRANS_DATE", t.TransactionDate, "LOGGED_BY", t.LoggedBy,
-        "SHAPE_BEFORE", t.Before == null ? null : GeometryWkt.ToWkt(t.Before), "SHAPE_AFTER", t.After == null ? null : GeometryWkt.ToWkt(t.After),
+        "SHAPE_BEFORE", GeometryWkt.ToWkt(t.Before), "SHAPE_AFTER", GeometryWkt.ToWkt(t.After),
         "SPATIAL_REFERENCE", shape == null || shape.SpatialReference == null ? null : shape.SpatialReference.Name);
       foreach (JTXTransactionAttribute a in t.AttributeList)
         Db.Insert("JTX_TRANSACTION_ATTRIBUTES", "TRANSACTION_ID", r["OBJECTID"], "FIELD_NAME", a.FieldName,
@@ -199,7 +199,7 @@ namespace ESRI.ArcGIS.JTX
         if (feature != null)
         {
           image.Shape = feature.ShapeCopy;
-          image.ShapeWkt = image.Shape == null ? "" : GeometryWkt.ToWkt(image.Shape);
+          image.ShapeWkt = GeometryWkt.ToWkt(image.Shape) ?? "";
         }
         rows[Convert.ToInt32(row.get_Value(oid))] = image;
       }
@@ -227,9 +227,13 @@ namespace ESRI.ArcGIS.JTX
         var attributes = new List<JTXTransactionAttribute>();
         foreach (string field in (a ?? b).Values.Keys)
         {
-          string prev = b == null ? "" : b.Values[field], next = a == null ? "" : a.Values[field];
+          string prev = "", next = "";
+          if (b != null)
+            b.Values.TryGetValue(field, out prev);
+          if (a != null)
+            a.Values.TryGetValue(field, out next);
           if (type != jtxTransactionType.jtxTransactionTypeUpdate || snapshot || prev != next)
-            attributes.Add(new JTXTransactionAttribute(field, prev, next));
+            attributes.Add(new JTXTransactionAttribute(field, prev ?? "", next ?? ""));
         }
         if (type == jtxTransactionType.jtxTransactionTypeUpdate && !shapeChanged && !attributes.Any(x => x.PreviousValue != x.NewValue))
           continue;
@@ -268,12 +272,12 @@ namespace ESRI.ArcGIS.JTX
 
     internal static JTXTransaction FromRow(DataRow r, List<JTXTransactionAttribute> attributes)
     {
-      var sr = new SpatialReferenceClass(JobDb.Str(r["SPATIAL_REFERENCE"]));
+      ISpatialReference sr = JobDb.SpatialReference(r["SPATIAL_REFERENCE"]);
       string before = JobDb.Str(r["SHAPE_BEFORE"]), after = JobDb.Str(r["SHAPE_AFTER"]);
       var type = (jtxTransactionType)JobDb.Int(r["TRANS_TYPE"]);
       return new JTXTransaction((int)r["OBJECTID"], JobDb.Int(r["JOB_ID"]), JobDb.Str(r["DATA_WORKSPACE_ID"]), JobDb.Str(r["TABLENAME"]),
         JobDb.Str(r["GFID"]), JobDb.Str(r["GFID_FIELD"]), type, JobDb.Date(r["TRANS_DATE"]), JobDb.Str(r["LOGGED_BY"]),
-        before == "" ? null : GeometryWkt.FromWkt(before, sr), after == "" ? null : GeometryWkt.FromWkt(after, sr),
+        GeometryWkt.FromWkt(before, sr), GeometryWkt.FromWkt(after, sr),
         type == jtxTransactionType.jtxTransactionTypeUpdate && before != after, attributes);
     }
 

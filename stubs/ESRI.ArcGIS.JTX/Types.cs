@@ -41,7 +41,6 @@ namespace ESRI.ArcGIS.JTX
     IJTXActivityType this[int index] { get; }
   }
 
-
   public interface IJTXAnnoTransaction
   {
     IElement Element { get; }
