@@ -1,33 +1,10 @@
-// Stand-in for ESRI.ArcGIS.JTX.CommonUtilities (generated skeleton).
+// Stand-in for the job library's common constants: option keys, privilege, activity-type and
+// notification names, which the job database's configuration uses as given.
 using System;
-using System.Collections.Generic;
-using System.ComponentModel;
-using System.Drawing;
-using System.Drawing.Design;
-using System.Windows.Forms;
-using ESRI.ArcGIS.ADF.CATIDs;
-using ESRI.ArcGIS.ArcMapUI;
-using ESRI.ArcGIS.Carto;
-using ESRI.ArcGIS.Catalog;
-using ESRI.ArcGIS.CatalogUI;
-using ESRI.ArcGIS.DataSourcesGDB;
-using ESRI.ArcGIS.Display;
-using ESRI.ArcGIS.Editor;
-using ESRI.ArcGIS.Framework;
-using ESRI.ArcGIS.GeoDatabaseUI;
-using ESRI.ArcGIS.Geodatabase;
-using ESRI.ArcGIS.Geometry;
-using ESRI.ArcGIS.JTX;
-using ESRI.ArcGIS.JTX.CommonUtilities;
-using ESRI.ArcGIS.JTXUI;
-using ESRI.ArcGIS.JTXUI.Forms;
-using ESRI.ArcGIS.SystemUI;
-using ESRI.ArcGIS.esriSystem;
-using Infragistics.Win.UltraWinTree;
 
 namespace ESRI.ArcGIS.JTX.CommonUtilities
 {
-  public static partial class Constants
+  public static class Constants
   {
     public static readonly DateTime NullDate = DateTime.MinValue;
     public const string ACTTYPE_ASSIGN_JOB = "ACTTYPE_ASSIGN_JOB";
@@ -69,41 +46,4 @@ namespace ESRI.ArcGIS.JTX.CommonUtilities
     public const string TA_WORKFLOWS_KEY = "TA_WORKFLOWS_KEY";
     public const string ZOOM_TO_AOI_KEY = "ZOOM_TO_AOI_KEY";
   }
-
-  public static partial class DatabaseUtilities
-  {
-    public static bool IsFeatureServiceDataWorkspace(IJTXDatabase pDatabase, string dataWorkspaceID) { throw new NotImplementedException(); }
-    public static void PortalLogin(IJTXDatabase pDatabase, int hWnd, bool b) { throw new NotImplementedException(); }
-  }
-
-  public static partial class GeomUtilities
-  {
-    public static IGeometry Buffer(IPolygon pGeometry, double distance, esriUnits units) { throw new NotImplementedException(); }
-  }
-
-  public static partial class JobUtilities
-  {
-    public static DateTime ConvertTimeToMidday(DateTime dt) { throw new NotImplementedException(); }
-    public static void SendNotification(string notificationType, IJTXDatabase pDatabase, IJTXJob pJob, object pOverrides) { throw new NotImplementedException(); }
-  }
-
-  public static partial class JTXUtilities
-  {
-    public static string GetJTXConnectionDirectory() { throw new NotImplementedException(); }
-    public static void InvokeHelp() { throw new NotImplementedException(); }
-    public static void SendNotification(string notificationType, IJTXDatabase pDatabase, IJTXJob pJob, object pOverrides) { throw new NotImplementedException(); }
-    public static void SendNotification(string notificationType, IJTXDatabase pDatabase, IJTXJob pJob) { throw new NotImplementedException(); }
-    public static void SetExtensionState(IApplication pApp, string extensionGuid, esriExtensionState state) { throw new NotImplementedException(); }
-  }
-
-  public static partial class MXDUtilities
-  {
-    public static void RepointAllSources(IJTXDatabase2 pDatabase, IJTXJobType pJobType, IWorkspace pDataWorkspace, object pMaps, bool changeVersion, bool changeUser, bool fireEvents) { throw new NotImplementedException(); }
-  }
-
-  public static partial class SystemUtilities
-  {
-    public static void ChangeEnvironmentVariable(string name, string value) { throw new NotImplementedException(); }
-  }
-
 }

@@ -1,175 +1,168 @@
-// Stand-in for ESRI.ArcGIS.JTXUI (generated skeleton).
+// Stand-in for the job UI library's small types: the application object the panels are attached to,
+// the job cache of a panel, the values the job-properties grid shows (assignment, extended-property
+// record, table-list pair), a read-only converter, and the workflow panel's events.
 using System;
-using System.Collections.Generic;
 using System.ComponentModel;
-using System.Drawing;
-using System.Drawing.Design;
-using System.Windows.Forms;
-using ESRI.ArcGIS.ADF.CATIDs;
-using ESRI.ArcGIS.ArcMapUI;
-using ESRI.ArcGIS.Carto;
-using ESRI.ArcGIS.Catalog;
-using ESRI.ArcGIS.CatalogUI;
-using ESRI.ArcGIS.DataSourcesGDB;
-using ESRI.ArcGIS.Display;
-using ESRI.ArcGIS.Editor;
-using ESRI.ArcGIS.Framework;
-using ESRI.ArcGIS.GeoDatabaseUI;
-using ESRI.ArcGIS.Geodatabase;
-using ESRI.ArcGIS.Geometry;
+using System.Globalization;
 using ESRI.ArcGIS.JTX;
-using ESRI.ArcGIS.JTX.CommonUtilities;
-using ESRI.ArcGIS.JTXUI;
-using ESRI.ArcGIS.JTXUI.Forms;
-using ESRI.ArcGIS.SystemUI;
-using ESRI.ArcGIS.esriSystem;
-using Infragistics.Win.UltraWinTree;
 
 namespace ESRI.ArcGIS.JTXUI
 {
-  public partial class AssignmentDisplay
-  {
-    public AssignmentDisplay(jtxAssignmentType p0, string p1) { }
-    public string AssignedTo { get { throw new NotImplementedException(); } }
-    public jtxAssignmentType AssignmentType { get { throw new NotImplementedException(); } }
-  }
-
-  public partial class AuxRecordObject
-  {
-    public AuxRecordObject(IJTXAuxRecord2 p0, string p1, string p2) { }
-    public IJTXAuxRecord2 AuxRecord { get { throw new NotImplementedException(); } }
-  }
-
-  public partial class BrowseDataWorkSpace : UITypeEditor
-  {
-    public BrowseDataWorkSpace(IJTXDatabase2 p0, IJTXDataWorkspaceName p1, IJTXJob p2) { }
-  }
-
-  public partial class BrowseFile : UITypeEditor
-  {
-    public BrowseFile(IJTXAuxRecord3 p0, int p1) { }
-  }
-
-  public partial class BrowseFolder : UITypeEditor
-  {
-  }
-
-  public partial class BrowseGxFile : UITypeEditor
-  {
-    public BrowseGxFile(IJTXAuxRecord3 p0, string p1, int p2) { }
-  }
-
-  public partial class BrowseManageVersion : UITypeEditor
-  {
-    public BrowseManageVersion(IJTXDatabase2 p0, IJTXJob p1) { }
-  }
-
-  public partial class BrowseMultiLevelTableList : UITypeEditor
-  {
-    public BrowseMultiLevelTableList(IWorkspace p0, IJTXAuxRecord2 p1, int p2) { }
-  }
-
-  public partial class BrowseParentVersion : UITypeEditor
-  {
-    public BrowseParentVersion(IJTXDatabase2 p0, IJTXJob p1) { }
-  }
-
-  public static partial class ConfigurationCache
-  {
-    public static bool IsInitialized { get { throw new NotImplementedException(); } }
-    public static IJTXActivityType GetActivityType(string name) { throw new NotImplementedException(); }
-    public static Dictionary<int, IJTXActivityType> GetActivityTypeIDs() { throw new NotImplementedException(); }
-    public static IJTXUser GetCurrentJTXUser() { throw new NotImplementedException(); }
-    public static string GetCurrentSystemUser(bool b) { throw new NotImplementedException(); }
-    public static List<string> GetMyGroups() { throw new NotImplementedException(); }
-    public static SortedList<int, IJTXPriority> GetPrioritiesSortedByPriority() { throw new NotImplementedException(); }
-    public static List<string> GetPrivileges() { throw new NotImplementedException(); }
-    public static List<string> GetUserGroupList() { throw new NotImplementedException(); }
-    public static SortedList<string, string> GetUserList() { throw new NotImplementedException(); }
-    public static string GetUsernameFromFullName(string fullName) { throw new NotImplementedException(); }
-    public static SortedList<string, string> GetUsersInMyGroups() { throw new NotImplementedException(); }
-    public static SortedList<string, string> GetUsersInUsersGroups() { throw new NotImplementedException(); }
-    public static bool HasPrivilege(string privilegeName) { throw new NotImplementedException(); }
-    public static void InitializeCache(IJTXDatabase pDatabase) { throw new NotImplementedException(); }
-    public static bool IsValidEditorOfJob(IJTXJob pJob) { throw new NotImplementedException(); }
-  }
-
-  public partial class FieldPair
-  {
-    public FieldPair(object p0, object p1) { }
-    public object Display { get { throw new NotImplementedException(); } }
-    public object Store { get { throw new NotImplementedException(); } }
-  }
-
   public interface IJTXApplication
   {
     IJTXDatabase CurrentDatabase { get; }
   }
 
-  public partial class JobAssignmentTree : TreeView
+  /// <summary>The application object of the map host's panels: the job database they work on.</summary>
+  public class JTXArcMapApplication : IJTXApplication
   {
-    public string AssignedTo { get { throw new NotImplementedException(); } }
-    public jtxAssignmentType AssignmentType { get { throw new NotImplementedException(); } }
-    public void LoadItems(List<string> users, List<string> groups) { throw new NotImplementedException(); }
-    public void SetAssignment(jtxAssignmentType assignmentType, string assignedTo) { throw new NotImplementedException(); }
+    static JTXArcMapApplication s_instance;
+
+    public JTXArcMapApplication(IJTXDatabase pDatabase)
+    {
+      CurrentDatabase = pDatabase;
+    }
+
+    /// <summary>One shared instance per database: a new one when the database differs.</summary>
+    public static IJTXApplication GetInstance(IJTXDatabase pDatabase)
+    {
+      if (s_instance == null || s_instance.CurrentDatabase != pDatabase)
+        s_instance = new JTXArcMapApplication(pDatabase);
+      return s_instance;
+    }
+
+    public IJTXDatabase CurrentDatabase { get; private set; }
   }
 
   public delegate void JobLoaderCallback(IJTXJob job);
 
-  public partial class JobCache
+  /// <summary>Holds a panel's job; LoadCachedJob reads the job again from the database and hands it to the loader.</summary>
+  public class JobCache
   {
-    public JobCache(JobLoaderCallback loader) { }
-    public IJTXJob CachedJob { get { throw new NotImplementedException(); } set { throw new NotImplementedException(); } }
-    public bool IsJobCached { get { throw new NotImplementedException(); } }
-    public void LoadCachedJob() { throw new NotImplementedException(); }
+    readonly JobLoaderCallback m_loader;
+
+    public JobCache(JobLoaderCallback loader)
+    {
+      m_loader = loader;
+    }
+
+    public IJTXJob CachedJob { get; set; }
+
+    public bool IsJobCached { get { return CachedJob != null; } }
+
+    public void LoadCachedJob()
+    {
+      if (CachedJob == null)
+        return;
+      IJTXDatabase db = ConfigurationCache.Database;
+      if (db != null)
+      {
+        IJTXJob fresh = db.JobManager.GetJob(CachedJob.ID);
+        if (fresh != null)
+          CachedJob = fresh;
+      }
+      m_loader(CachedJob);
+    }
   }
 
-  public partial class JobInvalidatedEventArgs : EventArgs
+  /// <summary>A job's assignment as the grid shows it: a user by full name, a group by name.</summary>
+  public class AssignmentDisplay
   {
-    public int InvalidatedJobID { get { throw new NotImplementedException(); } }
+    public AssignmentDisplay(jtxAssignmentType assignmentType, string assignedTo)
+    {
+      AssignmentType = assignmentType;
+      AssignedTo = assignedTo;
+    }
+
+    public string AssignedTo { get; private set; }
+    public jtxAssignmentType AssignmentType { get; private set; }
+
+    public override string ToString()
+    {
+      switch (AssignmentType)
+      {
+        case jtxAssignmentType.jtxAssignmentTypeUser:
+          string fullName;
+          if (ConfigurationCache.IsInitialized && AssignedTo != null && ConfigurationCache.GetUserList().TryGetValue(AssignedTo, out fullName))
+            return fullName;
+          return AssignedTo ?? "";
+        case jtxAssignmentType.jtxAssignmentTypeGroup:
+          return AssignedTo ?? "";
+        default:
+          return JobAssignmentTree.UnassignedText;
+      }
+    }
   }
 
+  public class AuxRecordObject
+  {
+    public AuxRecordObject(IJTXAuxRecord2 auxRecord, string tableAlias, string tableName)
+    {
+      AuxRecord = auxRecord;
+    }
 
-  public partial class JobUpdatedEventArgs : EventArgs
+    public IJTXAuxRecord2 AuxRecord { get; private set; }
+  }
+
+  /// <summary>A table-list entry: the text shown and the value stored.</summary>
+  public class FieldPair
+  {
+    public FieldPair(object display, object store)
+    {
+      Display = display;
+      Store = store;
+    }
+
+    public object Display { get; private set; }
+    public object Store { get; private set; }
+
+    public override string ToString()
+    {
+      return Display == null ? "" : Display.ToString();
+    }
+  }
+
+  /// <summary>Shows a value as text and takes no typed text back, so only an editor can change it.</summary>
+  public class ReadOnlyConverter : TypeConverter
+  {
+    public override bool CanConvertFrom(ITypeDescriptorContext context, Type sourceType)
+    {
+      return false;
+    }
+
+    public override object ConvertTo(ITypeDescriptorContext context, CultureInfo culture, object value, Type destinationType)
+    {
+      if (destinationType == typeof(string))
+        return value == null || value == DBNull.Value ? "" : value.ToString();
+      return base.ConvertTo(context, culture, value, destinationType);
+    }
+  }
+
+  public class JobUpdatedEventArgs : EventArgs
   {
   }
 
-  public partial class JTXArcMapApplication : IJTXApplication
+  public class JobInvalidatedEventArgs : EventArgs
   {
-    public JTXArcMapApplication(IJTXDatabase p0) { }
-    public static IJTXApplication GetInstance(IJTXDatabase pDatabase) { throw new NotImplementedException(); }
-    public IJTXDatabase CurrentDatabase { get { throw new NotImplementedException(); } }
+    public JobInvalidatedEventArgs(int jobID)
+    {
+      InvalidatedJobID = jobID;
+    }
+
+    public int InvalidatedJobID { get; private set; }
+  }
+
+  public class WorkflowUpdatedEventArgs : EventArgs
+  {
+    public WorkflowUpdatedEventArgs(IJTXJob job)
+    {
+      Job = job;
+    }
+
+    public IJTXJob Job { get; private set; }
   }
 
   public delegate void OnJobInvalidatedEventHandler(object sender, JobInvalidatedEventArgs e);
 
   public delegate void OnJobUpdatedEventHandler(object sender, JobUpdatedEventArgs e);
-
-  public partial class ReadOnlyConverter : TypeConverter
-  {
-  }
-
-  public partial class subpanelWorkflow : UserControl
-  {
-    public bool CanAutoRunCurrentStep { get { throw new NotImplementedException(); } }
-    public bool CanCheckCurrentStep { get { throw new NotImplementedException(); } }
-    public bool CanRunCurrentStep { get { throw new NotImplementedException(); } }
-    public bool CanUpdate { get { throw new NotImplementedException(); } }
-    public void Attach(IJTXApplication ipApplication) { throw new NotImplementedException(); }
-    public void AutoRunCurrentStep() { throw new NotImplementedException(); }
-    public void CheckCurrentStep() { throw new NotImplementedException(); }
-    public void InitializeBeforeJobLoad() { throw new NotImplementedException(); }
-    public void PromptSave() { throw new NotImplementedException(); }
-    public void RunCurrentStep() { throw new NotImplementedException(); }
-    public void SetJob(IJTXJob ipJob) { throw new NotImplementedException(); }
-    public event OnJobInvalidatedEventHandler OnJobInvalidated;
-    public event OnJobUpdatedEventHandler OnJobUpdated;
-    public event EventHandler<WorkflowUpdatedEventArgs> OnWorkflowUpdated;
-  }
-
-  public partial class WorkflowUpdatedEventArgs : EventArgs
-  {
-    public IJTXJob Job { get { throw new NotImplementedException(); } }
-  }
-
 }

@@ -7,7 +7,7 @@ using ESRI.ArcGIS.esriSystem;
 
 namespace Hosts
 {
-  public class TaskAssistantExtension : IExtension, IExtensionConfig
+  public class TaskAssistantExtension : IExtension, IExtensionConfig, ESRI.ArcGIS.JTX.Utilities.ITaskAssistant
   {
     public const string ExtensionName = "Task Assistant";
     object m_app;

@@ -1,0 +1,76 @@
+// Stand-in for the job library's map-document utilities: repoints the feature layers of the maps to
+// the job's data workspace (its version), reopening each feature class by name there.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using ESRI.ArcGIS.Carto;
+using ESRI.ArcGIS.Geodatabase;
+
+namespace ESRI.ArcGIS.JTX.CommonUtilities
+{
+  public static class MXDUtilities
+  {
+    /// <summary>
+    /// pMaps is one IMap or an enumeration of them. Every feature layer whose feature class comes
+    /// from the same database as pDataWorkspace (any version) gets that class reopened from
+    /// pDataWorkspace. The workspaces here carry no user, so changeUser alone repoints too;
+    /// fireEvents refreshes each changed map.
+    /// </summary>
+    public static void RepointAllSources(IJTXDatabase2 pDatabase, IJTXJobType pJobType, IWorkspace pDataWorkspace, object pMaps, bool changeVersion, bool changeUser, bool fireEvents)
+    {
+      if (!changeVersion && !changeUser)
+        return;
+      GdbStore target = Store(pDataWorkspace);
+      IFeatureWorkspace featureWorkspace = (IFeatureWorkspace)pDataWorkspace;
+      foreach (IMap map in Maps(pMaps))
+      {
+        bool changed = false;
+        var layers = new List<ILayer>();
+        for (int i = 0; i < map.LayerCount; i++)
+          Collect(map.get_Layer(i), layers);
+        foreach (ILayer layer in layers)
+        {
+          FeatureLayerClass featureLayer = layer as FeatureLayerClass;
+          IDataset dataset = featureLayer == null ? null : featureLayer.FeatureClass as IDataset;
+          if (dataset == null || target == null || Store(dataset.Workspace) != target)
+            continue;
+          featureLayer.FeatureClass = featureWorkspace.OpenFeatureClass(dataset.Name);
+          pDatabase.LogMessage(5, 1000, "Repointed layer " + layer.Name + " to " + ((IVersion)pDataWorkspace).VersionName);
+          changed = true;
+        }
+        IActiveView view = map as IActiveView;
+        if (changed && fireEvents && view != null)
+          view.Refresh();
+      }
+    }
+
+    static IEnumerable<IMap> Maps(object pMaps)
+    {
+      IMap single = pMaps as IMap;
+      if (single != null)
+        return new[] { single };
+      var maps = new List<IMap>();
+      IEnumerable many = pMaps as IEnumerable;
+      if (many != null)
+        foreach (object o in many)
+          if (o is IMap)
+            maps.Add((IMap)o);
+      return maps;
+    }
+
+    static void Collect(ILayer layer, List<ILayer> layers)
+    {
+      layers.Add(layer);
+      ICompositeLayer composite = layer as ICompositeLayer;
+      if (composite != null)
+        for (int i = 0; i < composite.Count; i++)
+          Collect(composite.get_Layer(i), layers);
+    }
+
+    static GdbStore Store(IWorkspace workspace)
+    {
+      GdbWorkspace gdb = workspace as GdbWorkspace;
+      return gdb == null ? null : gdb.Store;
+    }
+  }
+}
