@@ -5,7 +5,9 @@ namespace ESRI.ArcGIS.JTXExt
 {
     /// <summary>
     /// Picks the registered layer whose edits are loaded, or all of them. The caller fills
-    /// cboLayer, shows the form, then reads m_bCancelled, chkAllLayers and cboLayer after it hides.
+    /// cboLayer, shows the form as a dialog, then reads m_bCancelled, chkAllLayers and cboLayer.
+    /// The buttons end the dialog through DialogResult, which closes a modal form without
+    /// disposing it.
     /// </summary>
     public partial class frmChooseLayer : Form
     {
@@ -28,13 +30,13 @@ namespace ESRI.ArcGIS.JTXExt
         private void btnOK_Click(object sender, EventArgs e)
         {
             m_bCancelled = false;
-            Hide();
+            DialogResult = DialogResult.OK;
         }
 
         private void btnCancel_Click(object sender, EventArgs e)
         {
             m_bCancelled = true;
-            Hide();
+            DialogResult = DialogResult.Cancel;
         }
     }
 }

@@ -9,14 +9,16 @@ using ESRI.ArcGIS.JTXUI;
 namespace ESRI.ArcGIS.JTXExt
 {
     /// <summary>
-    /// Lists the jobs that a job query selects. The query is picked with the queryList form, whose
-    /// OnQueryChanged fills the list; double-clicking a job (or Open) loads it in the extension.
+    /// Lists the jobs that a job query selects. The query is picked with the queryList form, shown
+    /// beside this one, whose OnQueryChanged fills the list; double-clicking a job (or Open) loads
+    /// it in the extension.
     /// The columns are the job fields named in QueryFieldNames, headed by QueryFieldDescriptions.
     /// </summary>
     public partial class frmJobListView : Form
     {
         private IJTXExtension m_pJTXExt = null;
         private queryList m_frmQueryList = null;
+        private IJTXApplication m_ipApplication = null;
         private IJTXJobQuery m_ipQuery = null;
         private string[] m_fieldNames;
 
@@ -58,12 +60,9 @@ namespace ESRI.ArcGIS.JTXExt
             if (pDatabase == null)
                 return false;
 
-            if (m_frmQueryList == null)
-            {
-                m_frmQueryList = new queryList();
-                m_frmQueryList.OnQueryChanged += new OnQueryChangedEventHandler(this.queryList_OnQueryChanged);
-            }
-            m_frmQueryList.LoadJobQueries(JTXArcMapApplication.GetInstance(pDatabase));
+            m_ipApplication = JTXArcMapApplication.GetInstance(pDatabase);
+            if (m_frmQueryList != null && !m_frmQueryList.IsDisposed)
+                m_frmQueryList.LoadJobQueries(m_ipApplication);
 
             RefreshJobList();
             return true;
@@ -150,10 +149,22 @@ namespace ESRI.ArcGIS.JTXExt
                 m_pJTXExt.JobID = (int)lvJobs.SelectedItems[0].Tag;
         }
 
+        /// <summary>
+        /// The query form is not modal: its OK raises OnQueryChanged and hides it for the next
+        /// pick. Closing it disposes it, so a new one is made then.
+        /// </summary>
         private void btnSelectQuery_Click(object sender, EventArgs e)
         {
-            // The query form hides itself on OK, which ends the dialog and raises OnQueryChanged.
-            m_frmQueryList.ShowDialog(this);
+            if (m_frmQueryList == null || m_frmQueryList.IsDisposed)
+            {
+                m_frmQueryList = new queryList();
+                m_frmQueryList.OnQueryChanged += new OnQueryChangedEventHandler(this.queryList_OnQueryChanged);
+                m_frmQueryList.LoadJobQueries(m_ipApplication);
+            }
+            if (m_frmQueryList.Visible)
+                m_frmQueryList.Activate();
+            else
+                m_frmQueryList.Show(this);
         }
 
         private void btnRefresh_Click(object sender, EventArgs e)
