@@ -54,7 +54,7 @@ namespace Tests
       Builder.AddGroupMember("Editors", Environment.UserName);
       Builder.AddPriority("Normal", 0);
       Builder.AddStatus("Created");
-      Builder.AddActivityType("Comment", "[COMMENT]");
+      Builder.AddActivityType("Comment", "Comment by [USER]");
       JobTypeID = Builder.AddJobType("Edit", null, true);
       Builder.AddStep(JobTypeID, "Define AOI", jtxStepDescriptionType.jtxStepDescriptionTypeHTMLContent, "<p>Draw the area</p>", null);
       Builder.AddStep(JobTypeID, "Edit data", jtxStepDescriptionType.jtxStepDescriptionTypeHTMLContent, "<p>Edit the data</p>", null);

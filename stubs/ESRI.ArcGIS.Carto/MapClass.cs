@@ -73,9 +73,13 @@ namespace ESRI.ArcGIS.Carto
     public IGeometry ClipGeometry { get; set; }
     public int LayerCount { get { return m_layers.Count; } }
 
+    /// <summary>Adds the layer on top; a map without a spatial reference takes its feature class's.</summary>
     public void AddLayer(ILayer Layer)
     {
       m_layers.Insert(0, Layer);
+      IFeatureLayer featureLayer = Layer as IFeatureLayer;
+      if (SpatialReference == null && featureLayer != null && featureLayer.FeatureClass is Geodatabase.IGeoDataset)
+        SpatialReference = ((Geodatabase.IGeoDataset)featureLayer.FeatureClass).SpatialReference;
     }
 
     public void DeleteLayer(ILayer Layer)

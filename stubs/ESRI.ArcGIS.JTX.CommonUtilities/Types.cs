@@ -6,7 +6,7 @@ namespace ESRI.ArcGIS.JTX.CommonUtilities
 {
   public static class Constants
   {
-    public static readonly DateTime NullDate = DateTime.MinValue;
+    public static readonly DateTime NullDate = new DateTime(1899, 12, 30);
     public const string ACTTYPE_ASSIGN_JOB = "ACTTYPE_ASSIGN_JOB";
     public const string ACTTYPE_UPDATE_EXT_PROPS = "ACTTYPE_UPDATE_EXT_PROPS";
     public const string ACTTYPE_UPDATE_PROPS = "ACTTYPE_UPDATE_PROPS";

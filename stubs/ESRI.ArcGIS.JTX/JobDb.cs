@@ -53,7 +53,7 @@ namespace ESRI.ArcGIS.JTX
     };
 
     /// <summary>The day the job tables treat as "no date" (an OLE date of zero).</summary>
-    public static readonly DateTime NullDate = new DateTime(1899, 12, 30);
+    public static readonly DateTime NullDate = CommonUtilities.Constants.NullDate;
 
     public readonly GdbStore Store;
     public readonly string FilePath;
