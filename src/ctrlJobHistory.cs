@@ -251,7 +251,8 @@ namespace ESRI.ArcGIS.JTXExt
                     for (int k = 0; k < count; k++)
                     {
                         IJTXActivityRecord record2 = list[k];
-                        IJTXActivityType type = ConfigurationCache.GetActivityTypeIDs()[record2.ActivityTypeID];
+                        IJTXActivityType type;
+                        ConfigurationCache.GetActivityTypeIDs().TryGetValue(record2.ActivityTypeID, out type);
                         string day = this.GetDay(record2);
                         // Records whose activity type is not found are left out of the tree.
                         if (type != null)

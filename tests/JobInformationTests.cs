@@ -1,0 +1,401 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Data;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using ESRI.ArcGIS.Geodatabase;
+using ESRI.ArcGIS.JTX;
+using ESRI.ArcGIS.JTX.CommonUtilities;
+using ESRI.ArcGIS.JTXExt;
+using ESRI.ArcGIS.JTXExt.DockableWindows;
+using ESRI.ArcGIS.JTXUI;
+using Hosts;
+using Xunit;
+using R = ESRI.ArcGIS.JTXExt.Properties.Resources;
+
+namespace Tests
+{
+  /// <summary>
+  /// The map host over the fixture's job database, with the extension and the plug-in's two job
+  /// windows; setup adds data before the host starts.
+  /// </summary>
+  class MapSession : IDisposable
+  {
+    public readonly Fixture F = new Fixture();
+    public readonly MapApplication Host;
+    public readonly JTXExtension Ext;
+    public readonly JobPropsDockWin Info;
+    public readonly WorkflowWindow Workflow;
+    public IJTXDatabase Db { get { return (IJTXDatabase)F.Database; } }
+
+    public MapSession(Action<MapSession> setup = null)
+    {
+      if (setup != null)
+        setup(this);
+      // The configuration cache is process-wide: read this test's database as a fresh program would.
+      ConfigurationCache.InitializeCache(Db);
+      Host = new MapApplication(Path.Combine(F.Folder, "Normal.mxt"));
+      Ext = Host.Extensions.OfType<JTXExtension>().Single();
+      Info = Host.DockableWindows.Select(w => w.Definition).OfType<JobPropsDockWin>().Single();
+      Workflow = Host.DockableWindows.Select(w => w.Definition).OfType<WorkflowWindow>().Single();
+    }
+
+    public GdbStore JobStore { get { return GdbStore.Open(Path.Combine(F.Folder, "jobs.jtx.xml")); } }
+
+    public IJTXJob Job(int id)
+    {
+      return Db.JobManager.GetJob(id);
+    }
+
+    public List<string> Open(int jobID)
+    {
+      return Modal.Run(() => Ext.JobID = jobID);
+    }
+
+    /// <summary>Takes privileges away from the user's group.</summary>
+    public void Revoke(params string[] privileges)
+    {
+      DataTable t = JobStore.GetTable(GdbStore.DefaultVersion, "JTX_GROUP_PRIVILEGES");
+      foreach (DataRow r in t.Rows.Cast<DataRow>().Where(r => privileges.Contains((string)r["PRIVILEGE"])).ToList())
+        t.Rows.Remove(r);
+      JobStore.Save();
+    }
+
+    public static T Get<T>(object owner, string field)
+    {
+      for (Type t = owner.GetType(); t != null; t = t.BaseType)
+      {
+        FieldInfo f = t.GetField(field, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance);
+        if (f != null)
+          return (T)f.GetValue(owner);
+      }
+      throw new MissingFieldException(owner.GetType().Name, field);
+    }
+
+    /// <summary>Clicks a button or toolbar button of a control (it must be enabled).</summary>
+    public static List<string> Click(object owner, string field, Action<Form> answer = null)
+    {
+      object b = Get<object>(owner, field);
+      var item = b as ToolStripItem;
+      Assert.True(item != null ? item.Enabled : ((Control)b).Enabled, field + " is disabled");
+      return Modal.Run(() =>
+      {
+        if (item != null)
+          item.PerformClick();
+        else
+          typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(b, new object[] { EventArgs.Empty });
+      }, answer);
+    }
+
+    public void Dispose()
+    {
+      Host.Shutdown();
+      F.Dispose();
+    }
+  }
+
+  public class JobInformationTests
+  {
+    static ctrlJobInformation InfoCtrl(MapSession s) { return MapSession.Get<ctrlJobInformation>(s.Info, "jobInfoCtrl"); }
+
+    static T Tab<T>(MapSession s, string name) { return MapSession.Get<T>(InfoCtrl(s), name); }
+
+    static PropertyGrid Grid(MapSession s) { return MapSession.Get<PropertyGrid>(Tab<ctrlJobProperties>(s, "ctrlProp"), "pgProps"); }
+
+    static PropertyDescriptor Prop(MapSession s, string label)
+    {
+      PropertyDescriptor pd = TypeDescriptor.GetProperties(Grid(s).SelectedObject)[label];
+      Assert.True(pd != null, label + " is not in the grid");
+      return pd;
+    }
+
+    static object Value(MapSession s, string label)
+    {
+      return Prop(s, label).GetValue(Grid(s).SelectedObject);
+    }
+
+    /// <summary>Sets a property as the grid does (a listed value is picked by its text) and raises its PropertyValueChanged.</summary>
+    static List<string> Edit(MapSession s, string label, object value)
+    {
+      PropertyGrid grid = Grid(s);
+      PropertyDescriptor pd = Prop(s, label);
+      Assert.False(pd.IsReadOnly, label + " is read-only");
+      if (pd.Converter != null && pd.Converter.GetStandardValuesSupported())
+        value = pd.Converter.GetStandardValues().Cast<object>().Single(v => v.ToString() == value.ToString());
+      object old = pd.GetValue(grid.SelectedObject);
+      pd.SetValue(grid.SelectedObject, value);
+      GridItem root = grid.SelectedGridItem;
+      while (root.Parent != null)
+        root = root.Parent;
+      GridItem item = Items(root).First(i => i.Label == label && i.PropertyDescriptor is CustomPropertyDescriptor);
+      return Modal.Run(() => typeof(PropertyGrid).GetMethod("OnPropertyValueChanged", BindingFlags.NonPublic | BindingFlags.Instance)
+        .Invoke(grid, new object[] { new PropertyValueChangedEventArgs(item, old) }));
+    }
+
+    static IEnumerable<GridItem> Items(GridItem item)
+    {
+      return new[] { item }.Concat(item.GridItems.Cast<GridItem>().SelectMany(Items));
+    }
+
+    [Fact]
+    public void JobInformationWindowShowsEditsAndSavesTheJob()
+    {
+      using (var s = new MapSession())
+      {
+        Assert.False(s.Info.Enabled);
+        Assert.Empty(s.Open(s.F.JobID));
+        Assert.True(s.Info.Enabled);
+        Assert.Equal("Job one", Value(s, R.JobName));
+        Assert.Equal("Edit", Value(s, R.JobType));
+        Assert.Empty(Edit(s, R.JobName, "Job renamed"));
+        Assert.Empty(MapSession.Click(s.Info, "saveButton"));
+        Assert.Equal("Job renamed", s.Job(s.F.JobID).Name);
+
+        MapSession.Click(s.Info, "jobNotesButton");
+        var notes = Tab<ctrlNotes>(s, "ctrlNotes");
+        Assert.True(notes.Visible);
+        MapSession.Get<RichTextBox>(notes, "textBox_notes").Text = "Check the hydrants";
+        Assert.Empty(MapSession.Click(s.Info, "saveButton"));
+        Assert.Equal("Check the hydrants", s.Job(s.F.JobID).Notes);
+        Assert.False(notes.CanSave);
+      }
+    }
+
+    [Fact]
+    public void HistoryGroupsRecordsByDayOldestFirstAndShowsANewComment()
+    {
+      using (var s = new MapSession())
+      {
+        DataTable activity = s.JobStore.GetTable(GdbStore.DefaultVersion, "JTX_ACTIVITY");
+        int comment = s.Db.ConfigurationManager.GetActivityType("Comment").ID;
+        activity.Rows.Add(1, s.F.JobID, comment, Environment.UserName, DateTime.UtcNow.AddDays(-70), "Old note", "");
+        activity.Rows.Add(2, s.F.JobID, 99, Environment.UserName, DateTime.UtcNow.AddDays(-70), "Unknown type", "");
+        s.JobStore.Save();
+        s.Open(s.F.JobID);
+        Assert.Empty(MapSession.Click(s.Info, "jobHistoryButton"));
+        Assert.False(MapSession.Get<ToolStripButton>(s.Info, "saveButton").Enabled);
+        var history = Tab<ctrlJobHistory>(s, "ctrlHistory");
+        TreeView tree = MapSession.Get<TreeView>(history, "jobHistoryTree");
+        Assert.Equal(new[] { R.JobHistoryGroupOlder }, tree.Nodes.Cast<TreeNode>().Select(n => n.Text));
+        Assert.StartsWith("Message: Old note [", tree.Nodes[0].Nodes[0].Nodes[0].Text);
+
+        var texts = MapSession.Click(history, "addcommentButton", form =>
+        {
+          MapSession.Get<TextBox>(form, "txtComment").Text = "  Looks good ";
+          MapSession.Get<Button>(form, "btnOK").PerformClick();
+        });
+        Assert.Single(texts);
+        Assert.Equal(new[] { R.JobHistoryGroupOlder, R.JobHistoryGroupToday }, tree.Nodes.Cast<TreeNode>().Select(n => n.Text));
+        Assert.Equal("Comment(Test User)", tree.Nodes[1].Nodes[0].Text);
+        Assert.StartsWith("Message: Comment by " + Environment.UserName + ": Looks good [", tree.Nodes[1].Nodes[0].Nodes[0].Text);
+      }
+    }
+
+    [Fact]
+    public void AttachmentsAreAddedOpenedAndRemoved()
+    {
+      using (var s = new MapSession())
+      {
+        string file = Path.Combine(s.F.Folder, "plan.txt");
+        File.WriteAllText(file, "the plan");
+        s.Open(s.F.JobID);
+        MapSession.Click(s.Info, "jobAttachButton");
+        var attachments = Tab<ctrlJobAttachments>(s, "ctrlAttachments");
+        ListView list = MapSession.Get<ListView>(attachments, "lvAttachments");
+        TextBox reference = MapSession.Get<TextBox>(attachments, "txtReference");
+        MapSession.Get<RadioButton>(attachments, "rdoInDB").Checked = true;
+        reference.Text = Path.Combine(s.F.Folder, "missing.txt");
+        Assert.Equal(new[] { R.ManageAttachments + ": " + R.AttachmentNotExist + Environment.NewLine + reference.Text },
+          MapSession.Click(attachments, "btnAdd"));
+        reference.Text = file;
+        Assert.Empty(MapSession.Click(attachments, "btnAdd"));
+        Assert.Equal("plan.txt", list.Items[0].Text);
+        Assert.Equal(R.InDB, list.Items[0].SubItems[1].Text);
+        IJTXAttachment stored = ((IJTXJobAttachments)s.Job(s.F.JobID)).Attachments[0];
+        Assert.Equal("plan.txt", stored.FileReference);
+
+        File.Delete(file);
+        list.Items[0].Selected = true;
+        MapSession.Click(attachments, "btnOpen");
+        Assert.Equal("the plan", File.ReadAllText(Path.Combine(Path.GetTempPath(), "JobAttachment_" + stored.ID, "plan.txt")));
+        MapSession.Click(attachments, "btnRemove");
+        Assert.Empty(list.Items);
+        Assert.Equal(0, ((IJTXJobAttachments)s.Job(s.F.JobID)).Attachments.Count);
+      }
+    }
+
+    [Fact]
+    public void StepDescriptionShowsTheCurrentStepRunsItAndTheWorkflowWindowFollows()
+    {
+      using (var s = new MapSession())
+      {
+        s.Open(s.F.JobID);
+        MapSession.Click(s.Info, "jobStepDescriptionButton");
+        var step = Tab<ctrlStepDescription>(s, "ctrlStepDescription");
+        ComboBox steps = MapSession.Get<ComboBox>(step, "comboBox_currentSteps");
+        Assert.Equal("Define AOI", steps.Text);
+        MapSession.Click(step, "runButton");
+        Assert.Equal("Edit data", steps.Text);
+        MapSession.Click(step, "checkButton");
+        Assert.Equal("QC", steps.Text);
+        Assert.Equal(jtxJobStage.jtxJobStageWorking, s.Job(s.F.JobID).Stage);
+        ListView panel = MapSession.Get<ListView>(s.Workflow.WorkflowPanel, "m_steps");
+        Assert.Equal("QC", panel.Items.Cast<ListViewItem>().Single(i => i.SubItems[1].Text == "Current").Text);
+      }
+    }
+
+    /// <summary>An extended-property table "JOB_EXTRA" of the job type: a required text, a date, a
+    /// domain list, a table list over STREETS and a hidden field.</summary>
+    static void AddExtendedProperties(MapSession s)
+    {
+      GdbStore store = s.JobStore;
+      store.AddCodedValue("KINDS", esriFieldType.esriFieldTypeString, "R", "Repair");
+      store.AddCodedValue("KINDS", esriFieldType.esriFieldTypeString, "N", "New");
+      DataTable streets = store.CreateTable(GdbStore.DefaultVersion, "STREETS");
+      streets.Columns.Add("OBJECTID", typeof(int));
+      streets.Columns.Add("NAME", typeof(string));
+      streets.Columns.Add("CODE", typeof(int));
+      streets.Rows.Add(1, "Main St", 7);
+      streets.Rows.Add(2, "High St", 9);
+      store.Save();
+      JTXDatabaseBuilder b = s.F.Builder;
+      b.AddExtendedPropertyTable(s.F.JobTypeID, "JOB_EXTRA", "Extra");
+      b.AddExtendedProperty("JOB_EXTRA", "CONTRACTOR", typeof(string), "Contractor", jtxExtendedPropertiesDisplayType.jtxExtendedPropertiesDisplayTypeTextBox, 1, true, true, true);
+      b.AddExtendedProperty("JOB_EXTRA", "INSPECTED", typeof(DateTime), "Inspected", jtxExtendedPropertiesDisplayType.jtxExtendedPropertiesDisplayTypeDate, 2, false, true, true);
+      b.AddExtendedProperty("JOB_EXTRA", "KIND", typeof(string), "Kind", jtxExtendedPropertiesDisplayType.jtxExtendedPropertiesDisplayTypeDomainList, 3, false, true, true, "KINDS");
+      b.AddExtendedProperty("JOB_EXTRA", "STREET", typeof(int), "Street", jtxExtendedPropertiesDisplayType.jtxExtendedPropertiesDisplayTypeTableList, 4, false, true, true, "", "STREETS", "NAME", "CODE");
+      b.AddExtendedProperty("JOB_EXTRA", "SECRET", typeof(string), "Secret", jtxExtendedPropertiesDisplayType.jtxExtendedPropertiesDisplayTypeTextBox, 0, false, false, true);
+    }
+
+    [Fact]
+    public void ExtendedPropertiesAreShownEditedAndSavedAndARequiredOneLeftEmptyIsRefused()
+    {
+      using (var s = new MapSession(AddExtendedProperties))
+      {
+        s.Open(s.F.JobID);
+        Assert.Null(TypeDescriptor.GetProperties(Grid(s).SelectedObject)["Secret"]);
+        Assert.Equal("", Value(s, "*Contractor"));
+        Assert.Equal(new DateTime(0), Value(s, "Inspected"));
+        Edit(s, "Kind", "Repair");
+        Edit(s, "Street", "Main St");
+        Edit(s, "Inspected", new DateTime(2024, 5, 6));
+        Assert.Equal(new[] { R.Error + ": " + R.ExtPropFieldsRequiredError }, MapSession.Click(s.Info, "saveButton"));
+        DataRow row = s.JobStore.GetTable(GdbStore.DefaultVersion, "JOB_EXTRA").Rows[0];
+        Assert.Equal(DBNull.Value, row["KIND"]);
+
+        Edit(s, "*Contractor", "ACME");
+        Assert.Empty(MapSession.Click(s.Info, "saveButton"));
+        Assert.Equal("ACME", row["CONTRACTOR"]);
+        Assert.Equal("R", row["KIND"]);
+        Assert.Equal(7, row["STREET"]);
+        Assert.Equal(new DateTime(2024, 5, 6), ((DateTime)row["INSPECTED"]).ToLocalTime());
+        Assert.Equal("Repair", Value(s, "Kind"));
+        Assert.Equal("Main St", Value(s, "Street"));
+        Assert.False(Tab<ctrlJobProperties>(s, "ctrlProp").CanSave);
+      }
+    }
+
+    [Fact]
+    public void AHeldJobsExtendedPropertiesNotesAndCommentsAreReadOnlyWithoutTheHeldJobPrivileges()
+    {
+      using (var s = new MapSession(m =>
+      {
+        AddExtendedProperties(m);
+        m.F.Builder.AddHold(m.F.JobID, "Parts", "Waiting for parts");
+        m.Revoke(Constants.PRIV_CAN_UPDATE_PROPS_FOR_HELD_JOBS, Constants.PRIV_CAN_ADD_COMMENTS_FOR_HELD_JOBS);
+      }))
+      {
+        s.Open(s.F.JobID);
+        Assert.True(Prop(s, "*Contractor").IsReadOnly);
+        Assert.False(Prop(s, R.JobName).IsReadOnly);
+        MapSession.Click(s.Info, "jobNotesButton");
+        Assert.True(MapSession.Get<RichTextBox>(Tab<ctrlNotes>(s, "ctrlNotes"), "textBox_notes").ReadOnly);
+        MapSession.Click(s.Info, "jobHistoryButton");
+        Assert.False(MapSession.Get<Button>(Tab<ctrlJobHistory>(s, "ctrlHistory"), "addcommentButton").Enabled);
+      }
+    }
+
+    [Fact]
+    public void AJobAnotherUserOwnsWorksOnAndHoldsIsReadOnlyInEveryTab()
+    {
+      using (var s = new MapSession(m =>
+      {
+        m.F.Builder.AddUser("other", "Other User");
+        var job = (IJTXJob2)m.Job(m.F.JobID);
+        job.OwnedBy = "other";
+        job.AssignedType = jtxAssignmentType.jtxAssignmentTypeUser;
+        job.AssignedTo = "other";
+        job.Store();
+        m.F.Builder.SetJobUnavailable(m.F.JobID, "other");
+      }))
+      {
+        s.Open(s.F.JobID);
+        Assert.True(Prop(s, R.JobName).IsReadOnly);
+        Assert.Equal("Other User", Value(s, R.OwnedBy));
+        Assert.False(MapSession.Get<ToolStripButton>(s.Info, "saveButton").Enabled);
+        MapSession.Click(s.Info, "jobNotesButton");
+        Assert.True(MapSession.Get<RichTextBox>(Tab<ctrlNotes>(s, "ctrlNotes"), "textBox_notes").ReadOnly);
+        MapSession.Click(s.Info, "jobAttachButton");
+        Assert.False(MapSession.Get<GroupBox>(Tab<ctrlJobAttachments>(s, "ctrlAttachments"), "grpAdd").Enabled);
+        MapSession.Click(s.Info, "jobStepDescriptionButton");
+        var step = Tab<ctrlStepDescription>(s, "ctrlStepDescription");
+        Assert.False(MapSession.Get<Button>(step, "runButton").Enabled || MapSession.Get<Button>(step, "checkButton").Enabled);
+      }
+    }
+
+    [Fact]
+    public void OnlyAnAllowedUserReassignsAndTheReassignmentIsLogged()
+    {
+      IJTXJob2 mine = null;
+      using (var s = new MapSession(m =>
+      {
+        m.F.Builder.AddUser("other", "Other User");
+        m.F.Builder.AddActivityType(Constants.ACTTYPE_ASSIGN_JOB, "Assigned to [ASSIGNED_TO] ([OVERRIDE_ASSIGNED_MODE])");
+        m.Revoke(Constants.PRIV_ASSIGN_ANY_JOB, Constants.PRIV_GROUP_JOB_ASSIGN);
+        var other = (IJTXJob2)m.Job(m.F.JobID);
+        other.AssignedType = jtxAssignmentType.jtxAssignmentTypeUser;
+        other.AssignedTo = "other";
+        other.Store();
+        mine = m.F.Builder.AddJob(m.F.JobTypeID, "Job two");
+        mine.AssignedType = jtxAssignmentType.jtxAssignmentTypeUser;
+        mine.AssignedTo = Environment.UserName;
+        mine.Store();
+      }))
+      {
+        s.Open(s.F.JobID);
+        Assert.True(Prop(s, R.AssignedTo).IsReadOnly);
+
+        s.Open(mine.ID);
+        Edit(s, R.AssignedTo, new AssignmentDisplay(jtxAssignmentType.jtxAssignmentTypeGroup, "Editors"));
+        Assert.Empty(MapSession.Click(s.Info, "saveButton"));
+        IJTXJob saved = s.Job(mine.ID);
+        Assert.Equal(jtxAssignmentType.jtxAssignmentTypeGroup, saved.AssignedType);
+        Assert.Equal("Editors", saved.AssignedTo);
+        Assert.Equal("Assigned to Editors (" + Constants.OVERRIDE_ASSIGNED_MODE_MANU + ")", saved.Activities[0].Message);
+      }
+    }
+
+    [Fact]
+    public void ChangingJobPromptsForUnsavedEditsAndRefreshReloadsTheJob()
+    {
+      using (var s = new MapSession())
+      {
+        IJTXJob2 two = s.F.Builder.AddJob(s.F.JobTypeID, "Job two");
+        s.Open(s.F.JobID);
+        Edit(s, R.JobName, "Not saved");
+        Assert.Equal(new[] { R.SaveJobCaption + ": " + R.SaveJobPrompt }, s.Open(two.ID));
+        Assert.Equal("Job one", s.Job(s.F.JobID).Name);
+        Assert.Equal("Job two", Value(s, R.JobName));
+
+        var elsewhere = (IJTXJob2)s.Job(two.ID);
+        elsewhere.Description = "Changed elsewhere";
+        elsewhere.Store();
+        Assert.Empty(MapSession.Click(s.Info, "refreshButton"));
+        Assert.Equal("Changed elsewhere", Value(s, R.Description));
+      }
+    }
+  }
+}
