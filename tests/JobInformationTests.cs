@@ -2,10 +2,13 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Data;
+using System.Drawing.Design;
 using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
+using ESRI.ArcGIS.ArcMapUI;
+using ESRI.ArcGIS.Carto;
 using ESRI.ArcGIS.Geodatabase;
 using ESRI.ArcGIS.JTX;
 using ESRI.ArcGIS.JTX.CommonUtilities;
@@ -123,21 +126,39 @@ namespace Tests
       PropertyGrid grid = Grid(s);
       PropertyDescriptor pd = Prop(s, label);
       Assert.False(pd.IsReadOnly, label + " is read-only");
-      if (pd.Converter != null && pd.Converter.GetStandardValuesSupported())
-        value = pd.Converter.GetStandardValues().Cast<object>().Single(v => v.ToString() == value.ToString());
       object old = pd.GetValue(grid.SelectedObject);
+      var editor = pd.GetEditor(typeof(UITypeEditor)) as UITypeEditor;
+      if (editor != null && editor.GetEditStyle() == UITypeEditorEditStyle.Modal)
+      {
+        string text = value.ToString();
+        Modal.Run(() => value = editor.EditValue(null, null, old), form =>
+        {
+          ListBox list = form.Controls.OfType<ListBox>().Single();
+          list.SelectedItem = list.Items.Cast<object>().Single(i => i.ToString() == text);
+          form.DialogResult = DialogResult.OK;
+        });
+      }
+      else if (pd.Converter != null && pd.Converter.GetStandardValuesSupported())
+        value = pd.Converter.GetStandardValues().Cast<object>().Single(v => v.ToString() == value.ToString());
       pd.SetValue(grid.SelectedObject, value);
-      GridItem root = grid.SelectedGridItem;
-      while (root.Parent != null)
-        root = root.Parent;
-      GridItem item = Items(root).First(i => i.Label == label && i.PropertyDescriptor is CustomPropertyDescriptor);
+      // The grid's own item is not used: mono's grid leaves out a category named like one of its properties.
       return Modal.Run(() => typeof(PropertyGrid).GetMethod("OnPropertyValueChanged", BindingFlags.NonPublic | BindingFlags.Instance)
-        .Invoke(grid, new object[] { new PropertyValueChangedEventArgs(item, old) }));
+        .Invoke(grid, new object[] { new PropertyValueChangedEventArgs(new Item(pd, value), old) }));
     }
 
-    static IEnumerable<GridItem> Items(GridItem item)
+    /// <summary>The grid's item of a property, as its value-changed event hands it on.</summary>
+    class Item : GridItem
     {
-      return new[] { item }.Concat(item.GridItems.Cast<GridItem>().SelectMany(Items));
+      readonly PropertyDescriptor m_pd;
+      readonly object m_value;
+      public Item(PropertyDescriptor pd, object value) { m_pd = pd; m_value = value; }
+      public override GridItemCollection GridItems { get { return null; } }
+      public override GridItemType GridItemType { get { return GridItemType.Property; } }
+      public override string Label { get { return m_pd.DisplayName; } }
+      public override GridItem Parent { get { return null; } }
+      public override PropertyDescriptor PropertyDescriptor { get { return m_pd; } }
+      public override object Value { get { return m_value; } }
+      public override bool Select() { return false; }
     }
 
     [Fact]
@@ -395,6 +416,45 @@ namespace Tests
         elsewhere.Store();
         Assert.Empty(MapSession.Click(s.Info, "refreshButton"));
         Assert.Equal("Changed elsewhere", Value(s, R.Description));
+      }
+    }
+
+    [Fact]
+    public void DataWorkspaceAndVersionAreChosenWhileTheMapIsEmptyAndSaved()
+    {
+      using (var s = new MapSession(m =>
+      {
+        GdbStore data = GdbStore.Open(m.F.GdbPath);
+        data.CreateVersion("JOB_ALT", m.F.JobVersion);
+        data.Save();
+        string other = Path.Combine(m.F.Folder, "other.gdb.xml");
+        GdbStore.Open(other).Save();
+        m.F.Builder.AddDataWorkspace("Other", other, null);
+      }))
+      {
+        s.Open(s.F.JobID);
+        Assert.Equal(s.F.JobVersion, Value(s, R.Version));
+        Assert.True(Prop(s, R.ParentVersion).IsReadOnly);
+        Edit(s, R.Version, "JOB_ALT");
+        Assert.Equal(s.F.JobVersion, Value(s, R.ParentVersion));
+        Assert.Empty(MapSession.Click(s.Info, "saveButton"));
+        var job = (IJTXJob2)s.Job(s.F.JobID);
+        Assert.Equal("JOB_ALT", job.VersionName);
+        Assert.Equal(s.F.JobVersion, job.ParentVersion);
+
+        Edit(s, R.DataWorkspace, "Other");
+        Assert.Equal(R.VersionNotExist, Value(s, R.Version));
+        Assert.False(Prop(s, R.ParentVersion).IsReadOnly);
+        Assert.Empty(MapSession.Click(s.Info, "saveButton"));
+        job = (IJTXJob2)s.Job(s.F.JobID);
+        Assert.Equal("Other", job.ActiveDatabase.Name);
+        Assert.Equal("JOB_ALT", job.VersionName);
+
+        var hydrants = ((IFeatureWorkspace)s.F.Database.GetDataWorkspace(s.F.DataWorkspaceID, null)).OpenFeatureClass("HYDRANTS");
+        ((IMxDocument)s.Host.Document).FocusMap.AddLayer(new FeatureLayerClass { Name = "Hydrants", FeatureClass = hydrants });
+        MapSession.Click(s.Info, "refreshButton");
+        Assert.True(Prop(s, R.DataWorkspace).IsReadOnly);
+        Assert.True(Prop(s, R.Version).IsReadOnly);
       }
     }
   }

@@ -78,14 +78,16 @@ namespace ESRI.ArcGIS.JTXUI
     }
   }
 
-  /// <summary>Picks one of the job database's data workspaces by name.</summary>
+  /// <summary>Picks one of the job database's data workspaces by name and makes it the job's (stored with the job).</summary>
   public class BrowseDataWorkSpace : ModalEditor
   {
     readonly IJTXDatabase2 m_db;
+    readonly IJTXJob m_job;
 
     public BrowseDataWorkSpace(IJTXDatabase2 pDatabase, IJTXDataWorkspaceName pDataWSName, IJTXJob pJob)
     {
       m_db = pDatabase;
+      m_job = pJob;
     }
 
     public override object EditValue(ITypeDescriptorContext context, IServiceProvider provider, object value)
@@ -94,7 +96,11 @@ namespace ESRI.ArcGIS.JTXUI
       IJTXDataWorkspaceNameSet set = m_db.GetDataWorkspaceNames(null);
       for (int i = 0; i < set.Count; i++)
         names.Add(set[i].Name);
-      return PickListForm.Pick(provider, "Data Workspace", names, value);
+      object chosen = PickListForm.Pick(provider, "Data Workspace", names, value);
+      int index = names.IndexOf(chosen);
+      if (index >= 0 && m_job is IJTXJob2)
+        ((IJTXJob2)m_job).ActiveDatabase = set[index];
+      return chosen;
     }
   }
 
