@@ -1502,7 +1502,7 @@ namespace ESRI.ArcGIS.JTXExt
 
           // Both files get the same GUID name with different extensions, so the style goes with
           // the workflow. The files are left in the temp folder afterwards.
-          string tempfolder = System.Environment.GetEnvironmentVariable("TMP");
+          string tempfolder = System.IO.Path.GetTempPath();
           string workflowXML = record.WorkflowXML;
           string styleXML = record.StyleXML;
           string tempWorkflowFileName = System.Guid.NewGuid().ToString() + ".xml";
