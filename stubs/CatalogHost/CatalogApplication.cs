@@ -86,8 +86,19 @@ namespace CatalogHost
       }
     }
 
-    public void Show() { MainForm.Show(); }
-    public void Run() { Application.Run(MainForm); }
+    /// <summary>Shows the window with the root objects expanded.</summary>
+    public void Show()
+    {
+      foreach (TreeNode root in Tree.Nodes)
+        root.Expand();
+      MainForm.Show();
+    }
+
+    public void Run()
+    {
+      Show();
+      Application.Run(MainForm);
+    }
 
     #region Tree
 

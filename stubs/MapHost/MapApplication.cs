@@ -157,14 +157,17 @@ namespace Hosts
     public ITool CurrentTool { get; private set; }
 
     /// <summary>Shows the window and runs its message loop until the host shuts down.</summary>
+    /// <summary>Shows the window, with every dockable window open, until the host shuts down.</summary>
     public void Run()
     {
-      m_refreshTimer.Start();
+      Show();
       Application.Run(m_form);
     }
 
     public void Show()
     {
+      foreach (DockableWindow w in DockableWindows)
+        w.Show(true);
       m_refreshTimer.Start();
       m_form.Show();
     }
