@@ -412,7 +412,9 @@ namespace ESRI.ArcGIS.JTXExt
 					
 				}
 			}
-			
+			// No transaction had a shape to draw: the callers report that for a null layer.
+			if (!bMatches)
+				return null;
 
 			IGroupLayer pFDOGroupLayer = new GroupLayerClass();
 			pFDOGroupLayer.Name = sLayerName;

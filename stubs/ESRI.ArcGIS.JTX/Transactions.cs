@@ -117,10 +117,10 @@ namespace ESRI.ArcGIS.JTX
     public void CreateGDBHistorySession2(int jobID, string dataWorkspaceID, IWorkspace pWorkspace, DateTime archiveTime, IStringArray modifiedClasses)
     {
       IVersion version = pWorkspace as IVersion;
-      IEnumerable classes = modifiedClasses as IEnumerable;
+      var classes = modifiedClasses == null ? null : Enumerable.Range(0, modifiedClasses.Count).Select(modifiedClasses.get_Element);
       Db.Insert("JTX_GDB_HISTORY_SESSIONS", "JOB_ID", jobID, "DATA_WORKSPACE_ID", dataWorkspaceID,
         "VERSION_NAME", version == null ? null : version.VersionName, "ARCHIVE_TIME", archiveTime, "USER_NAME", JobDb.CurrentUser,
-        "MODIFIED_CLASSES", classes == null ? null : string.Join(",", classes.Cast<object>()));
+        "MODIFIED_CLASSES", classes == null ? null : string.Join(",", classes));
     }
   }
 
