@@ -78,6 +78,8 @@ namespace Tests
       IFeatureWorkspace data = (IFeatureWorkspace)Database.GetDataWorkspace(DataWorkspaceID, null);
       ((IJTXConfigurationEdit2)((IJTXDatabase)Database).ConfigurationManager).RegisterLayerForTransactions2(
         (IObjectClass)data.OpenFeatureClass("HYDRANTS"), "OBJECTID", DataWorkspaceID, true, true, true);
+      // Each fixture stands for a new run of the program, whose first read fills the process's cache.
+      ESRI.ArcGIS.JTXUI.ConfigurationCache.InitializeCache(Builder.Database);
     }
 
     public IJTXDatabase2 Database

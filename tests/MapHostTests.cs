@@ -27,11 +27,8 @@ namespace Tests
       public void JobChanged(IJTXJob job) { Jobs.Add(job.ID); }
     }
 
-    /// <summary>The map host on the fixture's database; the configuration cache is the process's, so it is
-    /// pointed at this database as the program's first read would.</summary>
     static MapApplication Host(Fixture f)
     {
-      ESRI.ArcGIS.JTXUI.ConfigurationCache.InitializeCache(f.Builder.Database);
       return new MapApplication(Path.Combine(f.Folder, "Normal.mxt"));
     }
 
