@@ -45,6 +45,9 @@ namespace ESRI.ArcGIS.JTXExt
 				frmJTXConnection frm = new ESRI.ArcGIS.JTXUI.Forms.frmJTXConnection();
 				string sConnName = pGxJtxDB.Name;
 				frm.EditProperties (ref sConnName, ref pProps);
+				// The dialog may rename the connection: the node follows it.
+				pGxJtxDB.DatabaseAlias = sConnName;
+				m_pGxCatalog.ObjectChanged(pGxJtxDB);
 			}
 			catch{}
 		}

@@ -547,9 +547,9 @@ namespace ESRI.ArcGIS.JTXExt
         }
 
         /// <summary>
-        /// Renames the connection by moving its .jtc file in the connection directory. The
-        /// default-database environment variable is pointed at the new name first, and set back if
-        /// the move throws.
+        /// Renames the connection by moving its .jtc file in the connection directory. When this is
+        /// the default database, the default-database environment variable is pointed at the new
+        /// name first, and set back if the move fails.
         /// </summary>
         public void Rename(string newShortName)
         {
@@ -560,20 +560,20 @@ namespace ESRI.ArcGIS.JTXExt
                 string newName = System.IO.Path.Combine(connFilesDir, (newShortName + ".jtc"));
 
                 string curDB = System.Environment.GetEnvironmentVariable(Properties.Resources.EnvVarDefaultJTXDB);
-                // The variable is set to the new name even when this node is not the default
-                // database.
-                ESRI.ArcGIS.JTX.CommonUtilities.SystemUtilities.ChangeEnvironmentVariable(Properties.Resources.EnvVarDefaultJTXDB, newShortName);
+                if (string.Equals(curDB, m_strAlias, StringComparison.OrdinalIgnoreCase))
+                    ESRI.ArcGIS.JTX.CommonUtilities.SystemUtilities.ChangeEnvironmentVariable(Properties.Resources.EnvVarDefaultJTXDB, newShortName);
                 try
                 {
                     // If the old file exists, rename it.  This check is to protect us against getting an orphaned
                     // JTXDatabaseConnection object.
                     if (System.IO.File.Exists(oldName))
                     {
-                        // If the target name is taken, only a message is shown; the alias below
-                        // still changes to the new name even though no file moved.
+                        // If the target name is taken, only a message is shown and nothing changes.
                         if (System.IO.File.Exists(newName))
                         {
                             System.Windows.Forms.MessageBox.Show(Properties.Resources.DatabaseAliasAlreadyExists);
+                            ESRI.ArcGIS.JTX.CommonUtilities.SystemUtilities.ChangeEnvironmentVariable(Properties.Resources.EnvVarDefaultJTXDB, curDB);
+                            return;
                         }
                         else
                         {
