@@ -3,10 +3,12 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Threading;
+using System.Data;
 using System.Windows.Forms;
 using CatalogHost;
 using ESRI.ArcGIS.Catalog;
 using ESRI.ArcGIS.Geodatabase;
+using ESRI.ArcGIS.Geometry;
 using ESRI.ArcGIS.JTX;
 using ESRI.ArcGIS.JTXExt;
 using ESRI.ArcGIS.JTXUI.Forms;
@@ -59,6 +61,36 @@ namespace Tests
       GxJTXDatabase db = Db(host, "tests");
       db.DatabaseConnection.ToString();
       return Child(host, Child(host, db, R.DataWorkspaces), "Data");
+    }
+
+    static string[] WorkspaceNames()
+    {
+      IJTXDatabaseConnection conn = Manager.GetConnection("tests");
+      return Enumerable.Range(0, conn.DataWorkspaceCount).Select(i => conn.get_DataWorkspace(i).Name).ToArray();
+    }
+
+    static string[] Registrations(Fixture fixture)
+    {
+      IJTXRegisteredLayerInfoSet set = ((IJTXDatabase)fixture.Database).ConfigurationManager.RegisteredLayerInfos;
+      return Enumerable.Range(0, set.Count).Select(i => (IJTXRegisteredLayerInfo2)set[i])
+        .Select(l => l.ShortName + ":" + l.GFIDColumn + ":" + l.UseForAllDataWorkspaces).ToArray();
+    }
+
+    /// <summary>Register Dataset on a data workspace: selects the dataset in the datasets dialog and
+    /// answers its registration properties; returns the dataset's image index before and after.</summary>
+    static int[] Register(CatalogApplication host, IGxObject workspace, string dataset, Action<Form> answer)
+    {
+      var images = new System.Collections.Generic.List<int>();
+      Click(host, workspace, Ext + "GxRegisterDataset", f =>
+      {
+        var tree = Ctl<TreeView>(f, "trvDatasets");
+        TreeNode node = tree.Nodes.Cast<TreeNode>().SelectMany(n => n.Nodes.Cast<TreeNode>().Concat(new[] { n })).Single(n => n.Text == dataset);
+        images.Add(node.ImageIndex);
+        tree.SelectedNode = node;
+        Modal.Run(Ctl<Button>(f, "cmdProperties").PerformClick, answer);
+        images.Add(node.ImageIndex);
+      });
+      return images.ToArray();
     }
 
     [Fact]
@@ -222,6 +254,107 @@ namespace Tests
         Manager.RemoveConnection("gone");
         var texts = Click(host, Db(host, "gone"), Ext + "GxUserPropertiesMenuItem");
         Assert.Contains("gone", texts.Single());
+        host.Shutdown();
+      }
+    }
+
+    [Fact]
+    public void DataWorkspacesAreAddedRenamedAndDeletedInTheJobDatabase()
+    {
+      using (var fixture = new Fixture())
+      {
+        var host = new CatalogApplication();
+        IGxObject folder = DataWorkspace(host).Parent;
+        host.FindNode(folder).Expand();
+        Click(host, folder, Ext + "GxAddJTXDataWorkspace");
+        Assert.Equal(new[] { "Data" }, WorkspaceNames());
+        Click(host, folder, Ext + "GxAddJTXDataWorkspace", f =>
+        {
+          var form = (WorkspaceProperties)f;
+          form.NameBox.Text = "Second";
+          form.FileBox.Text = fixture.GdbPath;
+          Ok(form);
+        });
+        Assert.Equal(new[] { "Data", "Second" }, WorkspaceNames());
+        // As the tree shows it.
+        TreeNode[] nodes = host.FindNode(folder).Nodes.Cast<TreeNode>().ToArray();
+        Assert.Equal(new[] { "Data", "Second" }, nodes.Select(n => n.Text));
+        var second = (IGxObject)nodes[1].Tag;
+
+        Assert.True(host.RenameObject(second, "Parcels"));
+        Assert.Equal(new[] { "Data", "Parcels" }, WorkspaceNames());
+        Assert.True(host.DeleteObject(second));
+        Assert.Equal(new[] { "Data" }, WorkspaceNames());
+        Assert.Equal(new[] { "Data" }, host.Children(folder).Select(c => c.Name));
+        Assert.Null(host.FindNode(second));
+        host.Shutdown();
+      }
+    }
+
+    [Fact]
+    public void RegisterDatasetRegistersAndUnregistersDatasetsForTransactions()
+    {
+      using (var fixture = new Fixture())
+      {
+        GdbStore gdb = GdbStore.Open(fixture.GdbPath);
+        GdbStore.AddField(gdb.CreateFeatureClass(GdbStore.DefaultVersion, "VALVES", esriGeometryType.esriGeometryPoint, "WGS84", "UTILITIES"),
+          "VALVE_ID", esriFieldType.esriFieldTypeString);
+        gdb.Save();
+        var host = new CatalogApplication();
+        IGxObject workspace = DataWorkspace(host);
+
+        int[] valves = Register(host, workspace, "VALVES", f =>
+        {
+          Ctl<CheckBox>(f, "chkRegister").Checked = true;
+          Ctl<ComboBox>(f, "cboGFID").SelectedItem = "VALVE_ID";
+          Ctl<Button>(f, "cmdSave").PerformClick();
+        });
+        int[] hydrants = Register(host, workspace, "HYDRANTS", f =>
+        {
+          Ctl<CheckBox>(f, "chkRegister").Checked = false;
+          Ctl<Button>(f, "cmdSave").PerformClick();
+        });
+        Assert.Equal(new[] { "VALVES:VALVE_ID:True" }, Registrations(fixture));
+        // Both are point classes: each now shows the image the other had.
+        Assert.NotEqual(valves[0], hydrants[0]);
+        Assert.Equal(new[] { valves[0], hydrants[0] }, new[] { hydrants[1], valves[1] });
+        host.Shutdown();
+      }
+    }
+
+    [Fact]
+    public void RegistrationIsUpdatedPerDataWorkspaceAndDroppedWhenItsGFIDFieldIsGone()
+    {
+      using (var fixture = new Fixture())
+      {
+        fixture.Builder.AddDataWorkspace("Second", fixture.GdbPath, null);
+        var host = new CatalogApplication();
+        IGxObject data = DataWorkspace(host), second = Child(host, data.Parent, "Second");
+        string shown = null;
+        int[] images = Register(host, data, "HYDRANTS", f =>
+        {
+          shown = Ctl<CheckBox>(f, "chkRegister").Checked + "|" + Ctl<RadioButton>(f, "rbAllDBs").Checked + "|" + Ctl<ComboBox>(f, "cboGFID").Text;
+          Ctl<RadioButton>(f, "rbCurrentDB").Checked = true;
+          Ctl<ComboBox>(f, "cboGFID").SelectedItem = "STATUS";
+          Ctl<Button>(f, "cmdSave").PerformClick();
+        });
+        Assert.Equal("True|True|OBJECTID", shown);
+        Assert.Equal(new[] { "HYDRANTS:STATUS:False" }, Registrations(fixture));
+        // Registered for "Data" only: "Second" shows it unregistered.
+        Assert.NotEqual(images[1], Register(host, second, "HYDRANTS", null)[0]);
+
+        var layer = (IJTXRegisteredLayerEdit)((IJTXDatabase)fixture.Database).ConfigurationManager.RegisteredLayerInfos[0];
+        layer.GFIDColumn = "GONE";
+        layer.Store();
+        Register(host, data, "HYDRANTS", f =>
+        {
+          shown = Ctl<CheckBox>(f, "chkRegister").Checked + "|" + Ctl<ComboBox>(f, "cboGFID").SelectedIndex;
+          Ctl<Button>(f, "cmdClose").PerformClick();
+        });
+        Assert.Equal("False|0", shown);
+        Assert.Single(Registrations(fixture));
+        Register(host, data, "HYDRANTS", f => Ctl<Button>(f, "cmdSave").PerformClick());
+        Assert.Empty(Registrations(fixture));
         host.Shutdown();
       }
     }

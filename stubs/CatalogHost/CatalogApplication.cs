@@ -212,7 +212,7 @@ namespace CatalogHost
     {
       IGxObject parent = Try(() => obj.Parent, null, "Parent");
       TreeNode parentNode = parent == null ? null : FindNode(parent);
-      if (parentNode != null && !NodesOf(obj).Any())
+      if (parentNode != null && IsPopulated(parentNode) && !NodesOf(obj).Any())
         parentNode.Nodes.Add(NewNode(obj));
     }
 
