@@ -45,7 +45,7 @@ namespace Tests
       return Modal.Run(() => host.GetCommand(id).OnClick(), answer);
     }
 
-    static T Ctl<T>(Control form, string name) where T : Control
+    internal static T Ctl<T>(Control form, string name) where T : Control
     {
       return (T)form.Controls.Find(name, true).Single();
     }
