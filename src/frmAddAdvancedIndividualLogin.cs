@@ -227,8 +227,8 @@ namespace ESRI.ArcGIS.JTXExt
 			// mark the user as not canceled
 			m_bCancelled = false;
 			
-			// close the window
-			this.Hide();
+			// close the window (ending the dialog through DialogResult: under mono, Hide leaves the other forms disabled)
+			this.DialogResult = DialogResult.OK;
 		}
 
 		private void cmdCancel_Click(object sender, System.EventArgs e)
@@ -238,7 +238,7 @@ namespace ESRI.ArcGIS.JTXExt
 			m_bCancelled = true;
 
 			// close the window
-			this.Hide();
+			this.DialogResult = DialogResult.Cancel;
 		}
 
 		private void textBox2_TextChanged(object sender, System.EventArgs e)

@@ -122,6 +122,26 @@ namespace Tests
     }
 
     [Fact]
+    public void AddJobDatabaseStopsAtTheRefusedLicence()
+    {
+      using (var fixture = new Fixture())
+      {
+        var host = new CatalogApplication();
+        IGxObject add = host.Children(Folder(host))[0];
+        var texts = Modal.Run(() => host.InvokeObject(add), f =>
+        {
+          var form = (frmJTXConnection)f;
+          form.NameBox.Text = "second";
+          form.FileBox.Text = JTXDatabaseConnectionManager.DatabasePath("tests");
+          Ok(form);
+        });
+        Assert.Equal(R.Error + ": " + R.ExtensionNotEnabled, texts.Single());
+        Assert.Equal(new[] { "tests" }, Manager.DatabaseNames);
+        host.Shutdown();
+      }
+    }
+
+    [Fact]
     public void RenameMovesTheConnectionAndKeepsTheDefaultOnItsOwnConnection()
     {
       using (var fixture = new Fixture())

@@ -46,24 +46,24 @@ namespace Tests
         Assert.Equal(new[] { "All jobs", "Team" }, Texts(tree.Nodes[0].Nodes));
         UltraTreeNode team = tree.Nodes[0].Nodes[1], openJobs = team.Nodes[0];
 
+        // Shown beside the job list, as frmJobListView does.
+        form.Show();
         IJTXJobQuery chosen = null;
+        var ok = Ctl<Button>(form, "okButton");
         var okEnabled = new List<bool>();
-        Modal.Run(() => form.ShowDialog(), f =>
-        {
-          var ok = Ctl<Button>(f, "okButton");
-          tree.ActiveNode = openJobs;
-          okEnabled.Add(ok.Enabled);
-          form.OnQueryChanged += (s, e) => chosen = e.Query;
-          tree.ActiveNode = team;
-          okEnabled.Add(ok.Enabled);
-          tree.ActiveNode = openJobs;
-          okEnabled.Add(ok.Enabled);
-          ok.PerformClick();
-        });
+        tree.ActiveNode = openJobs;
+        okEnabled.Add(ok.Enabled);
+        form.OnQueryChanged += (s, e) => chosen = e.Query;
+        tree.ActiveNode = team;
+        okEnabled.Add(ok.Enabled);
+        tree.ActiveNode = openJobs;
+        okEnabled.Add(ok.Enabled);
+        ok.PerformClick();
         // No handler yet: OK stays off; a container: off; a query: on.
         Assert.Equal(new[] { false, false, true }, okEnabled);
         Assert.Equal("Open jobs", chosen.Name);
         Assert.False(form.Visible);
+        form.Dispose();
       }
     }
 
@@ -72,6 +72,8 @@ namespace Tests
     {
       using (var fixture = new Fixture())
       {
+        var owner = new Form();
+        owner.Show();
         IJTXDBLogin login = null;
         bool added = false;
         var stayedOpen = new List<bool>();
@@ -119,6 +121,9 @@ namespace Tests
         Assert.Equal(new[] { "False", R.ConnectionFailed + ": " + R.ConnectionFailed }, tests);
         Assert.True(edited);
         Assert.Equal("new|", existing.Key + "|" + existing.UserName);
+        // The dialog gives the other forms back.
+        Assert.True(owner.Enabled);
+        owner.Close();
       }
     }
 
