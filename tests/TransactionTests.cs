@@ -26,7 +26,6 @@ namespace Tests
       string template = Path.Combine(f.Folder, "Normal.mxt");
       File.WriteAllText(template, "<MapDocument><Map name='Layers' spatialReference='WGS84' extent='POLYGON ((0 0, 100 0, 100 100, 0 100, 0 0))'>"
         + "<Layer name='Hydrants' workspace='data.gdb.xml' version='" + f.JobVersion + "' featureClass='HYDRANTS'/></Map></MapDocument>");
-      ESRI.ArcGIS.JTXUI.ConfigurationCache.InitializeCache(f.Builder.Database);
       var host = new MapApplication(template);
       JTXExtension ext = host.Extensions.OfType<JTXExtension>().Single();
       Directory.CreateDirectory(Path.Combine(f.Folder, "jobs"));
