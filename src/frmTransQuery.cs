@@ -123,15 +123,16 @@ namespace ESRI.ArcGIS.JTXExt
 
 		private void btnClose_Click(object sender, System.EventArgs e)
 		{
-			// Hide rather than Close so the caller can still read Cancelled and QueryFilter.
+			// Ending the dialog hides rather than closes it, so the caller can still read Cancelled
+			// and QueryFilter (under mono, Hide leaves the other forms disabled).
 			// Cancelled stays false unless this button is pressed.
 			m_bCancelled = true;
-			Hide();
+			DialogResult = DialogResult.Cancel;
 		}
 
 		private void btnOK_Click(object sender, System.EventArgs e)
 		{
-			Hide();		
+			DialogResult = DialogResult.OK;
 		}
 
 		private void fraQueryDialog_Enter(object sender, System.EventArgs e)

@@ -1,6 +1,5 @@
 // Stand-in for the geodatabase library's interfaces, enums and delegates (the members the plug-in, the
 // hosts and the other stand-ins call).
-using System;
 using ESRI.ArcGIS.Geometry;
 using ESRI.ArcGIS.esriSystem;
 

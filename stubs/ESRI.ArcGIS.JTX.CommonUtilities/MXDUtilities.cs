@@ -1,6 +1,5 @@
 // Stand-in for the job library's map-document utilities: repoints the feature layers of the maps to
 // the job's data workspace (its version), reopening each feature class by name there.
-using System;
 using System.Collections;
 using System.Collections.Generic;
 using ESRI.ArcGIS.Carto;

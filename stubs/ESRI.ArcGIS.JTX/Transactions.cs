@@ -3,7 +3,6 @@
 // and attribute values), logged into JTX_TRANSACTIONS / JTX_TRANSACTION_ATTRIBUTES inside a session,
 // read back by where-clause; geodatabase-history sessions and spatial notifications are rows too.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Data;
 using System.Globalization;

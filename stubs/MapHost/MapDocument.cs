@@ -11,7 +11,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Linq;
 using System.Xml.Linq;
 using ESRI.ArcGIS.ArcMapUI;
 using ESRI.ArcGIS.Carto;
