@@ -86,8 +86,19 @@ namespace CatalogHost
       }
     }
 
-    public void Show() { MainForm.Show(); }
-    public void Run() { Application.Run(MainForm); }
+    /// <summary>Shows the window with the root objects expanded.</summary>
+    public void Show()
+    {
+      foreach (TreeNode root in Tree.Nodes)
+        root.Expand();
+      MainForm.Show();
+    }
+
+    public void Run()
+    {
+      Show();
+      Application.Run(MainForm);
+    }
 
     #region Tree
 
@@ -212,7 +223,7 @@ namespace CatalogHost
     {
       IGxObject parent = Try(() => obj.Parent, null, "Parent");
       TreeNode parentNode = parent == null ? null : FindNode(parent);
-      if (parentNode != null && !NodesOf(obj).Any())
+      if (parentNode != null && IsPopulated(parentNode) && !NodesOf(obj).Any())
         parentNode.Nodes.Add(NewNode(obj));
     }
 
