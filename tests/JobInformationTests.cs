@@ -38,7 +38,7 @@ namespace Tests
     {
       if (setup != null)
         setup(this);
-      // The configuration cache is process-wide: read this test's database as a fresh program would.
+      // The program starts after setup: its configuration cache holds setup's users, privileges and activity types.
       ConfigurationCache.InitializeCache(Db);
       Host = new MapApplication(Path.Combine(F.Folder, "Normal.mxt"));
       Ext = Host.Extensions.OfType<JTXExtension>().Single();
@@ -104,7 +104,7 @@ namespace Tests
   {
     static ctrlJobInformation InfoCtrl(MapSession s) { return MapSession.Get<ctrlJobInformation>(s.Info, "jobInfoCtrl"); }
 
-    static T Tab<T>(MapSession s, string name) { return MapSession.Get<T>(InfoCtrl(s), name); }
+    internal static T Tab<T>(MapSession s, string name) { return MapSession.Get<T>(InfoCtrl(s), name); }
 
     static PropertyGrid Grid(MapSession s) { return MapSession.Get<PropertyGrid>(Tab<ctrlJobProperties>(s, "ctrlProp"), "pgProps"); }
 
@@ -115,12 +115,13 @@ namespace Tests
       return pd;
     }
 
-    static object Value(MapSession s, string label)
+    internal static object Value(MapSession s, string label)
     {
       return Prop(s, label).GetValue(Grid(s).SelectedObject);
     }
 
-    /// <summary>Sets a property as the grid does (a listed value is picked by its text) and raises its PropertyValueChanged.</summary>
+    /// <summary>Sets a property as the grid does (a listed value, or one from the editor's pick list, is chosen by its text)
+    /// and raises its PropertyValueChanged.</summary>
     static List<string> Edit(MapSession s, string label, object value)
     {
       PropertyGrid grid = Grid(s);
@@ -186,7 +187,7 @@ namespace Tests
     }
 
     [Fact]
-    public void HistoryGroupsRecordsByDayOldestFirstAndShowsANewComment()
+    public void HistoryGroupsRecordsByDayLeavesOutUnknownTypesAndShowsANewComment()
     {
       using (var s = new MapSession())
       {
@@ -241,7 +242,9 @@ namespace Tests
         File.Delete(file);
         list.Items[0].Selected = true;
         MapSession.Click(attachments, "btnOpen");
-        Assert.Equal("the plan", File.ReadAllText(Path.Combine(Path.GetTempPath(), "JobAttachment_" + stored.ID, "plan.txt")));
+        string copy = Path.Combine(Path.GetTempPath(), "JobAttachment_" + stored.ID);
+        Assert.Equal("the plan", File.ReadAllText(Path.Combine(copy, "plan.txt")));
+        Directory.Delete(copy, true);
         MapSession.Click(attachments, "btnRemove");
         Assert.Empty(list.Items);
         Assert.Equal(0, ((IJTXJobAttachments)s.Job(s.F.JobID)).Attachments.Count);
@@ -263,13 +266,12 @@ namespace Tests
         MapSession.Click(step, "checkButton");
         Assert.Equal("QC", steps.Text);
         Assert.Equal(jtxJobStage.jtxJobStageWorking, s.Job(s.F.JobID).Stage);
-        ListView panel = MapSession.Get<ListView>(s.Workflow.WorkflowPanel, "m_steps");
-        Assert.Equal("QC", panel.Items.Cast<ListViewItem>().Single(i => i.SubItems[1].Text == "Current").Text);
+        Assert.Equal("QC", WorkflowWindowTests.Current(s));
       }
     }
 
     /// <summary>An extended-property table "JOB_EXTRA" of the job type: a required text, a date, a
-    /// domain list, a table list over STREETS and a hidden field.</summary>
+    /// domain list, a table list over STREETS, a list of a missing domain, a locked and a hidden field.</summary>
     static void AddExtendedProperties(MapSession s)
     {
       GdbStore store = s.JobStore;
@@ -284,11 +286,13 @@ namespace Tests
       store.Save();
       JTXDatabaseBuilder b = s.F.Builder;
       b.AddExtendedPropertyTable(s.F.JobTypeID, "JOB_EXTRA", "Extra");
-      b.AddExtendedProperty("JOB_EXTRA", "CONTRACTOR", typeof(string), "Contractor", jtxExtendedPropertiesDisplayType.jtxExtendedPropertiesDisplayTypeTextBox, 1, true, true, true);
-      b.AddExtendedProperty("JOB_EXTRA", "INSPECTED", typeof(DateTime), "Inspected", jtxExtendedPropertiesDisplayType.jtxExtendedPropertiesDisplayTypeDate, 2, false, true, true);
-      b.AddExtendedProperty("JOB_EXTRA", "KIND", typeof(string), "Kind", jtxExtendedPropertiesDisplayType.jtxExtendedPropertiesDisplayTypeDomainList, 3, false, true, true, "KINDS");
-      b.AddExtendedProperty("JOB_EXTRA", "STREET", typeof(int), "Street", jtxExtendedPropertiesDisplayType.jtxExtendedPropertiesDisplayTypeTableList, 4, false, true, true, "", "STREETS", "NAME", "CODE");
-      b.AddExtendedProperty("JOB_EXTRA", "SECRET", typeof(string), "Secret", jtxExtendedPropertiesDisplayType.jtxExtendedPropertiesDisplayTypeTextBox, 0, false, false, true);
+      b.AddExtendedProperty("JOB_EXTRA", "CONTRACTOR", typeof(string), "Contractor", jtxExtendedPropertiesDisplayType.jtxExtendedPropertiesDisplayTypeTextBox, 2, true, true, true);
+      b.AddExtendedProperty("JOB_EXTRA", "INSPECTED", typeof(DateTime), "Inspected", jtxExtendedPropertiesDisplayType.jtxExtendedPropertiesDisplayTypeDate, 0, false, true, true);
+      b.AddExtendedProperty("JOB_EXTRA", "KIND", typeof(string), "Kind", jtxExtendedPropertiesDisplayType.jtxExtendedPropertiesDisplayTypeDomainList, 1, false, true, true, "KINDS");
+      b.AddExtendedProperty("JOB_EXTRA", "STREET", typeof(int), "Street", jtxExtendedPropertiesDisplayType.jtxExtendedPropertiesDisplayTypeTableList, 2, false, true, true, "", "STREETS", "NAME", "CODE");
+      b.AddExtendedProperty("JOB_EXTRA", "ZONE", typeof(string), "Zone", jtxExtendedPropertiesDisplayType.jtxExtendedPropertiesDisplayTypeDomainList, -1, false, true, true, "NO_SUCH_DOMAIN");
+      b.AddExtendedProperty("JOB_EXTRA", "LOCKED", typeof(string), "Locked", jtxExtendedPropertiesDisplayType.jtxExtendedPropertiesDisplayTypeTextBox, 9, false, true, false);
+      b.AddExtendedProperty("JOB_EXTRA", "SECRET", typeof(string), "Secret", jtxExtendedPropertiesDisplayType.jtxExtendedPropertiesDisplayTypeTextBox, 5, false, false, true);
     }
 
     [Fact]
@@ -297,7 +301,10 @@ namespace Tests
       using (var s = new MapSession(AddExtendedProperties))
       {
         s.Open(s.F.JobID);
-        Assert.Null(TypeDescriptor.GetProperties(Grid(s).SelectedObject)["Secret"]);
+        Assert.Equal(new[] { "Kind", "*Contractor", "Street", "Locked", "Inspected", "Zone" }, TypeDescriptor.GetProperties(Grid(s).SelectedObject)
+          .Cast<PropertyDescriptor>().Where(p => p.Category == "JOB_EXTRA").Select(p => p.DisplayName));
+        Assert.Equal("Unable to display dropdown", Value(s, "Zone"));
+        Assert.True(Prop(s, "Zone").IsReadOnly && Prop(s, "Locked").IsReadOnly);
         Assert.Equal("", Value(s, "*Contractor"));
         Assert.Equal(new DateTime(0), Value(s, "Inspected"));
         Edit(s, "Kind", "Repair");
@@ -455,6 +462,29 @@ namespace Tests
         MapSession.Click(s.Info, "refreshButton");
         Assert.True(Prop(s, R.DataWorkspace).IsReadOnly);
         Assert.True(Prop(s, R.Version).IsReadOnly);
+      }
+    }
+
+    [Fact]
+    public void GeneralPropertiesAreStoredInTheJobsTermsAndTheUpdateIsLogged()
+    {
+      using (var s = new MapSession(m =>
+      {
+        m.F.Builder.AddUser("other", "Other User");
+        m.F.Builder.AddPriority("High", 5);
+        m.F.Builder.AddActivityType(Constants.ACTTYPE_UPDATE_PROPS, "Properties updated by [USER]");
+      }))
+      {
+        s.Open(s.F.JobID);
+        Edit(s, R.Priority, "High");
+        Edit(s, R.OwnedBy, "Other User");
+        Edit(s, R.DueDate, new DateTime(2030, 1, 15));
+        Assert.Empty(MapSession.Click(s.Info, "saveButton"));
+        IJTXJob job = s.Job(s.F.JobID);
+        Assert.Equal("High", job.Priority.Name);
+        Assert.Equal("other", job.OwnedBy);
+        Assert.Equal(new DateTime(2030, 1, 15, 12, 0, 0), job.DueDate.ToLocalTime());
+        Assert.Equal("Properties updated by " + Environment.UserName, job.Activities[0].Message);
       }
     }
   }

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
@@ -66,6 +67,9 @@ namespace Tests
         Assert.Equal(new[] { s.F.JobID + "|Job one|Edit||", m_two + "|Job two|Edit||" }, jobs.Items.Cast<ListViewItem>()
           .Select(i => string.Join("|", i.SubItems.Cast<ListViewItem.ListViewSubItem>().Take(5).Select(x => x.Text))));
         Assert.Equal("", jobs.Items[0].SubItems[5].Text);
+        s.F.Builder.AddJob(s.F.JobTypeID, "Job three");
+        MapSession.Click(view, "btnRefresh");
+        Assert.Equal("Job three", jobs.Items[2].SubItems[1].Text);
 
         jobs.Items[1].Selected = true;
         Assert.Empty(MapSession.Click(view, "btnOpen"));
@@ -88,6 +92,19 @@ namespace Tests
         Assert.StartsWith(R.InvalidQueryCaption + ": " + R.InvalidQuery, texts.Single());
         Assert.Empty(MapSession.Get<ListView>(MapSession.Get<frmJobListView>(command, "jobListview"), "lvJobs").Items);
         command.OnClick();
+      }
+    }
+
+    [Fact]
+    public void WithoutAJobDatabaseTheListIsNotShown()
+    {
+      using (var s = Session())
+      {
+        ICommand command = Command(s);
+        Environment.SetEnvironmentVariable(R.EnvVarDefaultJTXDB, null);
+        List<string> texts = Modal.Run(command.OnClick);
+        Assert.StartsWith(R.JobListCaption + ": ", texts.Single());
+        Assert.False(command.Checked);
       }
     }
   }

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
@@ -18,7 +19,8 @@ namespace Tests
       public void JobUpdated(IJTXJob pUpdatedJob) { Jobs.Add(pUpdatedJob); }
     }
 
-    static string Current(MapSession s)
+    /// <summary>The workflow window's current steps.</summary>
+    internal static string Current(MapSession s)
     {
       ListView steps = MapSession.Get<ListView>(s.Workflow.WorkflowPanel, "m_steps");
       return string.Join(",", steps.Items.Cast<ListViewItem>().Where(i => i.SubItems[1].Text == "Current").Select(i => i.Text));
@@ -34,13 +36,12 @@ namespace Tests
         ListView steps = MapSession.Get<ListView>(s.Workflow.WorkflowPanel, "m_steps");
         Assert.Equal(new[] { "Define AOI", "Edit data", "QC" }, steps.Items.Cast<ListViewItem>().Select(i => i.Text));
         Assert.Equal("Define AOI", Current(s));
-        var grid = MapSession.Get<PropertyGrid>(MapSession.Get<ctrlJobProperties>(MapSession.Get<ctrlJobInformation>(s.Info, "jobInfoCtrl"), "ctrlProp"), "pgProps");
-        Assert.Equal(new System.DateTime(0), System.ComponentModel.TypeDescriptor.GetProperties(grid.SelectedObject)[R.StartedDate].GetValue(grid.SelectedObject));
+        Assert.Equal(new DateTime(0), JobInformationTests.Value(s, R.StartedDate));
 
         MapSession.Click(s.Workflow.WorkflowPanel, "m_btnRun");
         Assert.Equal("Edit data", Current(s));
         Assert.Equal(jtxJobStage.jtxJobStageWorking, s.Job(s.F.JobID).Stage);
-        Assert.Equal(System.DateTime.Today, System.ComponentModel.TypeDescriptor.GetProperties(grid.SelectedObject)[R.StartedDate].GetValue(grid.SelectedObject));
+        Assert.Equal(DateTime.Today, JobInformationTests.Value(s, R.StartedDate));
       }
     }
 
@@ -58,7 +59,7 @@ namespace Tests
         MapSession.Click(s.Workflow.WorkflowPanel, "m_btnDone");
         Assert.Equal("Edit data", Current(s));
         Assert.Equal(two.ID, updater.Jobs.Single().ID);
-        Assert.Equal("Define AOI", ((IJTXStepType)((IJTXWorkflowConfiguration)s.Job(s.F.JobID)).GetStep(((IJTXWorkflowExecution)s.Job(s.F.JobID)).GetCurrentSteps()[0])).Name);
+        Assert.Equal(((IJTXWorkflowConfiguration)s.Job(s.F.JobID)).GetAllSteps()[0], ((IJTXWorkflowExecution)s.Job(s.F.JobID)).GetCurrentSteps().Single());
       }
     }
 
@@ -69,7 +70,7 @@ namespace Tests
       {
         s.Open(s.F.JobID);
         MapSession.Click(s.Info, "jobStepDescriptionButton");
-        ComboBox described = MapSession.Get<ComboBox>(MapSession.Get<ctrlStepDescription>(MapSession.Get<ctrlJobInformation>(s.Info, "jobInfoCtrl"), "ctrlStepDescription"), "comboBox_currentSteps");
+        var described = MapSession.Get<ComboBox>(JobInformationTests.Tab<ctrlStepDescription>(s, "ctrlStepDescription"), "comboBox_currentSteps");
         Assert.Equal("Define AOI", described.Text);
         var elsewhere = (IJTXWorkflowExecution)s.Job(s.F.JobID);
         elsewhere.MarkStepAsDone(elsewhere.GetCurrentSteps()[0]);
