@@ -17,21 +17,20 @@ namespace ESRI.ArcGIS.JTX.CommonUtilities
     /// </summary>
     public static void RepointAllSources(IJTXDatabase2 pDatabase, IJTXJobType pJobType, IWorkspace pDataWorkspace, object pMaps, bool changeVersion, bool changeUser, bool fireEvents)
     {
-      if (!changeVersion && !changeUser)
-        return;
       GdbStore target = Store(pDataWorkspace);
+      if ((!changeVersion && !changeUser) || target == null)
+        return;
       IFeatureWorkspace featureWorkspace = (IFeatureWorkspace)pDataWorkspace;
       foreach (IMap map in Maps(pMaps))
       {
         bool changed = false;
-        var layers = new List<ILayer>();
-        for (int i = 0; i < map.LayerCount; i++)
-          Collect(map.get_Layer(i), layers);
-        foreach (ILayer layer in layers)
+        IEnumLayer layers = map.get_Layers(null, true);
+        ILayer layer;
+        while ((layer = layers.Next()) != null)
         {
           FeatureLayerClass featureLayer = layer as FeatureLayerClass;
           IDataset dataset = featureLayer == null ? null : featureLayer.FeatureClass as IDataset;
-          if (dataset == null || target == null || Store(dataset.Workspace) != target)
+          if (dataset == null || Store(dataset.Workspace) != target)
             continue;
           featureLayer.FeatureClass = featureWorkspace.OpenFeatureClass(dataset.Name);
           pDatabase.LogMessage(5, 1000, "Repointed layer " + layer.Name + " to " + ((IVersion)pDataWorkspace).VersionName);
@@ -55,15 +54,6 @@ namespace ESRI.ArcGIS.JTX.CommonUtilities
           if (o is IMap)
             maps.Add((IMap)o);
       return maps;
-    }
-
-    static void Collect(ILayer layer, List<ILayer> layers)
-    {
-      layers.Add(layer);
-      ICompositeLayer composite = layer as ICompositeLayer;
-      if (composite != null)
-        for (int i = 0; i < composite.Count; i++)
-          Collect(composite.get_Layer(i), layers);
     }
 
     static GdbStore Store(IWorkspace workspace)

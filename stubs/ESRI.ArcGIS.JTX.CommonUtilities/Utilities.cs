@@ -12,7 +12,6 @@ using ESRI.ArcGIS.esriSystem;
 using ESRI.ArcGIS.Framework;
 using ESRI.ArcGIS.Geodatabase;
 using ESRI.ArcGIS.Geometry;
-using NetTopologySuite.IO;
 
 namespace ESRI.ArcGIS.JTX.CommonUtilities
 {
@@ -38,9 +37,7 @@ namespace ESRI.ArcGIS.JTX.CommonUtilities
     /// <summary>Buffers the polygon by distance, taken in the polygon's own (map) units.</summary>
     public static IGeometry Buffer(IPolygon pGeometry, double distance, esriUnits units)
     {
-      var geom = new WKTReader().Read(GeometryWkt.ToWkt(pGeometry));
-      string wkt = new WKTWriter().Write(geom.Buffer(distance));
-      return GeometryWkt.FromWkt(wkt, pGeometry.SpatialReference);
+      return GeometryOps.Buffer(pGeometry, distance);
     }
   }
 
@@ -54,11 +51,8 @@ namespace ESRI.ArcGIS.JTX.CommonUtilities
       return new DateTime(dt.Year, dt.Month, dt.Day, 12, 0, 0, dt.Kind);
     }
 
-    /// <summary>
-    /// Records the notification in the job database's log: its type, the job, and the people it goes
-    /// to (the job's owner and assignee; every member when assigned to a group). Overrides given as a
-    /// property set are recorded with it.
-    /// </summary>
+    /// <summary>Records the notification in the job database's log: its type, the job, and the people it
+    /// goes to (the job's owner and assignee; every member when assigned to a group).</summary>
     public static void SendNotification(string notificationType, IJTXDatabase pDatabase, IJTXJob pJob, object pOverrides)
     {
       IJTXConfiguration config = pDatabase.ConfigurationManager;
@@ -74,26 +68,15 @@ namespace ESRI.ArcGIS.JTX.CommonUtilities
           for (int i = 0; i < group.Users.Count; i++)
             recipients.Add(group.Users[i].UserName);
       }
-      string message = string.Format("Notification {0} for job {1} ({2}) to: {3}", notificationType, pJob.ID, pJob.Name,
-        string.Join(", ", recipients.Distinct(StringComparer.OrdinalIgnoreCase)));
-      IPropertySet overrides = pOverrides as IPropertySet;
-      if (overrides != null)
-      {
-        object names, values;
-        overrides.GetAllProperties(out names, out values);
-        string[] keys = (string[])names;
-        object[] vals = (object[])values;
-        for (int i = 0; i < keys.Length; i++)
-          message += string.Format("; {0}={1}", keys[i], vals[i]);
-      }
-      pDatabase.LogMessage(LogMessageSeverity.AGS_INFORMATION, 500, message);
+      pDatabase.LogMessage(LogMessageSeverity.AGS_INFORMATION, 500, string.Format("Notification {0} for job {1} ({2}) to: {3}",
+        notificationType, pJob.ID, pJob.Name, string.Join(", ", recipients.Distinct(StringComparer.OrdinalIgnoreCase))));
     }
   }
 
   public static class JTXUtilities
   {
     /// <summary>The environment variable naming the help file or URL; by default Help/index.html beside the program.</summary>
-    public const string HelpVariable = "JTX_HELP";
+    const string HelpVariable = "JTX_HELP";
 
     public static string GetJTXConnectionDirectory()
     {
@@ -115,14 +98,9 @@ namespace ESRI.ArcGIS.JTX.CommonUtilities
       Process.Start(new ProcessStartInfo(help) { UseShellExecute = true });
     }
 
-    public static void SendNotification(string notificationType, IJTXDatabase pDatabase, IJTXJob pJob, object pOverrides)
+    public static void SendNotification(string notificationType, IJTXDatabase pDatabase, IJTXJob pJob, object pOverrides = null)
     {
       JobUtilities.SendNotification(notificationType, pDatabase, pJob, pOverrides);
-    }
-
-    public static void SendNotification(string notificationType, IJTXDatabase pDatabase, IJTXJob pJob)
-    {
-      JobUtilities.SendNotification(notificationType, pDatabase, pJob, null);
     }
 
     /// <summary>
