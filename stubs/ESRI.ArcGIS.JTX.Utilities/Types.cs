@@ -58,15 +58,16 @@ namespace ESRI.ArcGIS.JTX.Utilities
     {
       get
       {
+        Func<Type, bool> isTaskAssistant = t => t != null && t.IsClass && !t.IsAbstract && typeof(ITaskAssistant).IsAssignableFrom(t);
         return AppDomain.CurrentDomain.GetAssemblies().Any(a =>
         {
           try
           {
-            return a.GetTypes().Any(t => t.IsClass && !t.IsAbstract && typeof(ITaskAssistant).IsAssignableFrom(t));
+            return a.GetTypes().Any(isTaskAssistant);
           }
           catch (ReflectionTypeLoadException e)
           {
-            return e.Types.Any(t => t != null && t.IsClass && !t.IsAbstract && typeof(ITaskAssistant).IsAssignableFrom(t));
+            return e.Types.Any(isTaskAssistant);
           }
         });
       }
@@ -76,7 +77,7 @@ namespace ESRI.ArcGIS.JTX.Utilities
   public static class TAMUtilities
   {
     /// <summary>The activity type under which the history goes into the job's history.</summary>
-    public const string HistoryActivityType = "Comment";
+    const string HistoryActivityType = "Comment";
     const int LoadTimeoutMs = 10000;
 
     public static IExtension GetTAMExtension(IApplication pApp)
