@@ -46,27 +46,12 @@ namespace ESRI.ArcGIS.JTXUI
     /// <summary>Shows the list (through the grid's editor service when there is one); the chosen item, or value when cancelled.</summary>
     internal static object Pick(IServiceProvider provider, string title, IEnumerable<object> items, object value)
     {
-      using (var form = new PickListForm(title, items, value))
-        return EditorUtil.Show(provider, form) == DialogResult.OK && form.Selected != null ? form.Selected : value;
-    }
-  }
-
-  internal static class EditorUtil
-  {
-    internal static DialogResult Show(IServiceProvider provider, Form form)
-    {
       var service = provider == null ? null : provider.GetService(typeof(IWindowsFormsEditorService)) as IWindowsFormsEditorService;
-      return service != null ? service.ShowDialog(form) : form.ShowDialog();
-    }
-
-    /// <summary>The versions of the job's data workspace, read from the workspace's database file.</summary>
-    internal static IList<string> Versions(IJTXDatabase2 db, IJTXJob job)
-    {
-      IJTXDataWorkspaceName name = ((IJTXJob2)job).ActiveDatabase;
-      if (name == null)
-        return new List<string>();
-      GdbWorkspace ws = (GdbWorkspace)db.GetDataWorkspace(name.DatabaseID, null);
-      return ws.Store.VersionNames;
+      using (var form = new PickListForm(title, items, value))
+      {
+        DialogResult result = service != null ? service.ShowDialog(form) : form.ShowDialog();
+        return result == DialogResult.OK && form.Selected != null ? form.Selected : value;
+      }
     }
   }
 
@@ -104,39 +89,39 @@ namespace ESRI.ArcGIS.JTXUI
     }
   }
 
-  /// <summary>Picks the job's version among the versions of its data workspace.</summary>
+  /// <summary>Picks the job's version among the versions of its data workspace (read from its database file).</summary>
   public class BrowseManageVersion : ModalEditor
   {
     readonly IJTXDatabase2 m_db;
     readonly IJTXJob m_job;
+    readonly string m_title;
 
     public BrowseManageVersion(IJTXDatabase2 pDatabase, IJTXJob pJob)
+      : this(pDatabase, pJob, "Version")
+    {
+    }
+
+    protected BrowseManageVersion(IJTXDatabase2 pDatabase, IJTXJob pJob, string title)
     {
       m_db = pDatabase;
       m_job = pJob;
+      m_title = title;
     }
 
     public override object EditValue(ITypeDescriptorContext context, IServiceProvider provider, object value)
     {
-      return PickListForm.Pick(provider, "Version", EditorUtil.Versions(m_db, m_job), value);
+      IJTXDataWorkspaceName name = ((IJTXJob2)m_job).ActiveDatabase;
+      IList<string> versions = name == null ? new List<string>() : ((GdbWorkspace)m_db.GetDataWorkspace(name.DatabaseID, null)).Store.VersionNames;
+      return PickListForm.Pick(provider, m_title, versions, value);
     }
   }
 
   /// <summary>Picks the parent of the job's version among the versions of its data workspace.</summary>
-  public class BrowseParentVersion : ModalEditor
+  public class BrowseParentVersion : BrowseManageVersion
   {
-    readonly IJTXDatabase2 m_db;
-    readonly IJTXJob m_job;
-
     public BrowseParentVersion(IJTXDatabase2 pDatabase, IJTXJob pJob)
+      : base(pDatabase, pJob, "Parent Version")
     {
-      m_db = pDatabase;
-      m_job = pJob;
-    }
-
-    public override object EditValue(ITypeDescriptorContext context, IServiceProvider provider, object value)
-    {
-      return PickListForm.Pick(provider, "Parent Version", EditorUtil.Versions(m_db, m_job), value);
     }
   }
 
