@@ -29,24 +29,11 @@ namespace ESRI.ArcGIS.JTXUI
     {
       m_users.Nodes.Clear();
       m_groups.Nodes.Clear();
-      SortedList<string, string> names = ConfigurationCache.IsInitialized ? ConfigurationCache.GetUserList() : null;
       foreach (string fullName in users)
-      {
-        TreeNode node = m_users.Nodes.Add(fullName);
-        node.Tag = UserName(names, fullName);
-      }
+        m_users.Nodes.Add(fullName).Tag = ConfigurationCache.IsInitialized ? ConfigurationCache.GetUsernameFromFullName(fullName) : fullName;
       foreach (string group in groups)
         m_groups.Nodes.Add(group).Tag = group;
       ExpandAll();
-    }
-
-    static string UserName(SortedList<string, string> names, string fullName)
-    {
-      if (names != null)
-        foreach (KeyValuePair<string, string> pair in names)
-          if (pair.Value == fullName)
-            return pair.Key;
-      return fullName;
     }
 
     /// <summary>Selects the leaf of the assignment; one not in the tree is kept as the value until a leaf is chosen.</summary>
