@@ -54,13 +54,8 @@ namespace ESRI.ArcGIS.JTXUI
     {
       if (CachedJob == null)
         return;
-      IJTXDatabase db = ConfigurationCache.Database;
-      if (db != null)
-      {
-        IJTXJob fresh = db.JobManager.GetJob(CachedJob.ID);
-        if (fresh != null)
-          CachedJob = fresh;
-      }
+      if (ConfigurationCache.Database != null)
+        CachedJob = ConfigurationCache.Database.JobManager.GetJob(CachedJob.ID);
       m_loader(CachedJob);
     }
   }
