@@ -63,11 +63,7 @@ namespace ESRI.ArcGIS.JTX
       get
       {
         if (m_workspace == null)
-        {
-          IPropertySet props = new PropertySetClass();
-          props.SetProperty("DATABASE", Db.FilePath);
-          m_workspace = new SdeWorkspaceFactoryClass().Open(props, 0);
-        }
+          m_workspace = new SdeWorkspaceFactoryClass().Open(JobDb.DatabaseProps(Db.FilePath), 0);
         return m_workspace;
       }
     }

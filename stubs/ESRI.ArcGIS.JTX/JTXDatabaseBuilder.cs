@@ -39,10 +39,8 @@ namespace ESRI.ArcGIS.JTX
     /// optionally making it the active database.</summary>
     public IJTXDatabaseConnection Connect(string alias, bool makeActive)
     {
-      IPropertySet props = new PropertySetClass();
-      props.SetProperty("DATABASE", Db.FilePath);
       var manager = new JTXDatabaseConnectionManagerClass();
-      IJTXDatabaseConnection connection = manager.AddConnection(alias, props);
+      IJTXDatabaseConnection connection = manager.AddConnection(alias, JobDb.DatabaseProps(Db.FilePath));
       if (makeActive)
         manager.SetActiveDatabase(alias);
       return connection;
@@ -150,8 +148,7 @@ namespace ESRI.ArcGIS.JTX
     /// returns its ID.</summary>
     public string AddDataWorkspace(string name, string databasePath, string version)
     {
-      IPropertySet props = new PropertySetClass();
-      props.SetProperty("DATABASE", Path.GetFullPath(databasePath));
+      IPropertySet props = JobDb.DatabaseProps(databasePath);
       if (!string.IsNullOrEmpty(version))
         props.SetProperty("VERSION", version);
       string id = Guid.NewGuid().ToString("B").ToUpperInvariant();

@@ -292,13 +292,16 @@ namespace ESRI.ArcGIS.JTX
 
     public static string PropertyValue(IPropertySet props, string name)
     {
-      object names, values;
-      props.GetAllProperties(out names, out values);
-      Array n = (Array)names, v = (Array)values;
-      for (int i = 0; i < n.Length; i++)
-        if (string.Equals(Convert.ToString(n.GetValue(i)), name, StringComparison.OrdinalIgnoreCase))
-          return Convert.ToString(v.GetValue(i));
-      return null;
+      object v = props.GetProperty(name);
+      return v == null ? null : Convert.ToString(v);
+    }
+
+    /// <summary>Connection properties naming a database file by its full path.</summary>
+    public static IPropertySet DatabaseProps(string path)
+    {
+      IPropertySet props = new PropertySetClass();
+      props.SetProperty("DATABASE", Path.GetFullPath(path));
+      return props;
     }
   }
 

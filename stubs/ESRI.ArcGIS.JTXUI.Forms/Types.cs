@@ -71,24 +71,9 @@ namespace ESRI.ArcGIS.JTXUI.Forms
     {
     }
 
-    protected static IPropertySet DatabaseProps(string file)
-    {
-      IPropertySet props = new PropertySetClass();
-      props.SetProperty("DATABASE", Path.GetFullPath(file.Trim()));
-      return props;
-    }
-
     protected static string DatabaseOf(IPropertySet props)
     {
-      if (props == null)
-        return "";
-      object names, values;
-      props.GetAllProperties(out names, out values);
-      string[] keys = (string[])names;
-      for (int i = 0; i < keys.Length; i++)
-        if (string.Equals(keys[i], "DATABASE", StringComparison.OrdinalIgnoreCase))
-          return Convert.ToString(((object[])values)[i]);
-      return "";
+      return props == null ? "" : JobDb.PropertyValue(props, "DATABASE") ?? "";
     }
   }
 
@@ -131,7 +116,7 @@ namespace ESRI.ArcGIS.JTXUI.Forms
     {
       IJTXDatabaseConnectionManager manager = new JTXDatabaseConnectionManagerClass();
       string name = NameBox.Text.Trim();
-      IPropertySet props = DatabaseProps(FileBox.Text);
+      IPropertySet props = JobDb.DatabaseProps(FileBox.Text.Trim());
       bool wasActive = m_oldName != null && manager.ActiveDatabaseName == m_oldName;
       m_conn = manager.AddConnection(name, props);
       if (m_oldName != null && !string.Equals(m_oldName, name, StringComparison.OrdinalIgnoreCase))
@@ -181,7 +166,7 @@ namespace ESRI.ArcGIS.JTXUI.Forms
     {
       if (m_config == null)
       {
-        m_config = m_conn.AddDataWorkspace(NameBox.Text.Trim(), DatabaseProps(FileBox.Text));
+        m_config = m_conn.AddDataWorkspace(NameBox.Text.Trim(), JobDb.DatabaseProps(FileBox.Text.Trim()));
         return;
       }
       m_config.Name = NameBox.Text.Trim();
