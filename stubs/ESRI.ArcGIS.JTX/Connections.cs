@@ -159,9 +159,14 @@ namespace ESRI.ArcGIS.JTX
 
     public IJTXWorkspaceConfiguration AddDataWorkspace(string Name, IPropertySet ConnectionProperties)
     {
-      DataRow r = Db.Insert("JTX_DATA_WORKSPACES", "DATABASE_ID", Guid.NewGuid().ToString("B").ToUpperInvariant(),
-        "NAME", Name, "PROPERTIES", JobDb.FormatProperties(ConnectionProperties));
-      return new JTXWorkspaceConfiguration(Db, r, null, null);
+      return new JTXWorkspaceConfiguration(Db, AddDataWorkspace(Db, Name, ConnectionProperties), null, null);
+    }
+
+    /// <summary>Adds a JTX_DATA_WORKSPACES row with a new ID.</summary>
+    internal static DataRow AddDataWorkspace(JobDb db, string name, IPropertySet props)
+    {
+      return db.Insert("JTX_DATA_WORKSPACES", "DATABASE_ID", Guid.NewGuid().ToString("B").ToUpperInvariant(),
+        "NAME", name, "PROPERTIES", JobDb.FormatProperties(props));
     }
 
     public void Shutdown()

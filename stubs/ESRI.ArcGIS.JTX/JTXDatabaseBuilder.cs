@@ -151,9 +151,7 @@ namespace ESRI.ArcGIS.JTX
       IPropertySet props = JobDb.DatabaseProps(databasePath);
       if (!string.IsNullOrEmpty(version))
         props.SetProperty("VERSION", version);
-      string id = Guid.NewGuid().ToString("B").ToUpperInvariant();
-      Db.Insert("JTX_DATA_WORKSPACES", "DATABASE_ID", id, "NAME", name, "PROPERTIES", JobDb.FormatProperties(props));
-      return id;
+      return JobDb.Str(JTXDatabaseConnection.AddDataWorkspace(Db, name, props)["DATABASE_ID"]);
     }
 
     public void SetProperty(string name, string value)
