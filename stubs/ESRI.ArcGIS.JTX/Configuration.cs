@@ -181,16 +181,6 @@ namespace ESRI.ArcGIS.JTX
     public string UserName { get { return S("USER_NAME"); } }
     public string FullName { get { return S("FULL_NAME"); } }
 
-    public IJTXUserGroupSet Groups
-    {
-      get
-      {
-        var names = Db.Rows("JTX_GROUP_MEMBERS", "USER_NAME", UserName).Select(m => JobDb.Str(m["GROUP_NAME"]));
-        return new GroupSet(Db.Rows("JTX_GROUPS").Where(g => names.Contains(JobDb.Str(g["NAME"]), StringComparer.OrdinalIgnoreCase))
-          .Select(g => new JTXUserGroup(Db, g)));
-      }
-    }
-
     /// <summary>The privileges of every group the user belongs to.</summary>
     public string[] Privileges
     {

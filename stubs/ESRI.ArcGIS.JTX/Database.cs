@@ -27,11 +27,6 @@ namespace ESRI.ArcGIS.JTX
       m_transactions = new JTXTransactionManager(this);
     }
 
-    public string FilePath
-    {
-      get { return Db.FilePath; }
-    }
-
     public IJTXConfiguration ConfigurationManager
     {
       get { return m_config; }

@@ -177,11 +177,6 @@ namespace ESRI.ArcGIS.JTX
       return new JTXJobManager(m_database).CreateJob(jobTypeID, name);
     }
 
-    public void SetJobStatus(int jobID, int statusID)
-    {
-      SetJob(jobID, "STATUS", statusID);
-    }
-
     /// <summary>The job's area (polygon WKT) and location (any WKT, or null) of interest.</summary>
     public void SetJobArea(int jobID, string aoiWkt, string loiWkt, string spatialReference)
     {

@@ -311,9 +311,7 @@ namespace ESRI.ArcGIS.JTX
   {
     public JTXStep(JobDb db, DataRow row) : base(db, row) { }
 
-    public int ID { get { return Key; } }
     public string Name { get { return S("NAME"); } }
-    public string Program { get { return S("PROGRAM"); } }
     public jtxStepDescriptionType StepDescriptionType { get { return (jtxStepDescriptionType)I("DESCRIPTION_TYPE"); } }
 
     public string StepDescriptionHTML

@@ -466,15 +466,11 @@ namespace ESRI.ArcGIS.JTX
 
   public interface IJTXStep
   {
-    // for the other stand-ins:
-    int ID { get; }
   }
 
   public interface IJTXStepType
   {
     string Name { get; }
-    // for the other stand-ins: the command (ProgID or command line) the step runs, "" for none.
-    string Program { get; }
   }
 
   public interface IJTXStepType2
@@ -550,7 +546,6 @@ namespace ESRI.ArcGIS.JTX
     string UserName { get; }
     bool HasNamedPrivilege(string privilegeName);
     // for the other stand-ins:
-    IJTXUserGroupSet Groups { get; }
     string[] Privileges { get; }
   }
 

@@ -15,7 +15,7 @@ namespace ESRI.ArcGIS.JTXUI.Forms
   {
     public readonly TextBox NameBox = new TextBox();
     public readonly TextBox FileBox = new TextBox();
-    public readonly Label ErrorLabel = new Label { ForeColor = Color.Red, AutoSize = false };
+    readonly Label m_error = new Label { ForeColor = Color.Red, AutoSize = false };
     readonly Button m_browse = new Button { Text = "..." };
     readonly Button m_ok = new Button { Text = "OK" };
     readonly Button m_cancel = new Button { Text = "Cancel", DialogResult = DialogResult.Cancel };
@@ -31,7 +31,7 @@ namespace ESRI.ArcGIS.JTXUI.Forms
       NameBox.SetBounds(110, 10, 300, 20);
       FileBox.SetBounds(110, 42, 266, 20);
       m_browse.SetBounds(380, 41, 30, 22);
-      ErrorLabel.SetBounds(8, 72, 402, 28);
+      m_error.SetBounds(8, 72, 402, 28);
       m_ok.SetBounds(254, 106, 75, 25);
       m_cancel.SetBounds(335, 106, 75, 25);
       m_browse.Click += (s, e) =>
@@ -51,10 +51,10 @@ namespace ESRI.ArcGIS.JTXUI.Forms
         }
         catch (Exception ex)
         {
-          ErrorLabel.Text = ex.Message;
+          m_error.Text = ex.Message;
         }
       };
-      Controls.AddRange(new Control[] { NameBox, FileBox, m_browse, ErrorLabel, m_ok, m_cancel });
+      Controls.AddRange(new Control[] { NameBox, FileBox, m_browse, m_error, m_ok, m_cancel });
       AcceptButton = m_ok;
       CancelButton = m_cancel;
     }

@@ -78,8 +78,6 @@ namespace Infragistics.Win.UltraWinTree
         m_nodes.Add(node);
     }
 
-    public int Count { get { return m_nodes.Count; } }
-
     public UltraTreeNode this[int index] { get { return m_nodes[index]; } }
   }
 
@@ -190,11 +188,6 @@ namespace Infragistics.Win.UltraWinTree
     {
       get { return UltraTreeNode.From(m_view.SelectedNode); }
       set { m_view.SelectedNode = value == null ? null : value.Inner; }
-    }
-
-    public SelectedNodesCollection SelectedNodes
-    {
-      get { return new SelectedNodesCollection(ActiveNode); }
     }
 
     internal int ImageIndex(object image)
