@@ -158,7 +158,7 @@ namespace ESRI.ArcGIS.JTX
 
     public void UnRegisterLayerForTransactions2(IJTXRegisteredLayerInfo2 pLayerInfo)
     {
-      m_db.Delete(new[] { ((JTXRegisteredLayer)pLayerInfo).DataRow });
+      ((JTXRegisteredLayer)pLayerInfo).Delete();
     }
 
     internal JTXRegisteredLayer Register(string purpose, IObjectClass pClass, string gfidColumn, string dataWorkspaceID, bool useForAll)
@@ -275,7 +275,7 @@ namespace ESRI.ArcGIS.JTX
       {
         lock (Db.Store)
         {
-          Row[0] = Db.Rows("JTX_QUERY_CONTAINERS").Select(r => (int)r[0]).DefaultIfEmpty(0).Max() + 1;
+          Row[0] = Db.NextKey("JTX_QUERY_CONTAINERS");
           Row.Table.Rows.Add(Row);
         }
       }
@@ -295,7 +295,6 @@ namespace ESRI.ArcGIS.JTX
   {
     public JTXRegisteredLayer(JobDb db, DataRow row) : base(db, row) { }
 
-    internal DataRow DataRow { get { return Row; } }
     public string LongName { get { return S("LONG_NAME"); } }
     public string ShortName { get { return S("SHORT_NAME"); } }
     public object DataWorkspaceID { get { return S("DATA_WORKSPACE_ID"); } }

@@ -15,7 +15,7 @@ namespace ESRI.ArcGIS.JTX
   public class JTXDatabase : IJTXDatabase, IJTXDatabase2, IJTXDatabaseShutdown
   {
     internal readonly JobDb Db;
-    readonly JTXConfiguration m_config;
+    internal readonly JTXConfiguration Configuration;
     readonly JTXTransactionManager m_transactions;
     IWorkspace m_workspace;
 
@@ -23,18 +23,13 @@ namespace ESRI.ArcGIS.JTX
     public JTXDatabase(string path)
     {
       Db = new JobDb(path);
-      m_config = new JTXConfiguration(Db);
+      Configuration = new JTXConfiguration(Db);
       m_transactions = new JTXTransactionManager(this);
     }
 
     public IJTXConfiguration ConfigurationManager
     {
-      get { return m_config; }
-    }
-
-    internal JTXConfiguration Configuration
-    {
-      get { return m_config; }
+      get { return Configuration; }
     }
 
     public IJTXJobManager JobManager

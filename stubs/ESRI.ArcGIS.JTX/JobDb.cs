@@ -153,15 +153,20 @@ namespace ESRI.ArcGIS.JTX
       lock (Store)
       {
         DataTable t = Table(table);
-        string key = t.Columns[0].ColumnName;
         row = t.NewRow();
-        row[key] = Rows(table).Select(r => (int)r[key]).DefaultIfEmpty(0).Max() + 1;
+        row[0] = NextKey(table);
         for (int i = 0; i + 1 < pairs.Length; i += 2)
           row[(string)pairs[i]] = ToColumn(t.Columns[(string)pairs[i]], pairs[i + 1]);
         t.Rows.Add(row);
       }
       Save();
       return row;
+    }
+
+    /// <summary>One more than the largest key (first column) of the table.</summary>
+    public int NextKey(string table)
+    {
+      return Rows(table).Select(r => (int)r[0]).DefaultIfEmpty(0).Max() + 1;
     }
 
     public void Delete(IEnumerable<DataRow> rows)
@@ -338,6 +343,11 @@ namespace ESRI.ArcGIS.JTX
     protected int I(string column) { return JobDb.Int(Get(column)); }
     protected bool B(string column) { return JobDb.Bool(Get(column)); }
     protected DateTime D(string column) { return JobDb.Date(Get(column)); }
+
+    public void Delete()
+    {
+      Db.Delete(new[] { Row });
+    }
 
     public virtual void Store()
     {

@@ -410,7 +410,7 @@ namespace ESRI.ArcGIS.JTX
 
     public void UnRegisterLayerForSpatialNotification(IJTXRegisteredLayerInfo2 pLayerInfo)
     {
-      m_database.Db.Delete(new[] { ((JTXRegisteredLayer)pLayerInfo).DataRow });
+      ((JTXRegisteredLayer)pLayerInfo).Delete();
     }
 
     public IJTXChangeRuleMatchSet EvaluateSet(object pRules, IJTXChangeSet pChanges, out bool bMatchesFound)
