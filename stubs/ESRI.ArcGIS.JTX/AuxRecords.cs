@@ -77,22 +77,7 @@ namespace ESRI.ArcGIS.JTX
 
     public esriFieldType get_DataType(int Index)
     {
-      Type t = Row.Table.Columns[get_PropName(Index)].DataType;
-      if (t == typeof(int) || t == typeof(long))
-        return esriFieldType.esriFieldTypeInteger;
-      if (t == typeof(short))
-        return esriFieldType.esriFieldTypeSmallInteger;
-      if (t == typeof(double) || t == typeof(decimal))
-        return esriFieldType.esriFieldTypeDouble;
-      if (t == typeof(float))
-        return esriFieldType.esriFieldTypeSingle;
-      if (t == typeof(DateTime))
-        return esriFieldType.esriFieldTypeDate;
-      if (t == typeof(byte[]))
-        return esriFieldType.esriFieldTypeBlob;
-      if (t == typeof(Guid))
-        return esriFieldType.esriFieldTypeGUID;
-      return esriFieldType.esriFieldTypeString;
+      return GdbStore.FieldTypeOf(Row.Table.Columns[get_PropName(Index)]);
     }
   }
 
