@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using ESRI.ArcGIS.Geometry;
 using ESRI.ArcGIS.esriSystem;
 
@@ -40,7 +41,7 @@ namespace ESRI.ArcGIS.JTX
       JobDb db = m_database.Db;
       if (db.Find("JTX_JOB_TYPES", "OBJECTID", jobTypeID) == null)
         throw new ArgumentException("No job type with ID " + jobTypeID);
-      int firstStep = db.Rows("JTX_STEPS", "JOB_TYPE_ID", jobTypeID).OrderBy(s => JobDb.Int(s["STEP_ORDER"])).Select(s => (int)s["OBJECTID"]).FirstOrDefault();
+      int firstStep = JTXJob.Steps(db, jobTypeID).Select(s => (int)s["OBJECTID"]).FirstOrDefault();
       using (db.Batch())
       {
         DataRow r = db.Insert("JTX_JOBS", "JOB_NAME", name, "JOB_TYPE_ID", jobTypeID, "CREATED_DATE", DateTime.UtcNow,
@@ -175,13 +176,13 @@ namespace ESRI.ArcGIS.JTX
       {
         object names, vals;
         pOverrides.GetAllProperties(out names, out vals);
-        for (int i = 0; i < ((Array)names).Length; i++)
-          values[Convert.ToString(((Array)names).GetValue(i)).Trim('[', ']')] = Convert.ToString(((Array)vals).GetValue(i));
+        Array keys = (Array)names, items = (Array)vals;
+        for (int i = 0; i < keys.Length; i++)
+          values[Convert.ToString(keys.GetValue(i)).Trim('[', ']')] = Convert.ToString(items.GetValue(i));
       }
       string message = pActType.Message;
       foreach (var v in values)
-        message = System.Text.RegularExpressions.Regex.Replace(message, System.Text.RegularExpressions.Regex.Escape("[" + v.Key + "]"),
-          v.Value.Replace("$", "$$"), System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+        message = Regex.Replace(message, Regex.Escape("[" + v.Key + "]"), v.Value.Replace("$", "$$"), RegexOptions.IgnoreCase);
       if (!string.IsNullOrEmpty(comment))
         message = message == "" ? comment : message + ": " + comment;
       Db.Insert("JTX_ACTIVITY", "JOB_ID", ID, "ACTIVITY_TYPE_ID", pActType.ID, "USER_NAME", JobDb.CurrentUser,
@@ -237,9 +238,14 @@ namespace ESRI.ArcGIS.JTX
     #endregion
 
     #region Workflow
+    internal static IEnumerable<DataRow> Steps(JobDb db, int jobTypeID)
+    {
+      return db.Rows("JTX_STEPS", "JOB_TYPE_ID", jobTypeID).OrderBy(s => JobDb.Int(s["STEP_ORDER"]));
+    }
+
     IEnumerable<DataRow> StepRows
     {
-      get { return Db.Rows("JTX_STEPS", "JOB_TYPE_ID", I("JOB_TYPE_ID")).OrderBy(s => JobDb.Int(s["STEP_ORDER"])); }
+      get { return Steps(Db, I("JOB_TYPE_ID")); }
     }
 
     public int[] GetAllSteps()
@@ -267,16 +273,22 @@ namespace ESRI.ArcGIS.JTX
         throw new InvalidOperationException("Step " + stepID + " is not a current step of job " + ID);
     }
 
+    /// <summary>Moves a job not yet started to working, started now; false when it was started.</summary>
+    bool Start()
+    {
+      if (Stage != jtxJobStage.jtxJobStageCreated)
+        return false;
+      Set("STAGE", jtxJobStage.jtxJobStageWorking);
+      Set("STARTED_DATE", DateTime.UtcNow);
+      return true;
+    }
+
     /// <summary>Starts the job when it was not started, and records the run in the history.</summary>
     public void RunStep(int stepID)
     {
       CheckCurrent(stepID);
-      if (Stage == jtxJobStage.jtxJobStageCreated)
-      {
-        Set("STAGE", jtxJobStage.jtxJobStageWorking);
-        Set("STARTED_DATE", DateTime.UtcNow);
+      if (Start())
         Store();
-      }
       LogAction("ExecuteStep", ((IJTXStepType)GetStep(stepID)).Name);
     }
 
@@ -287,11 +299,7 @@ namespace ESRI.ArcGIS.JTX
       int[] steps = GetAllSteps();
       int next = Array.IndexOf(steps, stepID) + 1;
       LogAction("CompleteStep", ((IJTXStepType)GetStep(stepID)).Name);
-      if (Stage == jtxJobStage.jtxJobStageCreated)
-      {
-        Set("STAGE", jtxJobStage.jtxJobStageWorking);
-        Set("STARTED_DATE", DateTime.UtcNow);
-      }
+      Start();
       if (next < steps.Length)
         Set("CURRENT_STEP", steps[next]);
       else
