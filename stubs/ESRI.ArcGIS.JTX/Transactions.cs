@@ -50,9 +50,7 @@ namespace ESRI.ArcGIS.JTX
     {
       string name = ((IDataset)pClass).Name;
       JTXRegisteredLayer reg = m_database.Configuration.FindLayer(JTXConfiguration.Transactions, name, null);
-      var changes = VersionDiff.Compare((IFeatureWorkspace)pChildVersion, (IFeatureWorkspace)pParentVersion, name,
-        reg == null ? null : reg.GFIDColumn, b3, jobID, null);
-      return new TransactionSet(changes.Where(t => VersionDiff.OfType(t, transType)));
+      return new TransactionSet(VersionDiff.Compare((IFeatureWorkspace)pChildVersion, (IFeatureWorkspace)pParentVersion, name, reg, b3, jobID, null, transType));
     }
 
     /// <summary>Logs the changes of every registered class into the current session. Changes to an
@@ -70,8 +68,7 @@ namespace ESRI.ArcGIS.JTX
         foreach (string name in VersionDiff.ClassNames((IWorkspace)pChildVersion))
         {
           JTXRegisteredLayer reg = m_database.Configuration.FindLayer(JTXConfiguration.Transactions, name, dwID);
-          var changes = VersionDiff.Compare((IFeatureWorkspace)pChildVersion, (IFeatureWorkspace)pParentVersion, name,
-            reg == null ? null : reg.GFIDColumn, bSnapshot, jobID, dwID).Where(t => VersionDiff.OfType(t, transType)).ToList();
+          var changes = VersionDiff.Compare((IFeatureWorkspace)pChildVersion, (IFeatureWorkspace)pParentVersion, name, reg, bSnapshot, jobID, dwID, transType);
           if (reg == null)
           {
             if (changes.Count > 0 && bAbortOnUnregistered)
@@ -130,11 +127,6 @@ namespace ESRI.ArcGIS.JTX
       public readonly Dictionary<string, string> Values = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
       public IGeometry Shape;
       public string ShapeWkt = "";
-    }
-
-    public static bool OfType(JTXTransaction t, jtxTransactionType type)
-    {
-      return type == jtxTransactionType.jtxTransactionTypeAll || type == jtxTransactionType.jtxTransTypeCheckin || t.TransactionType == type;
     }
 
     /// <summary>The feature classes and tables of a workspace, also those inside feature datasets.</summary>
@@ -205,15 +197,17 @@ namespace ESRI.ArcGIS.JTX
       return rows;
     }
 
-    /// <summary>Inserts, updates and deletes of a table from the parent to the child version. The
-    /// GFID is the value of gfidField (OBJECTID when null).</summary>
-    public static List<JTXTransaction> Compare(IFeatureWorkspace child, IFeatureWorkspace parent, string table, string gfidField, bool snapshot, int jobID, string dataWorkspaceID)
+    /// <summary>Inserts, updates and deletes (of one kind, or all) of a table from the parent to the child
+    /// version. The GFID is the value of the registration's GFID column (OBJECTID without one).</summary>
+    public static List<JTXTransaction> Compare(IFeatureWorkspace child, IFeatureWorkspace parent, string table, JTXRegisteredLayer reg,
+      bool snapshot, int jobID, string dataWorkspaceID, jtxTransactionType kind)
     {
       var result = new List<JTXTransaction>();
       Dictionary<int, RowImage> after = Read(child, table), before = Read(parent, table) ?? new Dictionary<int, RowImage>();
       if (after == null)
         return result;
-      string gfid = string.IsNullOrEmpty(gfidField) ? "OBJECTID" : gfidField;
+      string gfid = reg == null || reg.GFIDColumn == "" ? "OBJECTID" : reg.GFIDColumn;
+      bool all = kind == jtxTransactionType.jtxTransactionTypeAll || kind == jtxTransactionType.jtxTransTypeCheckin;
       DateTime now = DateTime.UtcNow;
       foreach (int oid in after.Keys.Union(before.Keys).OrderBy(k => k))
       {
@@ -222,6 +216,8 @@ namespace ESRI.ArcGIS.JTX
         before.TryGetValue(oid, out b);
         jtxTransactionType type = b == null ? jtxTransactionType.jtxTransactionTypeInsert
           : a == null ? jtxTransactionType.jtxTransactionTypeDelete : jtxTransactionType.jtxTransactionTypeUpdate;
+        if (!all && type != kind)
+          continue;
         bool shapeChanged = a != null && b != null && a.ShapeWkt != b.ShapeWkt;
         var attributes = new List<JTXTransactionAttribute>();
         foreach (string field in (a ?? b).Values.Keys)
@@ -239,7 +235,7 @@ namespace ESRI.ArcGIS.JTX
         string gfidValue;
         (a ?? b).Values.TryGetValue(gfid, out gfidValue);
         result.Add(new JTXTransaction(0, jobID, dataWorkspaceID, table, gfidValue ?? oid.ToString(CultureInfo.InvariantCulture),
-          gfid, type, now, JobDb.CurrentUser, b == null ? null : b.Shape, a == null ? null : a.Shape, shapeChanged, attributes));
+          gfid, type, now, JobDb.CurrentUser, b == null ? null : b.Shape, a == null ? null : a.Shape, attributes));
       }
       return result;
     }
@@ -248,11 +244,10 @@ namespace ESRI.ArcGIS.JTX
   internal class JTXTransaction : IJTXTransaction, IJTXTransaction2
   {
     internal readonly IGeometry Before, After;
-    readonly bool m_shapeChanged;
     internal readonly List<JTXTransactionAttribute> AttributeList;
 
     public JTXTransaction(int id, int jobID, string dataWorkspaceID, string tableName, string gfid, string gfidField, jtxTransactionType type,
-      DateTime date, string loggedBy, IGeometry before, IGeometry after, bool shapeChanged, List<JTXTransactionAttribute> attributes)
+      DateTime date, string loggedBy, IGeometry before, IGeometry after, List<JTXTransactionAttribute> attributes)
     {
       ID = id;
       JobID = jobID;
@@ -265,19 +260,15 @@ namespace ESRI.ArcGIS.JTX
       LoggedBy = loggedBy;
       Before = before;
       After = after;
-      m_shapeChanged = shapeChanged;
       AttributeList = attributes;
     }
 
     internal static JTXTransaction FromRow(DataRow r, List<JTXTransactionAttribute> attributes)
     {
       ISpatialReference sr = JobDb.SpatialReference(r["SPATIAL_REFERENCE"]);
-      string before = JobDb.Str(r["SHAPE_BEFORE"]), after = JobDb.Str(r["SHAPE_AFTER"]);
-      var type = (jtxTransactionType)JobDb.Int(r["TRANS_TYPE"]);
       return new JTXTransaction((int)r["OBJECTID"], JobDb.Int(r["JOB_ID"]), JobDb.Str(r["DATA_WORKSPACE_ID"]), JobDb.Str(r["TABLENAME"]),
-        JobDb.Str(r["GFID"]), JobDb.Str(r["GFID_FIELD"]), type, JobDb.Date(r["TRANS_DATE"]), JobDb.Str(r["LOGGED_BY"]),
-        GeometryWkt.FromWkt(before, sr), GeometryWkt.FromWkt(after, sr),
-        type == jtxTransactionType.jtxTransactionTypeUpdate && before != after, attributes);
+        JobDb.Str(r["GFID"]), JobDb.Str(r["GFID_FIELD"]), (jtxTransactionType)JobDb.Int(r["TRANS_TYPE"]), JobDb.Date(r["TRANS_DATE"]),
+        JobDb.Str(r["LOGGED_BY"]), GeometryWkt.FromWkt(JobDb.Str(r["SHAPE_BEFORE"]), sr), GeometryWkt.FromWkt(JobDb.Str(r["SHAPE_AFTER"]), sr), attributes);
     }
 
     public int ID { get; private set; }
@@ -298,7 +289,8 @@ namespace ESRI.ArcGIS.JTX
       {
         IGeometryCollection bag = new GeometryBagClass();
         object missing = Type.Missing;
-        var shapes = m_shapeChanged ? new[] { Before, After } : new[] { After ?? Before };
+        bool moved = TransactionType == jtxTransactionType.jtxTransactionTypeUpdate && GeometryWkt.ToWkt(Before) != GeometryWkt.ToWkt(After);
+        var shapes = moved ? new[] { Before, After } : new[] { After ?? Before };
         foreach (IGeometry g in shapes.Where(g => g != null))
           bag.AddGeometry(g, ref missing, ref missing);
         return bag;
@@ -385,8 +377,8 @@ namespace ESRI.ArcGIS.JTX
       {
         JTXRegisteredLayer reg = db == null ? null : db.Configuration.FindLayer(JTXConfiguration.Transactions, name, dataWorkspaceID)
           ?? db.Configuration.FindLayer(JTXConfiguration.Notification, name, dataWorkspaceID);
-        changes.AddRange(VersionDiff.Compare((IFeatureWorkspace)pChildVersion, (IFeatureWorkspace)pParentVersion, name,
-          reg == null ? null : reg.GFIDColumn, false, jobID, dataWorkspaceID));
+        changes.AddRange(VersionDiff.Compare((IFeatureWorkspace)pChildVersion, (IFeatureWorkspace)pParentVersion, name, reg, false, jobID,
+          dataWorkspaceID, jtxTransactionType.jtxTransactionTypeAll));
       }
       return new JTXChangeSet { JobID = jobID, DataWorkspaceID = dataWorkspaceID, Changes = changes };
     }
