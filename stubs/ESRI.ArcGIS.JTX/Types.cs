@@ -46,6 +46,20 @@ namespace ESRI.ArcGIS.JTX
     IElement Element { get; }
   }
 
+  public interface IJTXAttachment
+  {
+    int ID { get; }
+    string FileReference { get; }
+    jtxFileStorageType StorageType { get; }
+    void RetrieveFile(string path);
+  }
+
+  public interface IJTXAttachmentSet
+  {
+    int Count { get; }
+    IJTXAttachment this[int index] { get; }
+  }
+
   public interface IJTXAuxProperties
   {
     Array ContainerNames { get; }
@@ -343,6 +357,13 @@ namespace ESRI.ArcGIS.JTX
     IGeometry LOIExtent { get; }
   }
 
+  public interface IJTXJobAttachments
+  {
+    IJTXAttachmentSet Attachments { get; }
+    IJTXAttachment AddAttachment(string fileReference, jtxFileStorageType storageType);
+    void DeleteAttachment(int attachmentID);
+  }
+
   public interface IJTXJobHolds
   {
     IJTXJobHoldSet Holds { get; }
@@ -361,6 +382,11 @@ namespace ESRI.ArcGIS.JTX
   public interface IJTXJobManager
   {
     IJTXJob GetJob(int jobID);
+  }
+
+  public interface IJTXJobManager2
+  {
+    IJTXJobSet ExecuteQuery(IJTXJobQuery pQuery);
   }
 
   public interface IJTXJobQuery
@@ -388,6 +414,12 @@ namespace ESRI.ArcGIS.JTX
   {
     int Count { get; }
     IJTXJobQuery this[int index] { get; }
+  }
+
+  public interface IJTXJobSet
+  {
+    int Count { get; }
+    IJTXJob this[int index] { get; }
   }
 
   public interface IJTXJobStep
@@ -613,6 +645,13 @@ namespace ESRI.ArcGIS.JTX
     jtxExtendedPropertiesDisplayTypeFileGx = 6,
     jtxExtendedPropertiesDisplayTypeFolder = 7,
     jtxExtendedPropertiesDisplayTypeTableListMultiLevel = 8,
+  }
+
+  public enum jtxFileStorageType
+  {
+    jtxStoreAsLink,
+    jtxStoreAsURL,
+    jtxStoreInDB,
   }
 
   public enum jtxJobStage
