@@ -9,12 +9,9 @@ namespace ESRI.ArcGIS.JTX.CommonUtilities
 {
   public static class MXDUtilities
   {
-    /// <summary>
-    /// pMaps is one IMap or an enumeration of them. Every feature layer whose feature class comes
-    /// from the same database as pDataWorkspace (any version) gets that class reopened from
-    /// pDataWorkspace. The workspaces here carry no user, so changeUser alone repoints too;
-    /// fireEvents refreshes each changed map.
-    /// </summary>
+    /// <summary>pMaps is one IMap or an enumeration of them. Every feature layer on pDataWorkspace's
+    /// database (any version) is reopened from pDataWorkspace; workspaces carry no user, so changeUser
+    /// alone repoints too. fireEvents refreshes each changed map.</summary>
     public static void RepointAllSources(IJTXDatabase2 pDatabase, IJTXJobType pJobType, IWorkspace pDataWorkspace, object pMaps, bool changeVersion, bool changeUser, bool fireEvents)
     {
       GdbStore target = Store(pDataWorkspace);

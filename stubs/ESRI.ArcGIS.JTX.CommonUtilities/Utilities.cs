@@ -103,10 +103,8 @@ namespace ESRI.ArcGIS.JTX.CommonUtilities
       JobUtilities.SendNotification(notificationType, pDatabase, pJob, pOverrides);
     }
 
-    /// <summary>
-    /// Sets the state of the running extension whose class has that CLSID. The extension is found
-    /// by its name, which the class gives without needing a constructed instance.
-    /// </summary>
+    /// <summary>Sets the state of the running extension whose class has that CLSID, found by the name
+    /// the class gives without a constructed instance.</summary>
     public static void SetExtensionState(IApplication pApp, string extensionGuid, esriExtensionState state)
     {
       Type type = CategoryRegistry.FindType(extensionGuid);

@@ -26,10 +26,8 @@ namespace ESRI.ArcGIS.JTX.Utilities
 
   public static class MXDUtilities
   {
-    /// <summary>
-    /// Saves the current document through the application, to its own file; an untitled document
-    /// asks for a file. Returns 0 when saved, -1 when the user cancelled.
-    /// </summary>
+    /// <summary>Saves the current document to its own file (an untitled one asks for a file): 0 when
+    /// saved, -1 when the user cancelled.</summary>
     public static int SaveMXD(IApplication pApp)
     {
       IMapDocument doc = pApp.Document as IMapDocument;

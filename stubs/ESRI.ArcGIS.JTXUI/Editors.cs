@@ -125,10 +125,7 @@ namespace ESRI.ArcGIS.JTXUI
     }
   }
 
-  /// <summary>
-  /// Picks a row of the extended property's table list: its display field is shown, its store field
-  /// is the value.
-  /// </summary>
+  /// <summary>Picks a row of the extended property's table list: its display field is shown, its store field the value.</summary>
   public class BrowseMultiLevelTableList : ModalEditor
   {
     readonly IWorkspace m_workspace;
