@@ -144,12 +144,6 @@ namespace ESRI.ArcGIS.Carto
       m_elements.Add(Element);
     }
 
-    public void DeleteAllElements()
-    {
-      m_elements.Clear();
-      m_next = 0;
-    }
-
     public void Reset()
     {
       m_next = 0;

@@ -1,5 +1,5 @@
 // Stand-in for the mapping library's interfaces, enums and delegates (the members the plug-in uses,
-// plus Next/DeleteAllElements on IGraphicsContainer for the map host). Classes: MapClass.cs,
+// plus Next on IGraphicsContainer for the tests). Classes: MapClass.cs,
 // Layers.cs, Elements.cs.
 using ESRI.ArcGIS.Display;
 using ESRI.ArcGIS.Geodatabase;
@@ -91,7 +91,6 @@ namespace ESRI.ArcGIS.Carto
   public interface IGraphicsContainer
   {
     void AddElement(IElement Element, int zorder);
-    void DeleteAllElements();
     IEnumElement LocateElements(IPoint Point, double Tolerance);
     IElement Next();
     void Reset();

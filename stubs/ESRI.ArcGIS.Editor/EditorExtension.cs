@@ -1,5 +1,5 @@
 // Stand-in for the map host's editor: the extension named "ESRI Object Editor" (an edit session on one
-// workspace, edit operations, start/stop events) and the host's reconcile and post commands, which work
+// workspace, start/stop events) and the host's reconcile and post commands, which work
 // on the edit workspace's version.
 using System;
 using System.Runtime.InteropServices;
@@ -55,24 +55,12 @@ namespace ESRI.ArcGIS.Editor
 
     public void StopEditing(bool saveChanges)
     {
-      IWorkspace ws = Session;
-      ((IWorkspaceEdit)ws).StopEditing(saveChanges);
+      if (m_workspace == null)
+        throw new InvalidOperationException("No edit session is open.");
+      ((IWorkspaceEdit)m_workspace).StopEditing(saveChanges);
       m_workspace = null;
       if (OnStopEditing != null)
         OnStopEditing(saveChanges);
-    }
-
-    public void StartOperation() { ((IWorkspaceEdit)Session).StartEditOperation(); }
-    public void StopOperation(string menuText) { ((IWorkspaceEdit)Session).StopEditOperation(); }
-
-    IWorkspace Session
-    {
-      get
-      {
-        if (m_workspace == null)
-          throw new InvalidOperationException("No edit session is open.");
-        return m_workspace;
-      }
     }
   }
 

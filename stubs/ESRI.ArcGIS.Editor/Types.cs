@@ -28,7 +28,5 @@ namespace ESRI.ArcGIS.Editor
     IMap Map { get; }
     void StartEditing(IWorkspace workspace);
     void StopEditing(bool saveChanges);
-    void StartOperation();
-    void StopOperation(string menuText);
   }
 }

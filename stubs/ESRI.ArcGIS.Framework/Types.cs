@@ -106,10 +106,8 @@ namespace ESRI.ArcGIS.Framework
     void SetPageSite(IPropertyPageSite pPageSite);
   }
 
-  /// <summary>The site a property page draws into: hWnd is the window of the panel that holds the page.</summary>
   public interface IPropertyPageSite
   {
-    int hWnd { get; }
   }
 
   public interface IPropertyPageSiteConfig

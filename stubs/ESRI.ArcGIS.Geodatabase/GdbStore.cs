@@ -25,7 +25,6 @@ namespace ESRI.ArcGIS.Geodatabase
     public const string ShapeTypeKey = "ShapeType";
     public const string SpatialReferenceKey = "SpatialReference";
     public const string FeatureDatasetKey = "FeatureDataset";
-    public const string AliasNameKey = "AliasName";
     public const string SubtypeFieldKey = "SubtypeField";
     static readonly Dictionary<esriFieldType, Type> s_types = new Dictionary<esriFieldType, Type>
     {

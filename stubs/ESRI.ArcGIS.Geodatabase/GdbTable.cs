@@ -31,11 +31,6 @@ namespace ESRI.ArcGIS.Geodatabase
       get { return Data.TableName.Split('@')[0]; }
     }
 
-    public string AliasName
-    {
-      get { return Data.ExtendedProperties[GdbStore.AliasNameKey] as string ?? Name; }
-    }
-
     public IFields Fields
     {
       get { return new GdbFields(Data.Columns.Cast<DataColumn>().Select(c => (IField)new GdbField(this, c)).ToList()); }
@@ -126,11 +121,6 @@ namespace ESRI.ArcGIS.Geodatabase
       get { return Data.Columns[ShapeIndex].ColumnName; }
     }
 
-    public esriGeometryType ShapeType
-    {
-      get { return ShapeTypeOf(Data); }
-    }
-
     internal static esriGeometryType ShapeTypeOf(DataTable t)
     {
       return (esriGeometryType)Enum.Parse(typeof(esriGeometryType), t.ExtendedProperties[GdbStore.ShapeTypeKey] as string ?? "esriGeometryPolygon");
@@ -168,11 +158,6 @@ namespace ESRI.ArcGIS.Geodatabase
     public string Name
     {
       get { return m_column.ColumnName; }
-    }
-
-    public string AliasName
-    {
-      get { return m_column.Caption; }
     }
 
     public esriFieldType Type
@@ -242,23 +227,9 @@ namespace ESRI.ArcGIS.Geodatabase
       m_values = row.ItemArray;
     }
 
-    public ITable Table
-    {
-      get { return m_table; }
-    }
-
     public IFields Fields
     {
       get { return m_table.Fields; }
-    }
-
-    public int OID
-    {
-      get
-      {
-        DataColumn oid = GdbStore.OidColumn(m_table.Data);
-        return oid == null || m_values[oid.Ordinal] == DBNull.Value ? -1 : Convert.ToInt32(m_values[oid.Ordinal]);
-      }
     }
 
     public virtual object get_Value(int index)
@@ -276,13 +247,6 @@ namespace ESRI.ArcGIS.Geodatabase
       if (m_row.RowState == DataRowState.Detached)
         throw new InvalidOperationException("The row has been deleted.");
       m_row.ItemArray = m_values;
-      m_table.GdbWorkspace.Persist();
-    }
-
-    public void Delete()
-    {
-      if (m_row.RowState != DataRowState.Detached)
-        m_table.Data.Rows.Remove(m_row);
       m_table.GdbWorkspace.Persist();
     }
 

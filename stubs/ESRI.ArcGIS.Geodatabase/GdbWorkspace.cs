@@ -2,7 +2,7 @@
 // over GdbStore. Opens tables and feature classes, lists dataset names, finds versions, reconciles
 // against and posts to another version (rows matched by OBJECTID, three ways with the common ancestor
 // the store keeps), raises the version events, runs edit sessions and operations (rolled back from
-// snapshots when stopped without saving), and serves coded-value domains and table-name parsing.
+// a snapshot when stopped without saving), and serves coded-value domains and table-name parsing.
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -19,7 +19,8 @@ namespace ESRI.ArcGIS.Geodatabase
     static readonly ConditionalWeakTable<GdbStore, Dictionary<string, GdbWorkspace>> s_open =
       new ConditionalWeakTable<GdbStore, Dictionary<string, GdbWorkspace>>();
     readonly Dictionary<DataTable, GdbTable> m_tables = new Dictionary<DataTable, GdbTable>();
-    Dictionary<DataTable, DataTable> m_session, m_operation;
+    Dictionary<DataTable, DataTable> m_session;
+    bool m_inOperation;
     GdbWorkspace m_reconciled;
 
     public GdbStore Store { get; private set; }
@@ -321,7 +322,8 @@ namespace ESRI.ArcGIS.Geodatabase
         throw new COMException("The workspace is not being edited.");
       if (!saveEdits)
         Restore(m_session);
-      m_session = m_operation = null;
+      m_session = null;
+      m_inOperation = false;
       if (saveEdits)
       {
         Store.Save();
@@ -330,33 +332,21 @@ namespace ESRI.ArcGIS.Geodatabase
       }
     }
 
-    public bool IsBeingEdited()
-    {
-      return m_session != null;
-    }
-
     public void StartEditOperation()
     {
-      m_operation = Snapshot();
+      m_inOperation = true;
     }
 
     public void StopEditOperation()
     {
-      m_operation = null;
+      m_inOperation = false;
       Persist();
-    }
-
-    public void AbortEditOperation()
-    {
-      if (m_operation != null)
-        Restore(m_operation);
-      m_operation = null;
     }
 
     /// <summary>Writes the file when no edit session or operation is open (edits outside one are kept at once).</summary>
     internal void Persist()
     {
-      if (m_session == null && m_operation == null)
+      if (m_session == null && !m_inOperation)
         Store.Save();
     }
 

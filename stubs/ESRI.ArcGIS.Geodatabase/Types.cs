@@ -79,7 +79,6 @@ namespace ESRI.ArcGIS.Geodatabase
   public interface IFeatureClass : IObjectClass
   {
     string ShapeFieldName { get; }
-    esriGeometryType ShapeType { get; }
     IFeatureCursor Search(IQueryFilter filter, bool Recycling);
   }
 
@@ -110,7 +109,6 @@ namespace ESRI.ArcGIS.Geodatabase
 
   public interface IField
   {
-    string AliasName { get; }
     IDomain Domain { get; }
     bool Editable { get; }
     bool IsNullable { get; }
@@ -132,7 +130,6 @@ namespace ESRI.ArcGIS.Geodatabase
 
   public interface IObjectClass
   {
-    string AliasName { get; }
     IFields Fields { get; }
   }
 
@@ -155,9 +152,6 @@ namespace ESRI.ArcGIS.Geodatabase
   public interface IRow
   {
     IFields Fields { get; }
-    int OID { get; }
-    ITable Table { get; }
-    void Delete();
     object get_Value(int Index);
     void set_Value(int Index, object Value);
     void Store();
@@ -254,8 +248,6 @@ namespace ESRI.ArcGIS.Geodatabase
 
   public interface IWorkspaceEdit
   {
-    void AbortEditOperation();
-    bool IsBeingEdited();
     void StartEditing(bool withUndoRedo);
     void StartEditOperation();
     void StopEditing(bool saveEdits);
