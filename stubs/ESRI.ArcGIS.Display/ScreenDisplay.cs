@@ -1,6 +1,6 @@
 // Stand-in for the display library's screen display and display transformation. Nothing is painted:
-// every draw call between StartDrawing and FinishDrawing is recorded in Drawn (shape, geometry and
-// the symbol set at the time). The transformation maps device pixels linearly onto the visible
+// every draw call between StartDrawing and FinishDrawing is recorded in Drawn (the geometry and the
+// symbol set at the time). The transformation maps device pixels linearly onto the visible
 // map bounds (pixel rows run downwards, map y upwards).
 using System;
 using System.Collections.Generic;
@@ -10,15 +10,12 @@ namespace ESRI.ArcGIS.Display
 {
   public class DrawCall
   {
-    public DrawCall(string shape, IGeometry geometry, ISymbol symbol)
+    public DrawCall(IGeometry geometry, ISymbol symbol)
     {
-      Shape = shape;
       Geometry = geometry;
       Symbol = symbol;
     }
 
-    /// <summary>"Point", "Polyline" or "Polygon": the draw method that was called.</summary>
-    public string Shape { get; private set; }
     public IGeometry Geometry { get; private set; }
     public ISymbol Symbol { get; private set; }
   }
@@ -26,6 +23,7 @@ namespace ESRI.ArcGIS.Display
   public class ScreenDisplayClass : IScreenDisplay
   {
     private ISymbol m_symbol;
+    private bool m_drawing;
 
     public ScreenDisplayClass()
     {
@@ -35,16 +33,15 @@ namespace ESRI.ArcGIS.Display
 
     public IDisplayTransformation DisplayTransformation { get; private set; }
     public List<DrawCall> Drawn { get; private set; }
-    public bool IsDrawing { get; private set; }
 
     public void StartDrawing(int hDC, short cacheID)
     {
-      IsDrawing = true;
+      m_drawing = true;
     }
 
     public void FinishDrawing()
     {
-      IsDrawing = false;
+      m_drawing = false;
     }
 
     public void SetSymbol(ISymbol sym)
@@ -54,24 +51,24 @@ namespace ESRI.ArcGIS.Display
 
     public void DrawPoint(IGeometry Point)
     {
-      Record("Point", Point);
+      Record(Point);
     }
 
     public void DrawPolyline(IGeometry polyline)
     {
-      Record("Polyline", polyline);
+      Record(polyline);
     }
 
     public void DrawPolygon(IGeometry polygon)
     {
-      Record("Polygon", polygon);
+      Record(polygon);
     }
 
-    private void Record(string shape, IGeometry geometry)
+    private void Record(IGeometry geometry)
     {
-      if (!IsDrawing)
+      if (!m_drawing)
         throw new InvalidOperationException("Draw call outside StartDrawing/FinishDrawing");
-      Drawn.Add(new DrawCall(shape, geometry, m_symbol));
+      Drawn.Add(new DrawCall(geometry, m_symbol));
     }
   }
 
