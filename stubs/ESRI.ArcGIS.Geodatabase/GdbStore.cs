@@ -124,21 +124,6 @@ namespace ESRI.ArcGIS.Geodatabase
       Data.Tables[VersionsTable].Rows.Add(version, parent);
     }
 
-    public void DeleteVersion(string version)
-    {
-      foreach (string name in TableNames(version))
-      {
-        Data.Tables.Remove(QualifiedName(version, name));
-        DataTable b = GetBase(version, name);
-        if (b != null)
-          Data.Tables.Remove(b);
-      }
-      foreach (DataRow r in Data.Tables[VersionsTable].Select())
-        if (string.Equals((string)r["NAME"], version, StringComparison.OrdinalIgnoreCase))
-          r.Delete();
-      Data.Tables[VersionsTable].AcceptChanges();
-    }
-
     /// <summary>The tables of one version, by their unqualified names.</summary>
     public IList<string> TableNames(string version)
     {
@@ -173,15 +158,7 @@ namespace ESRI.ArcGIS.Geodatabase
     {
       if (GetTable(version, name) != null)
         throw new ArgumentException("Table already exists: " + name);
-      DataTable table = Data.Tables.Add(QualifiedName(version, name));
-      return table;
-    }
-
-    public void DeleteTable(string version, string name)
-    {
-      DataTable t = GetTable(version, name);
-      if (t != null)
-        Data.Tables.Remove(t);
+      return Data.Tables.Add(QualifiedName(version, name));
     }
 
     /// <summary>The rows a child version last shared with its parent, or null.</summary>

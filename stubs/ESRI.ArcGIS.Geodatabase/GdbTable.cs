@@ -1,12 +1,11 @@
 // Stand-in for the geodatabase library's tables, feature classes, fields, rows, features and cursors,
-// over one DataTable of a GdbStore version. Where-clauses go to DataTable.Select; spatial filters test
-// the shapes' WKT with NetTopologySuite; shapes go to and from geometries through GeometryWkt.
+// over one DataTable of a GdbStore version. Where-clauses go to DataTable.Select; shapes are stored as
+// WKT and go to and from geometries through GeometryWkt.
 using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using ESRI.ArcGIS.Geometry;
-using NetTopologySuite.IO;
 
 namespace ESRI.ArcGIS.Geodatabase
 {
@@ -84,10 +83,9 @@ namespace ESRI.ArcGIS.Geodatabase
       var spatial = filter as ISpatialFilter;
       if (spatial != null && spatial.Geometry != null && ShapeIndex < Data.Columns.Count)
       {
-        var reader = new WKTReader();
-        var area = reader.Read(GeometryWkt.ToWkt(spatial.Geometry));
         int shape = ShapeIndex;
-        rows = rows.Where(r => r[shape] is string && ((string)r[shape]).Length > 0 && reader.Read((string)r[shape]).Intersects(area)).ToList();
+        rows = rows.Where(r => r[shape] is string && ((string)r[shape]).Length > 0
+          && GeometryOps.Intersects(GeometryWkt.FromWkt((string)r[shape], null), spatial.Geometry)).ToList();
       }
       return rows;
     }
@@ -123,7 +121,7 @@ namespace ESRI.ArcGIS.Geodatabase
 
     internal static esriGeometryType ShapeTypeOf(DataTable t)
     {
-      return (esriGeometryType)Enum.Parse(typeof(esriGeometryType), t.ExtendedProperties[GdbStore.ShapeTypeKey] as string ?? "esriGeometryPolygon");
+      return (esriGeometryType)Enum.Parse(typeof(esriGeometryType), (string)t.ExtendedProperties[GdbStore.ShapeTypeKey]);
     }
 
     /// <summary>The spatial reference named in the class's metadata ("Unknown" when none).</summary>
@@ -303,10 +301,15 @@ namespace ESRI.ArcGIS.Geodatabase
     {
       get
       {
-        if (m_shapeRead)
-          m_values[ShapeIndex] = m_shape == null ? (object)DBNull.Value : GeometryWkt.ToWkt(m_shape);
+        WriteShape();
         return Read();
       }
+    }
+
+    void WriteShape()
+    {
+      if (m_shapeRead)
+        m_values[ShapeIndex] = m_shape == null ? (object)DBNull.Value : GeometryWkt.ToWkt(m_shape);
     }
 
     public override object get_Value(int index)
@@ -324,8 +327,7 @@ namespace ESRI.ArcGIS.Geodatabase
 
     public override void Store()
     {
-      if (m_shapeRead)
-        m_values[ShapeIndex] = m_shape == null ? (object)DBNull.Value : GeometryWkt.ToWkt(m_shape);
+      WriteShape();
       base.Store();
     }
   }

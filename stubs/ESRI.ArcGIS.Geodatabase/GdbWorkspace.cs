@@ -246,11 +246,11 @@ namespace ESRI.ArcGIS.Geodatabase
     {
       get
       {
-        return new GdbEnumBSTR(Store.TableNames(VersionName).Where(n =>
+        return new StrArray(Store.TableNames(VersionName).Where(n =>
         {
           DataTable b = BaseOf(n);
           return b == null || !SameRows(Store.GetTable(VersionName, n), b);
-        }).ToList());
+        }));
       }
     }
 
@@ -371,27 +371,6 @@ namespace ESRI.ArcGIS.Geodatabase
     }
 
     #endregion
-  }
-
-  class GdbEnumBSTR : IEnumBSTR
-  {
-    readonly IList<string> m_items;
-    int m_next;
-
-    public GdbEnumBSTR(IList<string> items)
-    {
-      m_items = items;
-    }
-
-    public string Next()
-    {
-      return m_next < m_items.Count ? m_items[m_next++] : null;
-    }
-
-    public void Reset()
-    {
-      m_next = 0;
-    }
   }
 
   class GdbCodedValueDomain : IDomain, ICodedValueDomain
