@@ -12,22 +12,10 @@ namespace ESRI.ArcGIS.DataSourcesGDB
   {
     public IWorkspace Open(IPropertySet ConnectionProperties, int hWnd)
     {
-      object names, values;
-      ConnectionProperties.GetAllProperties(out names, out values);
-      string database = null, version = null;
-      var n = (Array)names;
-      var v = (Array)values;
-      for (int i = 0; i < n.Length; i++)
-      {
-        string key = Convert.ToString(n.GetValue(i));
-        if (string.Equals(key, "DATABASE", StringComparison.OrdinalIgnoreCase))
-          database = Convert.ToString(v.GetValue(i));
-        else if (string.Equals(key, "VERSION", StringComparison.OrdinalIgnoreCase))
-          version = Convert.ToString(v.GetValue(i));
-      }
+      string database = Convert.ToString(ConnectionProperties.GetProperty("DATABASE"));
       if (string.IsNullOrEmpty(database) || !System.IO.File.Exists(database))
         throw new COMException("No workspace file at DATABASE: " + database);
-      return GdbWorkspace.Open(GdbStore.Open(database), version);
+      return GdbWorkspace.Open(GdbStore.Open(database), Convert.ToString(ConnectionProperties.GetProperty("VERSION")));
     }
   }
 }
