@@ -246,15 +246,10 @@ namespace CatalogHost
 
     #region Context menus and commands
 
-    /// <summary>The item IDs of the context menu an object names (IGxObjectUI.ContextMenu), in order; empty if it names none.</summary>
-    public IList<string> ContextMenuItemIDs(IGxObject obj)
+    /// <summary>The items of the context menu an object names (IGxObjectUI.ContextMenu), in order; empty if it names none.</summary>
+    List<ItemDef> MenuItems(IGxObject obj)
     {
-      return MenuItems(obj).Select(i => i.ID).ToList();
-    }
-
-    List<HostItemDef> MenuItems(IGxObject obj)
-    {
-      var items = new List<HostItemDef>();
+      var items = new List<ItemDef>();
       var ui = obj as IGxObjectUI;
       UID uid = ui == null ? null : Try(() => ui.ContextMenu, null, obj.Name + " ContextMenu");
       string id = uid == null ? null : UIDClass.ToID(uid);
@@ -271,7 +266,7 @@ namespace CatalogHost
         var menu = (IMenuDef)Activator.CreateInstance(t);
         for (int i = 0; i < menu.ItemCount; i++)
         {
-          var item = new HostItemDef();
+          var item = new ItemDef();
           menu.GetItemInfo(i, item);
           if (item.ID != null)
             items.Add(item);
@@ -285,25 +280,13 @@ namespace CatalogHost
     public ICommand GetCommand(string id)
     {
       ICommand command;
-      if (m_commands.TryGetValue(id, out command))
-        return command;
-      try
-      {
-        Type t = CategoryRegistry.FindType(id);
-        if (t == null)
-          Console.Error.WriteLine("catalog host: no command " + id);
-        else
+      if (!m_commands.TryGetValue(id, out command))
+        m_commands[id] = command = Try(() =>
         {
-          command = (ICommand)Activator.CreateInstance(t);
-          command.OnCreate(this);
-        }
-      }
-      catch (Exception e)
-      {
-        Report("command " + id, e);
-        command = null;
-      }
-      m_commands[id] = command;
+          var c = (ICommand)CategoryRegistry.Create(id);
+          c.OnCreate(this);
+          return c;
+        }, null, "command " + id);
       return command;
     }
 
@@ -311,7 +294,7 @@ namespace CatalogHost
     public ContextMenuStrip BuildContextMenu(IGxObject obj)
     {
       var strip = new ContextMenuStrip();
-      foreach (HostItemDef item in MenuItems(obj))
+      foreach (ItemDef item in MenuItems(obj))
       {
         if (item.Group && strip.Items.Count > 0)
           strip.Items.Add(new ToolStripSeparator());
@@ -433,7 +416,6 @@ namespace CatalogHost
 
     #endregion
 
-    // UID.Value is declared write-only in the used surface: read it from whichever declaration has a getter.
     static T Try<T>(Func<T> f, T fallback, string what)
     {
       try { return f(); }
@@ -448,12 +430,6 @@ namespace CatalogHost
     static void Report(string what, Exception e)
     {
       Console.Error.WriteLine("catalog host: " + what + ": " + e.GetBaseException().GetType().Name + ": " + e.GetBaseException().Message);
-    }
-
-    class HostItemDef : IItemDef
-    {
-      public string ID { get; set; }
-      public bool Group { get; set; }
     }
 
     class HostStatusBar : IStatusBar

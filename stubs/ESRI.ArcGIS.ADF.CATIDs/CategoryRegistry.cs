@@ -10,7 +10,7 @@ namespace ESRI.ArcGIS.ADF.CATIDs
   {
     static readonly Dictionary<string, List<Guid>> s_categories = new Dictionary<string, List<Guid>>();
 
-    public static Guid ClassID(string regKey)
+    static Guid ClassID(string regKey)
     {
       string key = regKey.TrimEnd('\\');
       return new Guid(key.Substring(key.LastIndexOf('\\') + 1));
@@ -63,6 +63,15 @@ namespace ESRI.ArcGIS.ADF.CATIDs
       if (Guid.TryParse(id, out clsid))
         return FindType(clsid);
       return AllTypes().FirstOrDefault(t => t.IsClass && (string.Equals(t.FullName, id, StringComparison.OrdinalIgnoreCase) || string.Equals(ProgID(t), id, StringComparison.OrdinalIgnoreCase)));
+    }
+
+    /// <summary>Creates the class an item ID names (see FindType).</summary>
+    public static object Create(string id)
+    {
+      Type type = FindType(id);
+      if (type == null)
+        throw new ArgumentException("No class is registered as " + id);
+      return Activator.CreateInstance(type);
     }
 
     static string ProgID(Type t)

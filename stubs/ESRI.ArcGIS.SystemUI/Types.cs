@@ -1,4 +1,5 @@
-// Stand-in for ESRI.ArcGIS.SystemUI: the command, tool, toolbar and menu definitions that the plug-in implements and the hosts call.
+// Stand-in for ESRI.ArcGIS.SystemUI: the command, tool, toolbar and menu definitions that the plug-in implements
+// and the hosts call.
 namespace ESRI.ArcGIS.SystemUI
 {
   public interface ICommand
@@ -21,6 +22,13 @@ namespace ESRI.ArcGIS.SystemUI
   {
     bool Group { set; }
     string ID { set; }
+  }
+
+  /// <summary>One item of a toolbar or menu definition, as the hosts read it.</summary>
+  public class ItemDef : IItemDef
+  {
+    public bool Group { get; set; }
+    public string ID { get; set; }
   }
 
   public interface IMenuDef

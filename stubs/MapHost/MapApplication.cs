@@ -69,12 +69,6 @@ namespace Hosts
       }
     }
 
-    class ItemDef : IItemDef
-    {
-      public string ID { get; set; }
-      public bool Group { get; set; }
-    }
-
     // Under mono a handle passed as an int is a cut-down 64-bit pointer, which would crash the runtime:
     // there, buttons show their caption and tools the cross cursor.
     static readonly bool s_mono = Type.GetType("Mono.Runtime") != null;
@@ -86,7 +80,6 @@ namespace Hosts
     readonly TabControl m_dockTabs = new TabControl { Dock = DockStyle.Right, Width = 380, Visible = false };
     readonly ToolStripStatusLabel m_statusLabel = new ToolStripStatusLabel { Spring = true, TextAlign = ContentAlignment.MiddleLeft };
     readonly Timer m_refreshTimer = new Timer { Interval = 500 };
-    readonly Dictionary<int, string> m_messages = new Dictionary<int, string>();
     readonly Dictionary<string, CommandItem> m_commands = new Dictionary<string, CommandItem>(StringComparer.OrdinalIgnoreCase);
     readonly MapDocument m_doc;
     bool m_shutDown, m_closing;
@@ -144,10 +137,6 @@ namespace Hosts
       RefreshCommands();
     }
 
-    public Form MainForm { get { return m_form; } }
-    /// <summary>The map view: the active tool gets its mouse and key events.</summary>
-    public Control MapView { get { return m_mapView; } }
-    public TreeView TableOfContents { get { return m_toc; } }
     public MapDocument MapDocument { get { return m_doc; } }
     public List<IExtension> Extensions { get; private set; }
     public List<ToolBar> ToolBars { get; private set; }
@@ -156,7 +145,6 @@ namespace Hosts
     public List<string> Errors { get; private set; }
     public ITool CurrentTool { get; private set; }
 
-    /// <summary>Shows the window and runs its message loop until the host shuts down.</summary>
     /// <summary>Shows the window, with every dockable window open, until the host shuts down.</summary>
     public void Run()
     {
@@ -260,24 +248,14 @@ namespace Hosts
 
     public void set_Message(int pane, string Message)
     {
-      m_messages[pane] = Message;
       if (pane == 0)
         m_statusLabel.Text = Message;
-    }
-
-    public string get_Message(int pane)
-    {
-      string m;
-      return m_messages.TryGetValue(pane, out m) ? m : "";
     }
 
     /// <summary>Creates the class with that ProgID (or full name, or {GUID}) from the loaded assemblies.</summary>
     public object Create(string progID)
     {
-      Type type = CategoryRegistry.FindType(progID);
-      if (type == null)
-        throw new ArgumentException("No class is registered as " + progID);
-      return Activator.CreateInstance(type);
+      return CategoryRegistry.Create(progID);
     }
 
     /// <summary>A toolbar (by its name, ProgID or {GUID}) or a command item (by its ID); with noCreate
@@ -302,11 +280,7 @@ namespace Hosts
 
     static bool Matches(object part, string name, string id)
     {
-      Type t = part.GetType();
-      return string.Equals(name, id, StringComparison.OrdinalIgnoreCase)
-        || string.Equals(t.FullName, id, StringComparison.OrdinalIgnoreCase)
-        || t.GUID.ToString("B").Equals(id, StringComparison.OrdinalIgnoreCase)
-        || CategoryRegistry.FindType(id) == t;
+      return string.Equals(name, id, StringComparison.OrdinalIgnoreCase) || CategoryRegistry.FindType(id) == part.GetType();
     }
 
     #endregion
@@ -341,11 +315,7 @@ namespace Hosts
         return item;
       ICommand cmd = null;
       bool ready = false;
-      Type type = CategoryRegistry.FindType(id);
-      if (type == null)
-        Errors.Add("command " + id + ": no such class");
-      else
-        cmd = CreateInstance("command", type, this) as ICommand;
+      Guard("command " + id, () => cmd = CategoryRegistry.Create(id) as ICommand);
       if (cmd != null)
         Guard("OnCreate " + id, () => { cmd.OnCreate(this); ready = true; });
       return m_commands[id] = new CommandItem(this, id, cmd, ready);

@@ -24,7 +24,6 @@ namespace Hosts
 
     /// <summary>True while started and enabled: it can take a workflow.</summary>
     public bool IsLoaded { get { return m_app != null && State == esriExtensionState.esriESEnabled; } }
-    public string WorkflowPath { get; private set; }
     public string WorkflowXml { get; private set; }
     /// <summary>What the assistant did, one line each, oldest first.</summary>
     public List<string> History { get; private set; }
@@ -37,7 +36,6 @@ namespace Hosts
       if (!IsLoaded)
         throw new InvalidOperationException("The task assistant is not enabled.");
       WorkflowXml = File.ReadAllText(path);
-      WorkflowPath = path;
       History.Add(string.Format("{0:s} loaded workflow {1}", DateTime.Now, Path.GetFileName(path)));
     }
   }
