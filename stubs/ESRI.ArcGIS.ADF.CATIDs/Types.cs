@@ -2,53 +2,45 @@
 // record them, so that a host stand-in can find the classes registered under each category.
 namespace ESRI.ArcGIS.ADF.CATIDs
 {
-  public static partial class GxCommandBars
+  public static class GxCommandBars
   {
-    const string CATEGORY = "GxCommandBars";
-    public static void Register(string regKey) { CategoryRegistry.Register(CATEGORY, regKey); }
-    public static void Unregister(string regKey) { CategoryRegistry.Unregister(CATEGORY, regKey); }
+    public static void Register(string regKey) { CategoryRegistry.Register(nameof(GxCommandBars), regKey); }
+    public static void Unregister(string regKey) { CategoryRegistry.Unregister(nameof(GxCommandBars), regKey); }
   }
 
-  public static partial class GxExtensions
+  public static class GxExtensions
   {
-    const string CATEGORY = "GxExtensions";
-    public static void Register(string regKey) { CategoryRegistry.Register(CATEGORY, regKey); }
-    public static void Unregister(string regKey) { CategoryRegistry.Unregister(CATEGORY, regKey); }
+    public static void Register(string regKey) { CategoryRegistry.Register(nameof(GxExtensions), regKey); }
+    public static void Unregister(string regKey) { CategoryRegistry.Unregister(nameof(GxExtensions), regKey); }
   }
 
-  public static partial class GxRootObjects
+  public static class GxRootObjects
   {
-    const string CATEGORY = "GxRootObjects";
-    public static void Register(string regKey) { CategoryRegistry.Register(CATEGORY, regKey); }
-    public static void Unregister(string regKey) { CategoryRegistry.Unregister(CATEGORY, regKey); }
+    public static void Register(string regKey) { CategoryRegistry.Register(nameof(GxRootObjects), regKey); }
+    public static void Unregister(string regKey) { CategoryRegistry.Unregister(nameof(GxRootObjects), regKey); }
   }
 
-  public static partial class MxCommandBars
+  public static class MxCommandBars
   {
-    const string CATEGORY = "MxCommandBars";
-    public static void Register(string regKey) { CategoryRegistry.Register(CATEGORY, regKey); }
-    public static void Unregister(string regKey) { CategoryRegistry.Unregister(CATEGORY, regKey); }
+    public static void Register(string regKey) { CategoryRegistry.Register(nameof(MxCommandBars), regKey); }
+    public static void Unregister(string regKey) { CategoryRegistry.Unregister(nameof(MxCommandBars), regKey); }
   }
 
-  public static partial class MxCommands
+  public static class MxCommands
   {
-    const string CATEGORY = "MxCommands";
-    public static void Register(string regKey) { CategoryRegistry.Register(CATEGORY, regKey); }
-    public static void Unregister(string regKey) { CategoryRegistry.Unregister(CATEGORY, regKey); }
+    public static void Register(string regKey) { CategoryRegistry.Register(nameof(MxCommands), regKey); }
+    public static void Unregister(string regKey) { CategoryRegistry.Unregister(nameof(MxCommands), regKey); }
   }
 
-  public static partial class MxDockableWindows
+  public static class MxDockableWindows
   {
-    const string CATEGORY = "MxDockableWindows";
-    public static void Register(string regKey) { CategoryRegistry.Register(CATEGORY, regKey); }
-    public static void Unregister(string regKey) { CategoryRegistry.Unregister(CATEGORY, regKey); }
+    public static void Register(string regKey) { CategoryRegistry.Register(nameof(MxDockableWindows), regKey); }
+    public static void Unregister(string regKey) { CategoryRegistry.Unregister(nameof(MxDockableWindows), regKey); }
   }
 
-  public static partial class MxExtension
+  public static class MxExtension
   {
-    const string CATEGORY = "MxExtension";
-    public static void Register(string regKey) { CategoryRegistry.Register(CATEGORY, regKey); }
-    public static void Unregister(string regKey) { CategoryRegistry.Unregister(CATEGORY, regKey); }
+    public static void Register(string regKey) { CategoryRegistry.Register(nameof(MxExtension), regKey); }
+    public static void Unregister(string regKey) { CategoryRegistry.Unregister(nameof(MxExtension), regKey); }
   }
-
 }

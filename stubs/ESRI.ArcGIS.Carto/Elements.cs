@@ -51,28 +51,28 @@ namespace ESRI.ArcGIS.Carto
     }
   }
 
-  public partial class MarkerElementClass : ElementBase, IMarkerElement
+  public class MarkerElementClass : ElementBase, IMarkerElement
   {
     public MarkerElementClass() : base("Marker") { }
     public ISimpleMarkerSymbol Symbol { get; set; }
     protected override object DrawSymbol { get { return Symbol; } }
   }
 
-  public partial class LineElementClass : ElementBase, ILineElement
+  public class LineElementClass : ElementBase, ILineElement
   {
     public LineElementClass() : base("Line") { }
     public ISimpleLineSymbol Symbol { get; set; }
     protected override object DrawSymbol { get { return Symbol; } }
   }
 
-  public partial class PolygonElementClass : ElementBase, IFillShapeElement
+  public class PolygonElementClass : ElementBase, IFillShapeElement
   {
     public PolygonElementClass() : base("Polygon") { }
     public IFillSymbol Symbol { get; set; }
     protected override object DrawSymbol { get { return Symbol; } }
   }
 
-  public partial class GroupElementClass : ElementBase, IGroupElement
+  public class GroupElementClass : ElementBase, IGroupElement
   {
     private readonly List<IElement> m_elements = new List<IElement>();
 
@@ -113,7 +113,7 @@ namespace ESRI.ArcGIS.Carto
     }
   }
 
-  public partial class ElementCollectionClass : IElementCollection
+  public class ElementCollectionClass : IElementCollection
   {
     private readonly List<KeyValuePair<IElement, int>> m_items = new List<KeyValuePair<IElement, int>>();
 

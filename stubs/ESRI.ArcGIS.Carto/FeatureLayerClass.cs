@@ -4,7 +4,7 @@ using ESRI.ArcGIS.Geometry;
 
 namespace ESRI.ArcGIS.Carto
 {
-  public partial class FeatureLayerClass : IFeatureLayer
+  public class FeatureLayerClass : IFeatureLayer
   {
     public FeatureLayerClass()
     {

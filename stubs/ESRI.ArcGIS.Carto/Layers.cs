@@ -5,7 +5,7 @@ using ESRI.ArcGIS.Geometry;
 
 namespace ESRI.ArcGIS.Carto
 {
-  public partial class GroupLayerClass : IGroupLayer, ICompositeLayer
+  public class GroupLayerClass : IGroupLayer, ICompositeLayer
   {
     private readonly List<ILayer> m_layers = new List<ILayer>();
 
@@ -24,7 +24,7 @@ namespace ESRI.ArcGIS.Carto
     }
   }
 
-  public partial class CompositeGraphicsLayerClass : GraphicsContainerBase, ILayer, ICompositeGraphicsLayer
+  public class CompositeGraphicsLayerClass : GraphicsContainerBase, ILayer, ICompositeGraphicsLayer
   {
     public string Name { get; set; }
     public ISpatialReference SpatialReference { get; set; }

@@ -64,7 +64,7 @@ namespace ESRI.ArcGIS.Carto
     }
   }
 
-  public partial class MapClass : ActiveViewBase, IMap, Map
+  public class MapClass : ActiveViewBase, IMap, Map
   {
     private readonly List<ILayer> m_layers = new List<ILayer>();
 

@@ -3,7 +3,7 @@
 
 namespace ESRI.ArcGIS.Display
 {
-  public partial class RgbColorClass : IRgbColor
+  public class RgbColorClass : IRgbColor
   {
     public int Red { get; set; }
     public int Green { get; set; }
@@ -21,24 +21,24 @@ namespace ESRI.ArcGIS.Display
     public IColor Color { get; set; }
   }
 
-  public partial class SimpleMarkerSymbolClass : SymbolBase, ISimpleMarkerSymbol
+  public class SimpleMarkerSymbolClass : SymbolBase, ISimpleMarkerSymbol
   {
     public bool Outline { get; set; }
     public double Size { get; set; }
     public esriSimpleMarkerStyle Style { get; set; }
   }
 
-  public partial class SimpleLineSymbolClass : SymbolBase, ISimpleLineSymbol
+  public class SimpleLineSymbolClass : SymbolBase, ISimpleLineSymbol
   {
     public double Width { get; set; }
   }
 
-  public partial class SimpleFillSymbolClass : SymbolBase, ISimpleFillSymbol
+  public class SimpleFillSymbolClass : SymbolBase, ISimpleFillSymbol
   {
     public ISimpleLineSymbol Outline { get; set; }
   }
 
-  public partial class LineFillSymbolClass : SymbolBase, ILineFillSymbol
+  public class LineFillSymbolClass : SymbolBase, ILineFillSymbol
   {
     public double Angle { get; set; }
   }

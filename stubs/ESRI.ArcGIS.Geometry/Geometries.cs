@@ -58,7 +58,7 @@ namespace ESRI.ArcGIS.Geometry
     }
   }
 
-  public partial class PointClass : GeometryBase, IPoint
+  public class PointClass : GeometryBase, IPoint
   {
     public PointClass()
     {
@@ -238,7 +238,7 @@ namespace ESRI.ArcGIS.Geometry
     }
   }
 
-  public partial class GeometryBagClass : GeometryBase, IGeometryCollection
+  public class GeometryBagClass : GeometryBase, IGeometryCollection
   {
     private List<IGeometry> m_items = new List<IGeometry>();
     private ISpatialReference m_spatialReference;
