@@ -1,8 +1,7 @@
-// Stand-in for the mapping library's map and page layout. Both are active views: an extent shown on
-// a recording screen display (ScreenDisplayClass), their own graphics, and a refresh that redraws
-// the graphics (for the map also those of its graphics layers, bottom layer first) and then raises
-// AfterDraw. The map holds its layers (a new layer goes on top, index 0), spatial reference and
-// clip shape.
+// Stand-in for the mapping library's map: an active view (an extent shown on a recording screen
+// display, ScreenDisplayClass; its own graphics; a refresh that redraws the graphics of its graphics
+// layers, bottom layer first, then its own, and raises AfterDraw) holding its layers (a new layer goes
+// on top, index 0), spatial reference and clip shape.
 using System.Collections.Generic;
 using System.Linq;
 using ESRI.ArcGIS.Display;
@@ -11,8 +10,9 @@ using ESRI.ArcGIS.Geometry;
 
 namespace ESRI.ArcGIS.Carto
 {
-  public abstract class ActiveViewBase : GraphicsContainerBase, IActiveView, IActiveViewEvents_Event
+  public class MapClass : GraphicsContainerBase, IActiveView, IActiveViewEvents_Event, IMap, Map
   {
+    private readonly List<ILayer> m_layers = new List<ILayer>();
     private readonly ScreenDisplayClass m_display = new ScreenDisplayClass();
 
     public event IActiveViewEvents_AfterDrawEventHandler AfterDraw;
@@ -58,16 +58,6 @@ namespace ESRI.ArcGIS.Carto
         AfterDraw(m_display, phase);
     }
 
-    protected virtual IEnumerable<GraphicsContainerBase> GraphicsToDraw()
-    {
-      yield return this;
-    }
-  }
-
-  public class MapClass : ActiveViewBase, IMap, Map
-  {
-    private readonly List<ILayer> m_layers = new List<ILayer>();
-
     public string Name { get; set; }
     public ISpatialReference SpatialReference { get; set; }
     public IGeometry ClipGeometry { get; set; }
@@ -112,16 +102,13 @@ namespace ESRI.ArcGIS.Carto
       }
     }
 
-    protected override IEnumerable<GraphicsContainerBase> GraphicsToDraw()
+    /// <summary>The graphics of the graphics layers, bottom layer first, then the map's own.</summary>
+    private IEnumerable<GraphicsContainerBase> GraphicsToDraw()
     {
       List<object> all = new List<object>();
       Collect(m_layers, true, all);
       all.Reverse();
-      return all.OfType<GraphicsContainerBase>().Concat(base.GraphicsToDraw());
+      return all.OfType<GraphicsContainerBase>().Concat(new[] { this });
     }
-  }
-
-  public class PageLayoutClass : ActiveViewBase, PageLayout
-  {
   }
 }

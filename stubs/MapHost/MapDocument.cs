@@ -157,19 +157,9 @@ namespace Hosts
     /// <summary>The layers of a map, group layers followed by their members.</summary>
     public static IEnumerable<ILayer> AllLayers(IMap map)
     {
-      for (int i = 0; i < map.LayerCount; i++)
-        foreach (ILayer l in WithMembers(map.get_Layer(i)))
-          yield return l;
-    }
-
-    static IEnumerable<ILayer> WithMembers(ILayer layer)
-    {
-      yield return layer;
-      ICompositeLayer group = layer as ICompositeLayer;
-      if (group != null)
-        for (int i = 0; i < group.Count; i++)
-          foreach (ILayer l in WithMembers(group.get_Layer(i)))
-            yield return l;
+      IEnumLayer layers = map.get_Layers(null, true);
+      for (ILayer l = layers.Next(); l != null; l = layers.Next())
+        yield return l;
     }
 
     void Read(string path)
