@@ -84,12 +84,10 @@ namespace Hosts
     readonly MapDocument m_doc;
     bool m_shutDown, m_closing;
 
-    public MapApplication() : this(null) { }
-
     /// <summary>
     /// Builds the whole host without showing it: window, document from the normal template (an
-    /// empty one is written there if the file is missing; default: a temp folder), extensions,
-    /// toolbars and dockable windows. Call Run or Show to show it.
+    /// empty one is written there if the file is missing), extensions, toolbars and dockable
+    /// windows. Call Run or Show to show it.
     /// </summary>
     public MapApplication(string normalTemplate)
     {
@@ -99,7 +97,7 @@ namespace Hosts
       ToolBars = new List<ToolBar>();
       DockableWindows = new List<DockableWindow>();
 
-      normalTemplate = Path.GetFullPath(normalTemplate ?? Path.Combine(Path.GetTempPath(), "maphost", "Normal.mxt"));
+      normalTemplate = Path.GetFullPath(normalTemplate);
       if (!File.Exists(normalTemplate))
         MapDocument.WriteEmpty(normalTemplate);
       m_doc = new MapDocument(this, normalTemplate);
@@ -180,10 +178,10 @@ namespace Hosts
       catch { return fallback; }
     }
 
-    static object CreateInstance(string what, Type type, MapApplication app)
+    object CreateInstance(string what, Type type)
     {
       object o = null;
-      app.Guard(what + " " + type.FullName, () => o = Activator.CreateInstance(type));
+      Guard(what + " " + type.FullName, () => o = Activator.CreateInstance(type));
       return o;
     }
 
@@ -292,7 +290,7 @@ namespace Hosts
       var all = new List<IExtension> { new EditorExtension(), new TaskAssistantExtension() };
       foreach (Type t in CategoryRegistry.Types("MxExtension"))
       {
-        IExtension ext = CreateInstance("extension", t, this) as IExtension;
+        IExtension ext = CreateInstance("extension", t) as IExtension;
         if (ext != null)
           all.Add(ext);
       }
@@ -335,7 +333,7 @@ namespace Hosts
     {
       foreach (Type t in CategoryRegistry.Types("MxCommandBars"))
       {
-        IToolBarDef def = CreateInstance("toolbar", t, this) as IToolBarDef;
+        IToolBarDef def = CreateInstance("toolbar", t) as IToolBarDef;
         if (def == null)
           continue;
         var strip = new ToolStrip { GripStyle = ToolStripGripStyle.Hidden };
@@ -385,7 +383,7 @@ namespace Hosts
     {
       foreach (Type t in CategoryRegistry.Types("MxDockableWindows"))
       {
-        IDockableWindowDef def = CreateInstance("dockable window", t, this) as IDockableWindowDef;
+        IDockableWindowDef def = CreateInstance("dockable window", t) as IDockableWindowDef;
         if (def == null)
           continue;
         var page = new TabPage(Try(() => def.Caption, t.Name));
