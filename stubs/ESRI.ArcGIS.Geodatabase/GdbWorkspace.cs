@@ -181,14 +181,14 @@ namespace ESRI.ArcGIS.Geodatabase
       return Store.GetBase(VersionName, table) ?? (parent == null ? null : Store.GetTable(parent, table));
     }
 
-    /// <summary>The tables this version shares with another, with OBJECTIDs: (name, mine, other, base).</summary>
-    IEnumerable<Tuple<string, DataTable, DataTable, DataTable>> Shared(GdbWorkspace other)
+    /// <summary>The tables this version shares with another, with OBJECTIDs: (mine, other, base).</summary>
+    IEnumerable<Tuple<DataTable, DataTable, DataTable>> Shared(GdbWorkspace other)
     {
       foreach (string name in Store.TableNames(VersionName))
       {
         DataTable mine = Store.GetTable(VersionName, name), theirs = Store.GetTable(other.VersionName, name);
         if (theirs != null && GdbStore.OidColumn(mine) != null)
-          yield return Tuple.Create(name, mine, theirs, BaseOf(name) ?? theirs);
+          yield return Tuple.Create(mine, theirs, BaseOf(name) ?? theirs);
       }
     }
 
@@ -200,18 +200,18 @@ namespace ESRI.ArcGIS.Geodatabase
       bool conflicts = false;
       foreach (var s in Shared(target))
       {
-        Dictionary<int, DataRow> mine = Index(s.Item2), theirs = Index(s.Item3), common = Index(s.Item4);
+        Dictionary<int, DataRow> mine = Index(s.Item1), theirs = Index(s.Item2), common = Index(s.Item3);
         foreach (int oid in theirs.Keys.Union(common.Keys).ToList())
         {
           DataRow c = Get(mine, oid), t = Get(theirs, oid), b = Get(common, oid);
           if (Same(t, b))
             continue;
           if (Same(c, b))
-            Apply(s.Item2, mine, oid, t);
+            Apply(s.Item1, mine, oid, t);
           else if (!Same(c, t))
             conflicts = true;
         }
-        Store.SetBase(VersionName, s.Item3);
+        Store.SetBase(VersionName, s.Item2);
       }
       m_reconciled = target;
       Persist();
@@ -223,7 +223,7 @@ namespace ESRI.ArcGIS.Geodatabase
     /// <summary>Reconciled, and the reconcile version has not changed since.</summary>
     public bool CanPost()
     {
-      return m_reconciled != null && Shared(m_reconciled).All(s => SameRows(s.Item3, s.Item4));
+      return m_reconciled != null && Shared(m_reconciled).All(s => SameRows(s.Item2, s.Item3));
     }
 
     public void Post(string versionName)
@@ -232,11 +232,11 @@ namespace ESRI.ArcGIS.Geodatabase
         throw new COMException("The version must be reconciled with " + versionName + " before it is posted.");
       foreach (var s in Shared(m_reconciled))
       {
-        Dictionary<int, DataRow> mine = Index(s.Item2), theirs = Index(s.Item3), common = Index(s.Item4);
+        Dictionary<int, DataRow> mine = Index(s.Item1), theirs = Index(s.Item2), common = Index(s.Item3);
         foreach (int oid in mine.Keys.Union(common.Keys).ToList())
           if (!Same(Get(mine, oid), Get(common, oid)))
-            Apply(s.Item3, theirs, oid, Get(mine, oid));
-        Store.SetBase(VersionName, s.Item2);
+            Apply(s.Item2, theirs, oid, Get(mine, oid));
+        Store.SetBase(VersionName, s.Item1);
       }
       Persist();
     }
