@@ -266,7 +266,7 @@ namespace Hosts
       ToolBar bar = ToolBars.FirstOrDefault(t => Matches(t.Definition, Try(() => t.Definition.Name, null), id));
       if (bar != null)
         return bar;
-      CommandItem item = ExistingCommand(id) ?? (noCreate ? null : Command(id));
+      CommandItem item = noCreate ? ExistingCommand(id) : Command(id);
       return item != null && item.Ready ? item : null;
     }
 
