@@ -1,6 +1,7 @@
 // Stand-in for the catalog host's own context-menu commands that the plug-in's menus name by ProgID
 // (esriCatalogUI.*): each acts on the catalog's selected node through IGxObjectEdit or Refresh.
 using System.Runtime.InteropServices;
+using ESRI.ArcGIS.ADF.CATIDs;
 using ESRI.ArcGIS.Catalog;
 using ESRI.ArcGIS.CatalogUI;
 using ESRI.ArcGIS.Framework;
@@ -34,7 +35,7 @@ namespace CatalogHost
     public int HelpContextID { get { return 0; } }
     public string HelpFile { get { return null; } }
     public string Message { get { return Caption; } }
-    public string Name { get { return ((ProgIdAttribute)GetType().GetCustomAttributes(typeof(ProgIdAttribute), false)[0]).Value; } }
+    public string Name { get { return CategoryRegistry.ProgID(GetType()); } }
     public string Tooltip { get { return Caption; } }
   }
 

@@ -74,7 +74,7 @@ namespace ESRI.ArcGIS.ADF.CATIDs
       return Activator.CreateInstance(type);
     }
 
-    static string ProgID(Type t)
+    public static string ProgID(Type t)
     {
       var attr = (System.Runtime.InteropServices.ProgIdAttribute)Attribute.GetCustomAttribute(t, typeof(System.Runtime.InteropServices.ProgIdAttribute));
       return attr == null ? null : attr.Value;
