@@ -108,8 +108,6 @@ namespace ESRI.ArcGIS.Geodatabase
 
   public class GdbFeatureClass : GdbTable, IFeatureClass, IGeoDataset
   {
-    ISpatialReference m_spatialReference;
-
     internal GdbFeatureClass(GdbWorkspace workspace, DataTable data) : base(workspace, data)
     {
     }
@@ -127,13 +125,7 @@ namespace ESRI.ArcGIS.Geodatabase
     /// <summary>The spatial reference named in the class's metadata ("Unknown" when none).</summary>
     public ISpatialReference SpatialReference
     {
-      get
-      {
-        string name = Data.ExtendedProperties[GdbStore.SpatialReferenceKey] as string ?? "Unknown";
-        if (m_spatialReference == null || m_spatialReference.Name != name)
-          m_spatialReference = new SpatialReferenceClass(name);
-        return m_spatialReference;
-      }
+      get { return new SpatialReferenceClass(Data.ExtendedProperties[GdbStore.SpatialReferenceKey] as string ?? "Unknown"); }
     }
 
     IFeatureCursor IFeatureClass.Search(IQueryFilter filter, bool recycling)
