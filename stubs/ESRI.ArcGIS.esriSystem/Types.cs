@@ -24,9 +24,7 @@ namespace ESRI.ArcGIS.esriSystem
   {
     esriLicenseAvailable,
     esriLicenseCheckedOut,
-    esriLicenseCheckedIn,
     esriLicenseNotLicensed,
-    esriLicenseUnavailable,
     esriLicenseNotInitialized,
   }
 
