@@ -15,7 +15,7 @@ using ESRI.ArcGIS.esriSystem;
 
 namespace CatalogHost
 {
-  public class CatalogApplication : IGxApplication, IApplication
+  public class CatalogApplication : IGxApplication, IApplication, IStatusBar
   {
     readonly GxCatalog m_catalog = new GxCatalog();
     readonly List<IExtension> m_extensions = new List<IExtension>();
@@ -391,7 +391,8 @@ namespace CatalogHost
 
     public IGxCatalog Catalog { get { return m_catalog; } }
     public int hWnd { get { return MainForm.Handle.ToInt32(); } }
-    public IStatusBar StatusBar { get { return new HostStatusBar(m_status); } }
+    public IStatusBar StatusBar { get { return this; } }
+    public void set_Message(int pane, string Message) { m_status.Text = Message; }
 
     /// <summary>The catalog host has no document or templates.</summary>
     public IDocument Document { get { return null; } }
@@ -430,13 +431,6 @@ namespace CatalogHost
     static void Report(string what, Exception e)
     {
       Console.Error.WriteLine("catalog host: " + what + ": " + e.GetBaseException().GetType().Name + ": " + e.GetBaseException().Message);
-    }
-
-    class HostStatusBar : IStatusBar
-    {
-      readonly ToolStripStatusLabel m_label;
-      public HostStatusBar(ToolStripStatusLabel label) { m_label = label; }
-      public void set_Message(int pane, string Message) { m_label.Text = Message; }
     }
   }
 }
