@@ -1,12 +1,11 @@
 // Stand-in for the geodatabase library's tables, feature classes, fields, rows, features and cursors,
-// over one DataTable of a GdbStore version. Where-clauses go to DataTable.Select; spatial filters test
-// the shapes' WKT with NetTopologySuite; shapes go to and from geometries through GeometryWkt.
+// over one DataTable of a GdbStore version. Where-clauses go to DataTable.Select; shapes are stored as
+// WKT and go to and from geometries through GeometryWkt.
 using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using ESRI.ArcGIS.Geometry;
-using NetTopologySuite.IO;
 
 namespace ESRI.ArcGIS.Geodatabase
 {
@@ -29,11 +28,6 @@ namespace ESRI.ArcGIS.Geodatabase
     public string Name
     {
       get { return Data.TableName.Split('@')[0]; }
-    }
-
-    public string AliasName
-    {
-      get { return Data.ExtendedProperties[GdbStore.AliasNameKey] as string ?? Name; }
     }
 
     public IFields Fields
@@ -89,10 +83,9 @@ namespace ESRI.ArcGIS.Geodatabase
       var spatial = filter as ISpatialFilter;
       if (spatial != null && spatial.Geometry != null && ShapeIndex < Data.Columns.Count)
       {
-        var reader = new WKTReader();
-        var area = reader.Read(GeometryWkt.ToWkt(spatial.Geometry));
         int shape = ShapeIndex;
-        rows = rows.Where(r => r[shape] is string && ((string)r[shape]).Length > 0 && reader.Read((string)r[shape]).Intersects(area)).ToList();
+        rows = rows.Where(r => r[shape] is string && ((string)r[shape]).Length > 0
+          && GeometryOps.Intersects(GeometryWkt.FromWkt((string)r[shape], null), spatial.Geometry)).ToList();
       }
       return rows;
     }
@@ -115,8 +108,6 @@ namespace ESRI.ArcGIS.Geodatabase
 
   public class GdbFeatureClass : GdbTable, IFeatureClass, IGeoDataset
   {
-    ISpatialReference m_spatialReference;
-
     internal GdbFeatureClass(GdbWorkspace workspace, DataTable data) : base(workspace, data)
     {
     }
@@ -126,26 +117,15 @@ namespace ESRI.ArcGIS.Geodatabase
       get { return Data.Columns[ShapeIndex].ColumnName; }
     }
 
-    public esriGeometryType ShapeType
-    {
-      get { return ShapeTypeOf(Data); }
-    }
-
     internal static esriGeometryType ShapeTypeOf(DataTable t)
     {
-      return (esriGeometryType)Enum.Parse(typeof(esriGeometryType), t.ExtendedProperties[GdbStore.ShapeTypeKey] as string ?? "esriGeometryPolygon");
+      return (esriGeometryType)Enum.Parse(typeof(esriGeometryType), (string)t.ExtendedProperties[GdbStore.ShapeTypeKey]);
     }
 
     /// <summary>The spatial reference named in the class's metadata ("Unknown" when none).</summary>
     public ISpatialReference SpatialReference
     {
-      get
-      {
-        string name = Data.ExtendedProperties[GdbStore.SpatialReferenceKey] as string ?? "Unknown";
-        if (m_spatialReference == null || m_spatialReference.Name != name)
-          m_spatialReference = new SpatialReferenceClass(name);
-        return m_spatialReference;
-      }
+      get { return new SpatialReferenceClass(Data.ExtendedProperties[GdbStore.SpatialReferenceKey] as string ?? "Unknown"); }
     }
 
     IFeatureCursor IFeatureClass.Search(IQueryFilter filter, bool recycling)
@@ -168,11 +148,6 @@ namespace ESRI.ArcGIS.Geodatabase
     public string Name
     {
       get { return m_column.ColumnName; }
-    }
-
-    public string AliasName
-    {
-      get { return m_column.Caption; }
     }
 
     public esriFieldType Type
@@ -242,23 +217,9 @@ namespace ESRI.ArcGIS.Geodatabase
       m_values = row.ItemArray;
     }
 
-    public ITable Table
-    {
-      get { return m_table; }
-    }
-
     public IFields Fields
     {
       get { return m_table.Fields; }
-    }
-
-    public int OID
-    {
-      get
-      {
-        DataColumn oid = GdbStore.OidColumn(m_table.Data);
-        return oid == null || m_values[oid.Ordinal] == DBNull.Value ? -1 : Convert.ToInt32(m_values[oid.Ordinal]);
-      }
     }
 
     public virtual object get_Value(int index)
@@ -276,13 +237,6 @@ namespace ESRI.ArcGIS.Geodatabase
       if (m_row.RowState == DataRowState.Detached)
         throw new InvalidOperationException("The row has been deleted.");
       m_row.ItemArray = m_values;
-      m_table.GdbWorkspace.Persist();
-    }
-
-    public void Delete()
-    {
-      if (m_row.RowState != DataRowState.Detached)
-        m_table.Data.Rows.Remove(m_row);
       m_table.GdbWorkspace.Persist();
     }
 
@@ -339,10 +293,15 @@ namespace ESRI.ArcGIS.Geodatabase
     {
       get
       {
-        if (m_shapeRead)
-          m_values[ShapeIndex] = m_shape == null ? (object)DBNull.Value : GeometryWkt.ToWkt(m_shape);
+        WriteShape();
         return Read();
       }
+    }
+
+    void WriteShape()
+    {
+      if (m_shapeRead)
+        m_values[ShapeIndex] = m_shape == null ? (object)DBNull.Value : GeometryWkt.ToWkt(m_shape);
     }
 
     public override object get_Value(int index)
@@ -360,8 +319,7 @@ namespace ESRI.ArcGIS.Geodatabase
 
     public override void Store()
     {
-      if (m_shapeRead)
-        m_values[ShapeIndex] = m_shape == null ? (object)DBNull.Value : GeometryWkt.ToWkt(m_shape);
+      WriteShape();
       base.Store();
     }
   }

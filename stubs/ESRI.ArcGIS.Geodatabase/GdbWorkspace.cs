@@ -2,7 +2,7 @@
 // over GdbStore. Opens tables and feature classes, lists dataset names, finds versions, reconciles
 // against and posts to another version (rows matched by OBJECTID, three ways with the common ancestor
 // the store keeps), raises the version events, runs edit sessions and operations (rolled back from
-// snapshots when stopped without saving), and serves coded-value domains and table-name parsing.
+// a snapshot when stopped without saving), and serves coded-value domains and table-name parsing.
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -19,7 +19,8 @@ namespace ESRI.ArcGIS.Geodatabase
     static readonly ConditionalWeakTable<GdbStore, Dictionary<string, GdbWorkspace>> s_open =
       new ConditionalWeakTable<GdbStore, Dictionary<string, GdbWorkspace>>();
     readonly Dictionary<DataTable, GdbTable> m_tables = new Dictionary<DataTable, GdbTable>();
-    Dictionary<DataTable, DataTable> m_session, m_operation;
+    Dictionary<DataTable, DataTable> m_session;
+    bool m_inOperation;
     GdbWorkspace m_reconciled;
 
     public GdbStore Store { get; private set; }
@@ -180,14 +181,14 @@ namespace ESRI.ArcGIS.Geodatabase
       return Store.GetBase(VersionName, table) ?? (parent == null ? null : Store.GetTable(parent, table));
     }
 
-    /// <summary>The tables this version shares with another, with OBJECTIDs: (name, mine, other, base).</summary>
-    IEnumerable<Tuple<string, DataTable, DataTable, DataTable>> Shared(GdbWorkspace other)
+    /// <summary>The tables this version shares with another, with OBJECTIDs: (mine, other, base).</summary>
+    IEnumerable<Tuple<DataTable, DataTable, DataTable>> Shared(GdbWorkspace other)
     {
       foreach (string name in Store.TableNames(VersionName))
       {
         DataTable mine = Store.GetTable(VersionName, name), theirs = Store.GetTable(other.VersionName, name);
         if (theirs != null && GdbStore.OidColumn(mine) != null)
-          yield return Tuple.Create(name, mine, theirs, BaseOf(name) ?? theirs);
+          yield return Tuple.Create(mine, theirs, BaseOf(name) ?? theirs);
       }
     }
 
@@ -199,18 +200,18 @@ namespace ESRI.ArcGIS.Geodatabase
       bool conflicts = false;
       foreach (var s in Shared(target))
       {
-        Dictionary<int, DataRow> mine = Index(s.Item2), theirs = Index(s.Item3), common = Index(s.Item4);
+        Dictionary<int, DataRow> mine = Index(s.Item1), theirs = Index(s.Item2), common = Index(s.Item3);
         foreach (int oid in theirs.Keys.Union(common.Keys).ToList())
         {
           DataRow c = Get(mine, oid), t = Get(theirs, oid), b = Get(common, oid);
           if (Same(t, b))
             continue;
           if (Same(c, b))
-            Apply(s.Item2, mine, oid, t);
+            Apply(s.Item1, mine, oid, t);
           else if (!Same(c, t))
             conflicts = true;
         }
-        Store.SetBase(VersionName, s.Item3);
+        Store.SetBase(VersionName, s.Item2);
       }
       m_reconciled = target;
       Persist();
@@ -222,7 +223,7 @@ namespace ESRI.ArcGIS.Geodatabase
     /// <summary>Reconciled, and the reconcile version has not changed since.</summary>
     public bool CanPost()
     {
-      return m_reconciled != null && Shared(m_reconciled).All(s => SameRows(s.Item3, s.Item4));
+      return m_reconciled != null && Shared(m_reconciled).All(s => SameRows(s.Item2, s.Item3));
     }
 
     public void Post(string versionName)
@@ -231,11 +232,11 @@ namespace ESRI.ArcGIS.Geodatabase
         throw new COMException("The version must be reconciled with " + versionName + " before it is posted.");
       foreach (var s in Shared(m_reconciled))
       {
-        Dictionary<int, DataRow> mine = Index(s.Item2), theirs = Index(s.Item3), common = Index(s.Item4);
+        Dictionary<int, DataRow> mine = Index(s.Item1), theirs = Index(s.Item2), common = Index(s.Item3);
         foreach (int oid in mine.Keys.Union(common.Keys).ToList())
           if (!Same(Get(mine, oid), Get(common, oid)))
-            Apply(s.Item3, theirs, oid, Get(mine, oid));
-        Store.SetBase(VersionName, s.Item2);
+            Apply(s.Item2, theirs, oid, Get(mine, oid));
+        Store.SetBase(VersionName, s.Item1);
       }
       Persist();
     }
@@ -245,11 +246,11 @@ namespace ESRI.ArcGIS.Geodatabase
     {
       get
       {
-        return new GdbEnumBSTR(Store.TableNames(VersionName).Where(n =>
+        return new StrArray(Store.TableNames(VersionName).Where(n =>
         {
           DataTable b = BaseOf(n);
           return b == null || !SameRows(Store.GetTable(VersionName, n), b);
-        }).ToList());
+        }));
       }
     }
 
@@ -321,7 +322,8 @@ namespace ESRI.ArcGIS.Geodatabase
         throw new COMException("The workspace is not being edited.");
       if (!saveEdits)
         Restore(m_session);
-      m_session = m_operation = null;
+      m_session = null;
+      m_inOperation = false;
       if (saveEdits)
       {
         Store.Save();
@@ -330,33 +332,21 @@ namespace ESRI.ArcGIS.Geodatabase
       }
     }
 
-    public bool IsBeingEdited()
-    {
-      return m_session != null;
-    }
-
     public void StartEditOperation()
     {
-      m_operation = Snapshot();
+      m_inOperation = true;
     }
 
     public void StopEditOperation()
     {
-      m_operation = null;
+      m_inOperation = false;
       Persist();
-    }
-
-    public void AbortEditOperation()
-    {
-      if (m_operation != null)
-        Restore(m_operation);
-      m_operation = null;
     }
 
     /// <summary>Writes the file when no edit session or operation is open (edits outside one are kept at once).</summary>
     internal void Persist()
     {
-      if (m_session == null && m_operation == null)
+      if (m_session == null && !m_inOperation)
         Store.Save();
     }
 
@@ -381,27 +371,6 @@ namespace ESRI.ArcGIS.Geodatabase
     }
 
     #endregion
-  }
-
-  class GdbEnumBSTR : IEnumBSTR
-  {
-    readonly IList<string> m_items;
-    int m_next;
-
-    public GdbEnumBSTR(IList<string> items)
-    {
-      m_items = items;
-    }
-
-    public string Next()
-    {
-      return m_next < m_items.Count ? m_items[m_next++] : null;
-    }
-
-    public void Reset()
-    {
-      m_next = 0;
-    }
   }
 
   class GdbCodedValueDomain : IDomain, ICodedValueDomain

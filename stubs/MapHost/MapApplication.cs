@@ -69,12 +69,6 @@ namespace Hosts
       }
     }
 
-    class ItemDef : IItemDef
-    {
-      public string ID { get; set; }
-      public bool Group { get; set; }
-    }
-
     // Under mono a handle passed as an int is a cut-down 64-bit pointer, which would crash the runtime:
     // there, buttons show their caption and tools the cross cursor.
     static readonly bool s_mono = Type.GetType("Mono.Runtime") != null;
@@ -86,17 +80,14 @@ namespace Hosts
     readonly TabControl m_dockTabs = new TabControl { Dock = DockStyle.Right, Width = 380, Visible = false };
     readonly ToolStripStatusLabel m_statusLabel = new ToolStripStatusLabel { Spring = true, TextAlign = ContentAlignment.MiddleLeft };
     readonly Timer m_refreshTimer = new Timer { Interval = 500 };
-    readonly Dictionary<int, string> m_messages = new Dictionary<int, string>();
     readonly Dictionary<string, CommandItem> m_commands = new Dictionary<string, CommandItem>(StringComparer.OrdinalIgnoreCase);
     readonly MapDocument m_doc;
     bool m_shutDown, m_closing;
 
-    public MapApplication() : this(null) { }
-
     /// <summary>
     /// Builds the whole host without showing it: window, document from the normal template (an
-    /// empty one is written there if the file is missing; default: a temp folder), extensions,
-    /// toolbars and dockable windows. Call Run or Show to show it.
+    /// empty one is written there if the file is missing), extensions, toolbars and dockable
+    /// windows. Call Run or Show to show it.
     /// </summary>
     public MapApplication(string normalTemplate)
     {
@@ -106,7 +97,7 @@ namespace Hosts
       ToolBars = new List<ToolBar>();
       DockableWindows = new List<DockableWindow>();
 
-      normalTemplate = Path.GetFullPath(normalTemplate ?? Path.Combine(Path.GetTempPath(), "maphost", "Normal.mxt"));
+      normalTemplate = Path.GetFullPath(normalTemplate);
       if (!File.Exists(normalTemplate))
         MapDocument.WriteEmpty(normalTemplate);
       m_doc = new MapDocument(this, normalTemplate);
@@ -144,10 +135,6 @@ namespace Hosts
       RefreshCommands();
     }
 
-    public Form MainForm { get { return m_form; } }
-    /// <summary>The map view: the active tool gets its mouse and key events.</summary>
-    public Control MapView { get { return m_mapView; } }
-    public TreeView TableOfContents { get { return m_toc; } }
     public MapDocument MapDocument { get { return m_doc; } }
     public List<IExtension> Extensions { get; private set; }
     public List<ToolBar> ToolBars { get; private set; }
@@ -156,7 +143,6 @@ namespace Hosts
     public List<string> Errors { get; private set; }
     public ITool CurrentTool { get; private set; }
 
-    /// <summary>Shows the window and runs its message loop until the host shuts down.</summary>
     /// <summary>Shows the window, with every dockable window open, until the host shuts down.</summary>
     public void Run()
     {
@@ -192,10 +178,10 @@ namespace Hosts
       catch { return fallback; }
     }
 
-    static object CreateInstance(string what, Type type, MapApplication app)
+    object CreateInstance(string what, Type type)
     {
       object o = null;
-      app.Guard(what + " " + type.FullName, () => o = Activator.CreateInstance(type));
+      Guard(what + " " + type.FullName, () => o = Activator.CreateInstance(type));
       return o;
     }
 
@@ -260,24 +246,14 @@ namespace Hosts
 
     public void set_Message(int pane, string Message)
     {
-      m_messages[pane] = Message;
       if (pane == 0)
         m_statusLabel.Text = Message;
-    }
-
-    public string get_Message(int pane)
-    {
-      string m;
-      return m_messages.TryGetValue(pane, out m) ? m : "";
     }
 
     /// <summary>Creates the class with that ProgID (or full name, or {GUID}) from the loaded assemblies.</summary>
     public object Create(string progID)
     {
-      Type type = CategoryRegistry.FindType(progID);
-      if (type == null)
-        throw new ArgumentException("No class is registered as " + progID);
-      return Activator.CreateInstance(type);
+      return CategoryRegistry.Create(progID);
     }
 
     /// <summary>A toolbar (by its name, ProgID or {GUID}) or a command item (by its ID); with noCreate
@@ -290,7 +266,7 @@ namespace Hosts
       ToolBar bar = ToolBars.FirstOrDefault(t => Matches(t.Definition, Try(() => t.Definition.Name, null), id));
       if (bar != null)
         return bar;
-      CommandItem item = ExistingCommand(id) ?? (noCreate ? null : Command(id));
+      CommandItem item = noCreate ? ExistingCommand(id) : Command(id);
       return item != null && item.Ready ? item : null;
     }
 
@@ -302,11 +278,7 @@ namespace Hosts
 
     static bool Matches(object part, string name, string id)
     {
-      Type t = part.GetType();
-      return string.Equals(name, id, StringComparison.OrdinalIgnoreCase)
-        || string.Equals(t.FullName, id, StringComparison.OrdinalIgnoreCase)
-        || t.GUID.ToString("B").Equals(id, StringComparison.OrdinalIgnoreCase)
-        || CategoryRegistry.FindType(id) == t;
+      return string.Equals(name, id, StringComparison.OrdinalIgnoreCase) || CategoryRegistry.FindType(id) == part.GetType();
     }
 
     #endregion
@@ -318,7 +290,7 @@ namespace Hosts
       var all = new List<IExtension> { new EditorExtension(), new TaskAssistantExtension() };
       foreach (Type t in CategoryRegistry.Types("MxExtension"))
       {
-        IExtension ext = CreateInstance("extension", t, this) as IExtension;
+        IExtension ext = CreateInstance("extension", t) as IExtension;
         if (ext != null)
           all.Add(ext);
       }
@@ -341,11 +313,7 @@ namespace Hosts
         return item;
       ICommand cmd = null;
       bool ready = false;
-      Type type = CategoryRegistry.FindType(id);
-      if (type == null)
-        Errors.Add("command " + id + ": no such class");
-      else
-        cmd = CreateInstance("command", type, this) as ICommand;
+      Guard("command " + id, () => cmd = CategoryRegistry.Create(id) as ICommand);
       if (cmd != null)
         Guard("OnCreate " + id, () => { cmd.OnCreate(this); ready = true; });
       return m_commands[id] = new CommandItem(this, id, cmd, ready);
@@ -365,7 +333,7 @@ namespace Hosts
     {
       foreach (Type t in CategoryRegistry.Types("MxCommandBars"))
       {
-        IToolBarDef def = CreateInstance("toolbar", t, this) as IToolBarDef;
+        IToolBarDef def = CreateInstance("toolbar", t) as IToolBarDef;
         if (def == null)
           continue;
         var strip = new ToolStrip { GripStyle = ToolStripGripStyle.Hidden };
@@ -415,7 +383,7 @@ namespace Hosts
     {
       foreach (Type t in CategoryRegistry.Types("MxDockableWindows"))
       {
-        IDockableWindowDef def = CreateInstance("dockable window", t, this) as IDockableWindowDef;
+        IDockableWindowDef def = CreateInstance("dockable window", t) as IDockableWindowDef;
         if (def == null)
           continue;
         var page = new TabPage(Try(() => def.Caption, t.Name));
