@@ -80,7 +80,8 @@ namespace ESRI.ArcGIS.ADF.CATIDs
       return attr == null ? null : attr.Value;
     }
 
-    static IEnumerable<Type> AllTypes()
+    /// <summary>The types of the loaded assemblies.</summary>
+    public static IEnumerable<Type> AllTypes()
     {
       foreach (var asm in AppDomain.CurrentDomain.GetAssemblies())
       {

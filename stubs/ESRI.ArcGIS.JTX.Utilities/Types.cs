@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using ESRI.ArcGIS.Carto;
 using ESRI.ArcGIS.esriSystem;
@@ -56,18 +55,7 @@ namespace ESRI.ArcGIS.JTX.Utilities
     {
       get
       {
-        Func<Type, bool> isTaskAssistant = t => t != null && t.IsClass && !t.IsAbstract && typeof(ITaskAssistant).IsAssignableFrom(t);
-        return AppDomain.CurrentDomain.GetAssemblies().Any(a =>
-        {
-          try
-          {
-            return a.GetTypes().Any(isTaskAssistant);
-          }
-          catch (ReflectionTypeLoadException e)
-          {
-            return e.Types.Any(isTaskAssistant);
-          }
-        });
+        return ESRI.ArcGIS.ADF.CATIDs.CategoryRegistry.AllTypes().Any(t => t.IsClass && !t.IsAbstract && typeof(ITaskAssistant).IsAssignableFrom(t));
       }
     }
   }

@@ -9,7 +9,7 @@ namespace Hosts
 {
   public class TaskAssistantExtension : IExtension, IExtensionConfig, ESRI.ArcGIS.JTX.Utilities.ITaskAssistant
   {
-    public const string ExtensionName = "Task Assistant";
+    public const string ExtensionName = ESRI.ArcGIS.JTX.Utilities.TAMInstanceManager.ExtensionName;
     object m_app;
 
     public TaskAssistantExtension()
