@@ -229,17 +229,12 @@ namespace Tests
       return o.GetType().GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
     }
 
-    static T Field<T>(object o, string name)
-    {
-      return (T)Private(o, name).GetValue(o);
-    }
-
     /// <summary>Clicks the map at (x, y) in map units with the inspector; returns its window.</summary>
     static frmTransInspector Inspect(MapApplication host, TransactionInspector tool, double x, double y)
     {
       Point p = Pixel(host.MapDocument.FocusMap, x, y);
       var texts = Modal.Run(() => tool.OnMouseUp(1, 0, p.X, p.Y));
-      var form = Field<frmTransInspector>(tool, "m_frmInspector");
+      var form = MapSession.Get<frmTransInspector>(tool, "m_frmInspector");
       Assert.All(texts, t => Assert.Equal(form.Text + ": ", t));
       return form;
     }
@@ -271,7 +266,7 @@ namespace Tests
         // Apply before values (the tree's context menu, whose Show blocks under mono, is skipped).
         Private(form, "m_pClickedNode").SetValue(form, tree.SelectedNode);
         Exception error = null;
-        var texts = Modal.Run(() => error = Record.Exception(() => Field<ContextMenu>(form, "contextMenu1").MenuItems[2].PerformClick()));
+        var texts = Modal.Run(() => error = Record.Exception(() => MapSession.Get<ContextMenu>(form, "contextMenu1").MenuItems[2].PerformClick()));
         Assert.Equal(new[] { R.ApplyChanges + ": " + R.ChangesApplied }, texts);
         Assert.Equal("POINT (10 10)", Shape(f, f.JobVersion, 1));
         // The last step releases the update cursor as a COM object, which a managed stand-in cursor is not.
@@ -290,16 +285,16 @@ namespace Tests
         LogJobTransactions(f);
         var tool = Create<TransactionInspector>(host);
         frmTransInspector form = Inspect(host, tool, 12, 12);
-        Menu.MenuItemCollection items = Field<ContextMenu>(form, "contextMenu1").MenuItems;
+        Menu.MenuItemCollection items = MapSession.Get<ContextMenu>(form, "contextMenu1").MenuItems;
 
         items[0].PerformClick();
         Assert.Equal(new[] { "POINT (12 12) RGB(100,180,255)" }, Drawn(host));
         items[1].PerformClick();
         Assert.Empty(Drawn(host));
-        Assert.True(Field<Panel>(form, "pnlTransactionInfo").Visible);
+        Assert.True(MapSession.Get<Panel>(form, "pnlTransactionInfo").Visible);
         Find<TreeView>(form).SelectedNode = Find<TreeView>(form).Nodes[0].Nodes[0];
         Assert.Equal("POINT (12 12)", Drawn(host).Select(d => d.Substring(0, 13)).Distinct().Single());
-        Assert.False(Field<Panel>(form, "pnlTransactionInfo").Visible);
+        Assert.False(MapSession.Get<Panel>(form, "pnlTransactionInfo").Visible);
 
         Assert.True(tool.Deactivate());
         Assert.False(form.Visible);
