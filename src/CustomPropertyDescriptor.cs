@@ -96,7 +96,7 @@ namespace ESRI.ArcGIS.JTXExt
 		{
 			get
 			{
-				return m_Property.TypeConverter;
+				return m_Property.TypeConverter ?? base.Converter;
 			}
 		}
 

@@ -119,6 +119,9 @@ namespace ESRI.ArcGIS.JTXExt
 #endif
                 }
             }
+            IEnumDatasetName pFCEnumDSName2 = m_pWS.get_DatasetNames(esriDatasetType.esriDTFeatureClass);
+            PopulateTree(pFCEnumDSName2, trvDatasets.Nodes);
+
             IEnumDatasetName pTabEnumDSName2 = m_pWS.get_DatasetNames(esriDatasetType.esriDTTable);
             PopulateTree(pTabEnumDSName2, trvDatasets.Nodes);
 

@@ -42,5 +42,25 @@ namespace ESRI.ArcGIS.JTXExt
         {
             return true;
         }
+
+        // The grid hands back the picked display text: convert it to its listed FieldPair.
+        public override bool CanConvertFrom(ITypeDescriptorContext context, System.Type sourceType)
+        {
+            return sourceType == typeof(string) || base.CanConvertFrom(context, sourceType);
+        }
+
+        public override object ConvertFrom(ITypeDescriptorContext context, System.Globalization.CultureInfo culture, object value)
+        {
+            string text = value as string;
+            if (text != null)
+            {
+                foreach (FieldPair fp in m_TableListValues)
+                {
+                    if (fp.ToString() == text)
+                        return fp;
+                }
+            }
+            return base.ConvertFrom(context, culture, value);
+        }
     }
 }

@@ -40,8 +40,8 @@ namespace ESRI.ArcGIS.JTXExt
     #region Editor Events
 
     /// <summary>
-    /// Finds the editor once and hooks its start and stop editing events. If the editor is not
-    /// loaded yet, the next job load tries again.
+    /// Finds the editor once and hooks its start and stop editing events, and the session already
+    /// open, if any. If the editor is not loaded yet, the next job load tries again.
     /// </summary>
     private void InitializeEditor()
     {
@@ -60,6 +60,10 @@ namespace ESRI.ArcGIS.JTXExt
       m_stopEditHandler = new IEditEvents_OnStopEditingEventHandler(OnStopEditing);
       m_editorEvents2.OnStartEditing += m_startEditHandler;
       m_editorEvents2.OnStopEditing += m_stopEditHandler;
+
+      // A session already open when the editor is found is hooked as a new one would be.
+      if (m_ipEditor.EditState == esriEditState.esriStateEditing)
+        OnStartEditing();
     }
 
     /// <summary>

@@ -175,7 +175,8 @@ namespace ESRI.ArcGIS.JTXExt
 
         /// <summary>
         /// A stored file is first written to the temporary folder under its own name, then opened
-        /// like a linked file with the program the system gives it.
+        /// like a linked file with the program the system gives it (without a Windows shell, the
+        /// desktop's opener, xdg-open).
         /// </summary>
         private void btnOpen_Click(object sender, EventArgs e)
         {
@@ -194,7 +195,10 @@ namespace ESRI.ArcGIS.JTXExt
                 }
                 if (pAttachment.StorageType != jtxFileStorageType.jtxStoreAsURL && !CheckFileExists(target))
                     return;
-                Process.Start(target);
+                if (Environment.OSVersion.Platform == PlatformID.Unix)
+                    Process.Start(new ProcessStartInfo("xdg-open", "\"" + target + "\"") { UseShellExecute = false });
+                else
+                    Process.Start(target);
             }
             catch (Exception ex)
             {

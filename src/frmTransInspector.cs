@@ -1897,8 +1897,9 @@ namespace ESRI.ArcGIS.JTXExt
 				pWksEd.StopEditOperation();
 
 				// The update cursor is released explicitly so the COM object is not held until
-				// finalization.
-				Marshal.ReleaseComObject(pCursor);
+				// finalization; a cursor that is not a COM object has nothing to release.
+				if (Marshal.IsComObject(pCursor))
+					Marshal.ReleaseComObject(pCursor);
 			}
 		}
 

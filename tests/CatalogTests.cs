@@ -317,7 +317,8 @@ namespace Tests
       using (var fixture = new Fixture())
       {
         GdbStore gdb = GdbStore.Open(fixture.GdbPath);
-        GdbStore.AddField(gdb.CreateFeatureClass(GdbStore.DefaultVersion, "VALVES", esriGeometryType.esriGeometryPoint, "WGS84", "UTILITIES"),
+        // VALVES stands outside any feature dataset, HYDRANTS in one: the dialog lists both.
+        GdbStore.AddField(gdb.CreateFeatureClass(GdbStore.DefaultVersion, "VALVES", esriGeometryType.esriGeometryPoint, "WGS84"),
           "VALVE_ID", esriFieldType.esriFieldTypeString);
         gdb.Save();
         var host = new CatalogApplication();

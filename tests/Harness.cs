@@ -95,6 +95,35 @@ namespace Tests
     }
   }
 
+  /// <summary>The desktop's opener as the tests see it: an xdg-open first on PATH that lists what it is handed.</summary>
+  public static class Opener
+  {
+    /// <summary>Runs action and returns the files and URLs it handed to xdg-open.</summary>
+    public static string[] Run(string folder, Action action)
+    {
+      string bin = Path.Combine(folder, "bin"), list = Path.Combine(folder, "opened.txt");
+      Directory.CreateDirectory(bin);
+      File.WriteAllText(Path.Combine(bin, "xdg-open"), "#!/bin/sh\necho \"$1\" >> \"" + list + "\"\n");
+      System.Diagnostics.Process.Start("chmod", "+x " + Path.Combine(bin, "xdg-open")).WaitForExit();
+      File.Delete(list);
+      string path = Environment.GetEnvironmentVariable("PATH");
+      Environment.SetEnvironmentVariable("PATH", bin + Path.PathSeparator + path);
+      try
+      {
+        action();
+        var watch = System.Diagnostics.Stopwatch.StartNew();
+        while (!File.Exists(list) && watch.ElapsedMilliseconds < 5000)
+          System.Threading.Thread.Sleep(50);
+        System.Threading.Thread.Sleep(100);
+        return File.Exists(list) ? File.ReadAllLines(list) : new string[0];
+      }
+      finally
+      {
+        Environment.SetEnvironmentVariable("PATH", path);
+      }
+    }
+  }
+
   /// <summary>Runs code that may open message boxes or modal dialogs, closing each from a timer.</summary>
   public static class Modal
   {

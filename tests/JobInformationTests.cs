@@ -120,8 +120,8 @@ namespace Tests
       return Prop(s, label).GetValue(Grid(s).SelectedObject);
     }
 
-    /// <summary>Sets a property as the grid does (a listed value, or one from the editor's pick list, is chosen by its text)
-    /// and raises its PropertyValueChanged.</summary>
+    /// <summary>Sets a property as the grid does (a value is typed or picked from a list as text, chosen from a modal
+    /// editor's pick list, or handed back by a drop-down editor) and raises its PropertyValueChanged.</summary>
     static List<string> Edit(MapSession s, string label, object value)
     {
       PropertyGrid grid = Grid(s);
@@ -139,8 +139,14 @@ namespace Tests
           form.DialogResult = DialogResult.OK;
         });
       }
-      else if (pd.Converter != null && pd.Converter.GetStandardValuesSupported())
-        value = pd.Converter.GetStandardValues().Cast<object>().Single(v => v.ToString() == value.ToString());
+      else if (editor == null)
+      {
+        // The text typed or picked goes through the property's converter unless it is of the property's type.
+        string text = value as string ?? pd.Converter.ConvertToString(value);
+        if (pd.Converter.GetStandardValuesSupported())
+          Assert.Contains(text, pd.Converter.GetStandardValues().Cast<object>().Select(v => v.ToString()));
+        value = pd.PropertyType.IsInstanceOfType(text) ? text : pd.Converter.ConvertFromString(text);
+      }
       pd.SetValue(grid.SelectedObject, value);
       // The grid's own item is not used: mono's grid leaves out a category named like one of its properties.
       return Modal.Run(() => typeof(PropertyGrid).GetMethod("OnPropertyValueChanged", BindingFlags.NonPublic | BindingFlags.Instance)
@@ -241,8 +247,8 @@ namespace Tests
 
         File.Delete(file);
         list.Items[0].Selected = true;
-        MapSession.Click(attachments, "btnOpen");
         string copy = Path.Combine(Path.GetTempPath(), "JobAttachment_" + stored.ID);
+        Assert.Equal(new[] { Path.Combine(copy, "plan.txt") }, Opener.Run(s.F.Folder, () => MapSession.Click(attachments, "btnOpen")));
         Assert.Equal("the plan", File.ReadAllText(Path.Combine(copy, "plan.txt")));
         Directory.Delete(copy, true);
         MapSession.Click(attachments, "btnRemove");

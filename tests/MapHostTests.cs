@@ -448,18 +448,12 @@ namespace Tests
       {
         var host = Host(f);
         var help = Command<ShowHelp>(host);
-        // The help here is an executable that marks it was opened, standing in for the system's viewer.
-        string viewer = Path.Combine(f.Folder, "help.sh");
-        File.WriteAllText(viewer, "#!/bin/sh\ntouch \"$0.opened\"\n");
-        Process.Start("chmod", "+x " + viewer).WaitForExit();
+        string page = Path.Combine(f.Folder, "help.html");
+        File.WriteAllText(page, "<html/>");
         try
         {
-          Environment.SetEnvironmentVariable("JTX_HELP", viewer);
-          help.OnClick();
-          var watch = Stopwatch.StartNew();
-          while (!File.Exists(viewer + ".opened") && watch.ElapsedMilliseconds < 5000)
-            System.Threading.Thread.Sleep(50);
-          Assert.True(File.Exists(viewer + ".opened"));
+          Environment.SetEnvironmentVariable("JTX_HELP", page);
+          Assert.Equal(new[] { page }, Opener.Run(f.Folder, help.OnClick));
 
           Environment.SetEnvironmentVariable("JTX_HELP", Path.Combine(f.Folder, "missing.html"));
           help.OnClick();

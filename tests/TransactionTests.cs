@@ -20,8 +20,8 @@ namespace Tests
 {
   public class TransactionTests
   {
-    /// <summary>The map host with the job loaded; its focus map shows the hydrants of the job's version.</summary>
-    static MapApplication Host(Fixture f)
+    /// <summary>The map host with the job loaded (after editing starts, if editing); its focus map shows the hydrants of the job's version.</summary>
+    static MapApplication Host(Fixture f, bool editing = false)
     {
       string template = Path.Combine(f.Folder, "Normal.mxt");
       File.WriteAllText(template, "<MapDocument><Map name='Layers' spatialReference='WGS84' extent='POLYGON ((0 0, 100 0, 100 100, 0 100, 0 0))'>"
@@ -29,6 +29,8 @@ namespace Tests
       var host = new MapApplication(template);
       JTXExtension ext = host.Extensions.OfType<JTXExtension>().Single();
       Directory.CreateDirectory(Path.Combine(f.Folder, "jobs"));
+      if (editing)
+        StartEditing(host, f);
       ext.JobID = f.JobID;
       Assert.NotNull(ext.Job);
       return host;
@@ -265,12 +267,9 @@ namespace Tests
 
         // Apply before values (the tree's context menu, whose Show blocks under mono, is skipped).
         Private(form, "m_pClickedNode").SetValue(form, tree.SelectedNode);
-        Exception error = null;
-        var texts = Modal.Run(() => error = Record.Exception(() => MapSession.Get<ContextMenu>(form, "contextMenu1").MenuItems[2].PerformClick()));
+        var texts = Modal.Run(() => MapSession.Get<ContextMenu>(form, "contextMenu1").MenuItems[2].PerformClick());
         Assert.Equal(new[] { R.ApplyChanges + ": " + R.ChangesApplied }, texts);
         Assert.Equal("POINT (10 10)", Shape(f, f.JobVersion, 1));
-        // The last step releases the update cursor as a COM object, which a managed stand-in cursor is not.
-        Assert.IsType<ArgumentException>(error);
         tool.Dispose();
         host.Shutdown();
       }
@@ -386,13 +385,18 @@ namespace Tests
     }
 
     [Fact]
-    public void SavedEditsOnTheJobsVersionRecordAHistorySessionOncePerSave()
+    public void SavedEditsOnTheJobsVersionRecordAHistorySessionOnlyForASaveWithChanges()
     {
       using (var f = new Fixture())
       {
-        var host = Host(f);
-        IEditor editor = StartEditing(host, f);
+        // The session opened before the job loads is recorded as well.
+        var host = Host(f, true);
+        var editor = (IEditor)host.FindExtensionByName("ESRI Object Editor");
         ((IVersionEdit)editor.EditWorkspace).Reconcile("DEFAULT");
+        ICursor cursor = ((ITable)((IFeatureWorkspace)editor.EditWorkspace).OpenFeatureClass("HYDRANTS")).Update(null, false);
+        IRow row = cursor.NextRow();
+        row.set_Value(row.Fields.FindField("STATUS"), "CHECKED");
+        row.Store();
         editor.StopEditing(true);
         StartEditing(host, f);
         editor.StopEditing(false);
@@ -400,7 +404,7 @@ namespace Tests
         editor.StopEditing(true);
 
         DataRow[] sessions = Rows(f, "JTX_GDB_HISTORY_SESSIONS");
-        Assert.Equal(2, sessions.Length);
+        Assert.Single(sessions);
         Assert.Equal(f.DataWorkspaceID + "|" + f.JobVersion + "|HYDRANTS", sessions[0]["DATA_WORKSPACE_ID"] + "|" + sessions[0]["VERSION_NAME"] + "|" + sessions[0]["MODIFIED_CLASSES"]);
         host.Shutdown();
       }

@@ -322,12 +322,15 @@ namespace ESRI.ArcGIS.Geodatabase
         throw new COMException("The workspace is not being edited.");
       if (!saveEdits)
         Restore(m_session);
+      // The archive is updated only by a save that writes changes to this version's rows.
+      bool changed = saveEdits && Store.TableNames(VersionName).Select(n => Store.GetTable(VersionName, n))
+        .Any(t => !m_session.ContainsKey(t) || !SameRows(t, m_session[t]));
       m_session = null;
       m_inOperation = false;
       if (saveEdits)
       {
         Store.Save();
-        if (OnArchiveUpdated != null)
+        if (changed && OnArchiveUpdated != null)
           OnArchiveUpdated(DateTime.Now);
       }
     }

@@ -85,7 +85,7 @@ namespace ESRI.ArcGIS.JTX.CommonUtilities
       return dir;
     }
 
-    /// <summary>Opens the help in the system's viewer; a missing help file throws.</summary>
+    /// <summary>Opens the help in the system's viewer (without a Windows shell, xdg-open); a missing help file throws.</summary>
     public static void InvokeHelp()
     {
       string help = Environment.GetEnvironmentVariable(HelpVariable);
@@ -95,7 +95,10 @@ namespace ESRI.ArcGIS.JTX.CommonUtilities
         help.StartsWith("https://", StringComparison.OrdinalIgnoreCase);
       if (!isUrl && !File.Exists(help))
         throw new FileNotFoundException("Help file not found", help);
-      Process.Start(new ProcessStartInfo(help) { UseShellExecute = true });
+      if (Environment.OSVersion.Platform == PlatformID.Unix)
+        Process.Start(new ProcessStartInfo("xdg-open", "\"" + help + "\"") { UseShellExecute = false });
+      else
+        Process.Start(new ProcessStartInfo(help) { UseShellExecute = true });
     }
 
     public static void SendNotification(string notificationType, IJTXDatabase pDatabase, IJTXJob pJob, object pOverrides = null)
