@@ -1275,7 +1275,7 @@ namespace ESRI.ArcGIS.JTXExt
     /// and that one has an ID. It uses the job's own version if that exists, and the workspace's
     /// default version if it does not.
     /// </summary>
-    private IWorkspace GetDataworkspace(IJTXDatabase2 pDB, IJTXJob2 pJob)
+    internal IWorkspace GetDataworkspace(IJTXDatabase2 pDB, IJTXJob2 pJob)
     {
       if (pDB.SupportsMultipleDatabases)
       {

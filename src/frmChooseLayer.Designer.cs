@@ -85,7 +85,6 @@ namespace ESRI.ArcGIS.JTXExt
             this.AcceptButton = this.btnOK;
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.CancelButton = this.btnCancel;
-            this.ClientSize = new System.Drawing.Size(332, 107);
             this.ControlBox = false;
             this.Controls.Add(this.btnCancel);
             this.Controls.Add(this.btnOK);
@@ -97,6 +96,8 @@ namespace ESRI.ArcGIS.JTXExt
             this.ShowInTaskbar = false;
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
             this.Text = Properties.Resources.LoadChangesLayer;
+            // Set after the title, which under mono takes the caption's height out of the client area.
+            this.ClientSize = new System.Drawing.Size(332, 107);
             this.ResumeLayout(false);
             this.PerformLayout();
         }

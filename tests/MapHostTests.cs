@@ -391,11 +391,44 @@ namespace Tests
           "ToggleJobListView", "ToggleJobProps", "ToggleWorkflow", "StoreTAHistory", "ShowHelp" },
           bar.Items.Select(i => i.ID.Substring(i.ID.LastIndexOf('.') + 1)));
         Assert.Equal(5, bar.Strip.Items.OfType<ToolStripSeparator>().Count());
-        Assert.Equal(new[] { "AddDataJob", "LoadHistory", "HistoryInspector" },
+        // The bar wraps where the window is too narrow for it, so every button can be reached.
+        host.Show();
+        Application.DoEvents();
+        Assert.All(bar.Items, i => Assert.True(i.Button.Bounds.Right <= bar.Strip.FindForm().ClientSize.Width, i.ID));
+        Assert.Equal(new[] { "LoadHistory", "HistoryInspector" },
           bar.Items.Where(i => !i.Ready).Select(i => i.ID.Substring(i.ID.LastIndexOf('.') + 1)));
         Ext(host).JobID = f.JobID;
         host.RefreshCommands();
         Assert.All(bar.Items, i => Assert.False(i.Button.Enabled, i.ID));
+        host.Shutdown();
+      }
+    }
+
+    [Fact]
+    public void AddDataJobAddsALayerPerFeatureClassOfTheJobsVersionAndNothingWithoutADataWorkspace()
+    {
+      using (var f = new Fixture())
+      {
+        GdbStore gdb = GdbStore.Open(f.GdbPath);
+        gdb.CreateFeatureClass(f.JobVersion, "VALVES", esriGeometryType.esriGeometryPoint, "WGS84");
+        gdb.Save();
+        var host = Host(f);
+        var add = Command<AddDataJob>(host);
+        Ext(host).JobID = f.JobID;
+        Assert.Empty(Modal.Run(add.OnClick));
+        IFeatureLayer[] layers = MapDocument.AllLayers(Map(host)).OfType<IFeatureLayer>().ToArray();
+        Assert.Equal(new[] { "HYDRANTS", "VALVES" }, layers.Select(l => l.Name));
+        Assert.Equal(3, ((ITable)layers[0].FeatureClass).RowCount(null));
+        Assert.Equal(f.JobVersion, ((IVersion)((IDataset)layers[0].FeatureClass).Workspace).VersionName);
+        // Saved and opened again, the map keeps its layers' order.
+        string saved = Path.Combine(f.Folder, "added.mxd");
+        host.SaveDocument(saved);
+        host.OpenDocument(saved);
+        Assert.Equal(new[] { "HYDRANTS", "VALVES" }, MapDocument.AllLayers(Map(host)).Select(l => l.Name));
+
+        Ext(host).JobID = f.Builder.AddJob(f.JobTypeID, "No workspace").ID;
+        Assert.Equal(new[] { Res.AddDataJobCaption + ": " + Res.NoDataWSConfigured }, Modal.Run(add.OnClick));
+        Assert.Equal(2, Map(host).LayerCount);
         host.Shutdown();
       }
     }

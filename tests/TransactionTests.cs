@@ -190,11 +190,13 @@ namespace Tests
         var load = Create<LoadTransactions>(host);
         // The form comes back (the same form, which Modal.Run answers once) while the layer name is empty.
         frmTransQuery again = null;
+        int pages = 0;
         var timer = new Timer { Interval = 50 };
         timer.Tick += delegate
         {
           if (again != null && again.Visible)
           {
+            pages = again.fraQueryDialog.Controls.OfType<TextBox>().Count();
             Query(null, "None")(again);
             again = null;
           }
@@ -206,6 +208,7 @@ namespace Tests
         texts.AddRange(Modal.Run(load.OnClick, Query("NO_SUCH_FIELD = 1", "Bad")).Skip(1));
 
         Assert.Null(again);
+        Assert.Equal(1, pages);
         Assert.Equal(new[] { R.LoadJTXTransactions + ": " + R.SpecifyLayerName, R.LoadJTXTransactions + ": " + R.NoMatchingTransactions,
           R.LoadJTXTransactions + ": " + R.NoSpatialTransactions, ": " + R.UnableToLoadTransactions }, texts);
         Assert.Equal(1, host.MapDocument.FocusMap.LayerCount);
@@ -371,7 +374,13 @@ namespace Tests
         StartEditing(host, f);
         var load = Create<LoadChangesLayer>(host);
         var texts = Modal.Run(load.OnClick, Choose(0)).Skip(1).ToList();
-        Modal.Run(load.OnClick, form => ((Button)form.Controls.Find("btnCancel", false)[0]).PerformClick());
+        bool whole = false;
+        Modal.Run(load.OnClick, form =>
+        {
+          whole = new[] { "btnOK", "btnCancel" }.All(b => form.ClientRectangle.Contains(form.Controls[b].Bounds));
+          ((Button)form.Controls.Find("btnCancel", false)[0]).PerformClick();
+        });
+        Assert.True(whole, "OK and Cancel show whole");
         Assert.Equal(new[] { "Hydrants" }, Layers(host));
         Modal.Run(load.OnClick, Choose(0, true));
         Assert.Equal(R.CurrentTransactions, Layers(host)[0]);

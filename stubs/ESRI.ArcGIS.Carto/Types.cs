@@ -74,7 +74,7 @@ namespace ESRI.ArcGIS.Carto
 
   public interface IFeatureLayer : ILayer
   {
-    IFeatureClass FeatureClass { get; }
+    IFeatureClass FeatureClass { get; set; }
     bool Visible { get; }
   }
 

@@ -57,12 +57,13 @@ namespace ESRI.ArcGIS.GeoDatabaseUI
       get { return new QueryFilterClass { WhereClause = m_expression.Text.Trim() }; }
     }
 
-    /// <summary>Shows the page in the window (a managed control) whose handle the site holds.</summary>
+    /// <summary>Shows the page in the window (a managed control) whose handle the site holds, in place of the page it held.</summary>
     public void SetPageSite(IPropertyPageSite pPageSite)
     {
       Control parent = Control.FromHandle(new IntPtr(((IPropertyPageSiteConfig)pPageSite).hWnd));
       if (parent == null)
         throw new ArgumentException("The property page site names no window of this program.");
+      parent.Controls.Clear();
       parent.Controls.Add(m_expression);
       parent.Controls.Add(m_fields);
       parent.Controls.Add(m_label);

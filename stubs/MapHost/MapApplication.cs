@@ -74,7 +74,7 @@ namespace Hosts
     static readonly bool s_mono = Type.GetType("Mono.Runtime") != null;
     readonly Form m_form;
     readonly MenuStrip m_menu;
-    readonly ToolStripPanel m_toolbarPanel = new ToolStripPanel { Dock = DockStyle.Top };
+    readonly Panel m_toolbarPanel = new Panel { Dock = DockStyle.Top, AutoSize = true };
     readonly TreeView m_toc = new TreeView { Dock = DockStyle.Fill };
     readonly Panel m_mapView = new Panel { Dock = DockStyle.Fill, BackColor = Color.White };
     readonly TabControl m_dockTabs = new TabControl { Dock = DockStyle.Right, Width = 380, Visible = false };
@@ -336,7 +336,7 @@ namespace Hosts
         IToolBarDef def = CreateInstance("toolbar", t) as IToolBarDef;
         if (def == null)
           continue;
-        var strip = new ToolStrip { GripStyle = ToolStripGripStyle.Hidden };
+        var strip = new ToolStrip { GripStyle = ToolStripGripStyle.Hidden, LayoutStyle = ToolStripLayoutStyle.Flow, Dock = DockStyle.Top };
         var bar = new ToolBar(def, strip);
         strip.Items.Add(new ToolStripLabel(Try(() => def.Caption, t.Name)));
         int count = Try(() => def.ItemCount, 0);
@@ -355,7 +355,9 @@ namespace Hosts
         }
         bar.Dock(esriDockFlags.esriDockShow);
         ToolBars.Add(bar);
-        m_toolbarPanel.Join(strip, ToolBars.Count - 1);
+        // Below the toolbars before it, each as wide as the window, wrapping its buttons.
+        m_toolbarPanel.Controls.Add(strip);
+        strip.BringToFront();
       }
     }
 

@@ -11,6 +11,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Xml.Linq;
 using ESRI.ArcGIS.ArcMapUI;
 using ESRI.ArcGIS.Carto;
@@ -179,7 +180,8 @@ namespace Hosts
         string extent = (string)m.Attribute("extent");
         if (extent != null)
           map.Extent = GeometryWkt.FromWkt(extent, map.SpatialReference).Envelope;
-        foreach (XElement e in m.Elements())
+        // AddLayer puts a layer on top, and the file lists the top layer first.
+        foreach (XElement e in m.Elements().Reverse())
           map.AddLayer(ReadLayer(e, dir, workspaces));
         m_maps.Add(map);
       }
