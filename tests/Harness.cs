@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -104,14 +105,14 @@ namespace Tests
       string bin = Path.Combine(folder, "bin"), list = Path.Combine(folder, "opened.txt");
       Directory.CreateDirectory(bin);
       File.WriteAllText(Path.Combine(bin, "xdg-open"), "#!/bin/sh\necho \"$1\" >> \"" + list + "\"\n");
-      System.Diagnostics.Process.Start("chmod", "+x " + Path.Combine(bin, "xdg-open")).WaitForExit();
+      Process.Start("chmod", "+x " + Path.Combine(bin, "xdg-open")).WaitForExit();
       File.Delete(list);
       string path = Environment.GetEnvironmentVariable("PATH");
       Environment.SetEnvironmentVariable("PATH", bin + Path.PathSeparator + path);
       try
       {
         action();
-        var watch = System.Diagnostics.Stopwatch.StartNew();
+        var watch = Stopwatch.StartNew();
         while (!File.Exists(list) && watch.ElapsedMilliseconds < 5000)
           System.Threading.Thread.Sleep(50);
         System.Threading.Thread.Sleep(100);
