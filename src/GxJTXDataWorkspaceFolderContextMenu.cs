@@ -43,8 +43,7 @@ namespace ESRI.ArcGIS.JTXExt
 
         public void GetItemInfo(int pos, SystemUI.IItemDef itemDef)
         {
-            // Only positions 0 and 1 fill in the item; every other position up to ItemCount leaves
-            // the item unset.
+            // Positions 0 and 1 match ItemCount.
             switch (pos)
             {
                 case 0:
@@ -66,7 +65,7 @@ namespace ESRI.ArcGIS.JTXExt
             get
             {
                 // This is the number of positions the framework will ask GetItemInfo about.
-                return 21;
+                return 2;
             }
         }
 

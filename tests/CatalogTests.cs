@@ -286,6 +286,8 @@ namespace Tests
         var host = new CatalogApplication();
         IGxObject folder = DataWorkspace(host).Parent;
         host.FindNode(folder).Expand();
+        // Its menu: Refresh, a separator, Add Data Workspace.
+        Assert.Equal(3, host.BuildContextMenu(folder).Items.Count);
         Click(host, folder, Ext + "GxAddJTXDataWorkspace");
         Assert.Equal(new[] { "Data" }, WorkspaceNames());
         Click(host, folder, Ext + "GxAddJTXDataWorkspace", f =>

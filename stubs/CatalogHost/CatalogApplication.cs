@@ -268,8 +268,7 @@ namespace CatalogHost
         {
           var item = new ItemDef();
           menu.GetItemInfo(i, item);
-          if (item.ID != null)
-            items.Add(item);
+          items.Add(item);
         }
       }
       catch (Exception e) { Report("menu " + id, e); }
@@ -298,7 +297,7 @@ namespace CatalogHost
       {
         if (item.Group && strip.Items.Count > 0)
           strip.Items.Add(new ToolStripSeparator());
-        ICommand command = GetCommand(item.ID);
+        ICommand command = item.ID == null ? null : GetCommand(item.ID);
         var menuItem = new ToolStripMenuItem { Name = item.ID, Text = item.ID, Enabled = false };
         if (command != null)
         {
