@@ -200,8 +200,8 @@ namespace ESRI.ArcGIS.JTXExt
 				// Placeholder and empty text never reach the login, so an existing password
 				// survives until a new one is typed.
 				m_pLogin.Password = txtPassword.Text;
-                cmdTestConnection.Enabled = ValidInput();
 			}
+            cmdTestConnection.Enabled = ValidInput();
 		}
 
 		public void InvalidateConnectionInfo()
@@ -220,7 +220,8 @@ namespace ESRI.ArcGIS.JTXExt
 			txtUserName.Text = m_pLogin.UserName;
 			// An empty user name on an existing login means operating-system authentication. A new
 			// login stays on database authentication with a blank password. A login with a user
-			// name shows the placeholder, so its stored password is left alone.
+			// name shows database authentication and the placeholder, so its stored password is
+			// left alone.
 			if (m_pLogin.UserName == "")
 			{
 				if (bNew == false)
@@ -233,6 +234,7 @@ namespace ESRI.ArcGIS.JTXExt
 			}
 			else
 			{
+				optDBAuthentication.Checked = true;
 				txtPassword.Text = NULL_PASSWORD;
 			}
 

@@ -36,7 +36,7 @@ namespace ESRI.ArcGIS.JTXExt
 			GxJTXDatabase pGxJtxDB = (GxJTXDatabase)pGxObj;
 			IJTXDatabaseConnection pJtxDBConn = null;
 
-			// Any exception from the connection manager or the form ends the command with no
+			// Any exception from the connection manager or the form ends the command with its
 			// message.
 			try
 			{
@@ -49,7 +49,10 @@ namespace ESRI.ArcGIS.JTXExt
 				pGxJtxDB.DatabaseAlias = sConnName;
 				m_pGxCatalog.ObjectChanged(pGxJtxDB);
 			}
-			catch{}
+			catch (Exception ex)
+			{
+				MessageBox.Show(ex.Message);
+			}
 		}
 
 		public string Message
@@ -127,9 +130,9 @@ namespace ESRI.ArcGIS.JTXExt
 		{
 			get
 			{
-				// The command is enabled only while the Job Tracking extension is enabled. Relies
-				// on m_extConfig from OnCreate.
-				return m_extConfig.State == esriExtensionState.esriESEnabled;
+				// The command is enabled only while the Job Tracking extension is found and
+				// enabled. Relies on m_extConfig from OnCreate.
+				return m_extConfig != null && m_extConfig.State == esriExtensionState.esriESEnabled;
 			}
 		}
 

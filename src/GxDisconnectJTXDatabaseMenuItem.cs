@@ -99,9 +99,9 @@ namespace ESRI.ArcGIS.JTXExt
             get
             {
                 IGxObject pFolder = m_pGxCatalog.SelectedObject;
-                GxJTXDatabase pDB = (GxJTXDatabase)pFolder;
+                GxJTXDatabase pDB = pFolder as GxJTXDatabase;
 
-                return pDB.Connected && m_extConfig.State == esriExtensionState.esriESEnabled;
+                return pDB != null && pDB.Connected && m_extConfig != null && m_extConfig.State == esriExtensionState.esriESEnabled;
             }
         }
         

@@ -118,7 +118,7 @@ namespace ESRI.ArcGIS.JTXExt
             get
             {
                 UID pUid = new UIDClass();
-                pUid.Value = this.GetType().GUID;
+                pUid.Value = this.GetType().GUID.ToString("B");
                 return pUid;
             }
         }

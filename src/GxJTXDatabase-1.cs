@@ -55,7 +55,7 @@ namespace ESRI.ArcGIS.JTXExt
                 m_pGxCatalog = pApp.Catalog;
                 ESRI.ArcGIS.Framework.IApplication iFApplication = pApp as ESRI.ArcGIS.Framework.IApplication;
                 // The extension is looked up by its resource name. If it is not found, m_extConfig
-                // stays null and Enabled will throw.
+                // stays null and Enabled is false.
                 m_extConfig = iFApplication.FindExtensionByName(Properties.Resources.JobTracking) as ESRI.ArcGIS.esriSystem.IExtensionConfig;
             }
         }
@@ -104,14 +104,13 @@ namespace ESRI.ArcGIS.JTXExt
         {
             get 
             { 
-                // Enabled is polled by the framework, so the same cast and null rules as OnClick
-                // apply on every UI update.
+                // Enabled is polled by the framework on every UI update, whatever is selected.
                 IGxObject pGxObject = m_pGxCatalog.SelectedObject;
-                GxJTXDatabase pGxJTXDatabase = (GxJTXDatabase)pGxObject;
+                GxJTXDatabase pGxJTXDatabase = pGxObject as GxJTXDatabase;
 
                 // Connect is offered only when the node is not yet connected and the job tracking
                 // extension is switched on.
-                return !pGxJTXDatabase.Connected && m_extConfig.State == ESRI.ArcGIS.esriSystem.esriExtensionState.esriESEnabled;
+                return pGxJTXDatabase != null && !pGxJTXDatabase.Connected && m_extConfig != null && m_extConfig.State == ESRI.ArcGIS.esriSystem.esriExtensionState.esriESEnabled;
             }
         }
 
@@ -261,7 +260,7 @@ namespace ESRI.ArcGIS.JTXExt
             get 
             { 
                 ESRI.ArcGIS.esriSystem.UID pUID = new ESRI.ArcGIS.esriSystem.UIDClass();
-                pUID.Value = this.GetType().GUID;
+                pUID.Value = this.GetType().GUID.ToString("B");
 
                 return pUID;
             }
@@ -605,7 +604,7 @@ namespace ESRI.ArcGIS.JTXExt
         {
             // Check if this is the active db, if not, proceed to delete.
             ESRI.ArcGIS.JTX.IJTXDatabaseConnectionManager pManager = new ESRI.ArcGIS.JTX.JTXDatabaseConnectionManagerClass();
-            if (pManager.ActiveDatabaseName == m_strAlias)
+            if (string.Equals(pManager.ActiveDatabaseName, m_strAlias, StringComparison.OrdinalIgnoreCase))
             {
                 bool firstCreated = false;
 
@@ -638,7 +637,9 @@ namespace ESRI.ArcGIS.JTXExt
                 }
             }
 
-            // Removing the connection does not disconnect an open m_pDBConn.
+            // An open connection is shut down before the connection is removed.
+            if (Connected)
+                Disconnect();
             pManager.RemoveConnection(m_strAlias);
             IGxObjectContainer pCont = (IGxObjectContainer)m_pGxParent;
             pCont.DeleteChild(this);

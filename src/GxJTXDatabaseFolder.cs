@@ -132,7 +132,7 @@ namespace ESRI.ArcGIS.JTXExt
             get 
             { 
                 ESRI.ArcGIS.esriSystem.UID pUID = new ESRI.ArcGIS.esriSystem.UIDClass();
-                pUID.Value = this.GetType().GUID;
+                pUID.Value = this.GetType().GUID.ToString("B");
 
                 return pUID;
             }

@@ -76,7 +76,7 @@ namespace ESRI.ArcGIS.JTXExt
                 m_pGxCatalog = pGxApp.Catalog;
                 
                 // FindExtensionByName may return null, or a non-IExtensionConfig. Either leaves
-                // m_extConfig null and Enabled then throws.
+                // m_extConfig null and Enabled then returns false.
                 IApplication pApp = pGxApp as IApplication;
                 // Default is off - enabled when Job Tracking is loaded
                m_extConfig = pApp.FindExtensionByName(ESRI.ArcGIS.JTXExt.Properties.Resources.JobTracking) as IExtensionConfig; 
@@ -108,18 +108,18 @@ namespace ESRI.ArcGIS.JTXExt
             get
             {
                 IGxObject pGxObject = m_pGxCatalog.SelectedObject;
-                GxJTXDatabase pGxDBConn = (GxJTXDatabase)pGxObject;
+                GxJTXDatabase pGxDBConn = pGxObject as GxJTXDatabase;
 
                 // The alias is compared case-insensitively to the active name. For example, "Prod"
                 // matches "PROD".
-                return m_pDBConnMan.ActiveDatabaseName.Equals(pGxDBConn.DatabaseAlias, StringComparison.OrdinalIgnoreCase);
+                return pGxDBConn != null && m_pDBConnMan.ActiveDatabaseName.Equals(pGxDBConn.DatabaseAlias, StringComparison.OrdinalIgnoreCase);
             }
         }
 
         public bool Enabled
         {
             // The command is enabled only while the Job Tracking extension is enabled.
-            get { return (m_extConfig.State == esriExtensionState.esriESEnabled); }
+            get { return (m_extConfig != null && m_extConfig.State == esriExtensionState.esriESEnabled); }
         }
 
         public string HelpFile

@@ -69,7 +69,7 @@ namespace ESRI.ArcGIS.JTXExt
                 IGxApplication pGxApp = (IGxApplication)hook;
                 m_pGxCatalog = pGxApp.Catalog;
 
-                // If the extension is not found, m_extConfig stays null and Enabled throws.
+                // If the extension is not found, m_extConfig stays null and Enabled is false.
                 IApplication pApp = pGxApp as IApplication;
                 // Default is off - enabled when Job Tracking is loaded
                 m_extConfig = pApp.FindExtensionByName(ESRI.ArcGIS.JTXExt.Properties.Resources.JobTracking) as IExtensionConfig; 
@@ -104,7 +104,7 @@ namespace ESRI.ArcGIS.JTXExt
         public bool Enabled
         {
             // The command is available only while the Job Tracking extension is enabled.
-            get { return (m_extConfig.State == esriExtensionState.esriESEnabled); }
+            get { return (m_extConfig != null && m_extConfig.State == esriExtensionState.esriESEnabled); }
         }
 
         public string HelpFile
