@@ -37,9 +37,6 @@ namespace ESRI.ArcGIS.JTXExt
 		{
 		}
 
-		/// <summary>
-		/// Positions 6 and 7 set nothing on itemDef, so no ID is assigned for those slots.
-		/// </summary>
 		public void GetItemInfo(int pos, ESRI.ArcGIS.SystemUI.IItemDef itemDef)
 		{
 			switch (pos)
@@ -69,23 +66,23 @@ namespace ESRI.ArcGIS.JTXExt
 					itemDef.ID = "esriEditor.PostCommand";
 					itemDef.Group = false;
 					break;
-				case 8:
+				case 6:
 					itemDef.ID = "ESRI.ArcGIS.JTXExt.ToggleJobListView";
 					itemDef.Group = true;
 					break;
-				case 9:
+				case 7:
 					itemDef.ID = "ESRI.ArcGIS.JTXExt.ToggleJobProps";
 					itemDef.Group = false;
 					break;
-				case 10:
+				case 8:
 					itemDef.ID = "ESRI.ArcGIS.JTXExt.ToggleWorkflow";
 					itemDef.Group = false;
 					break;
-                case 11:
+                case 9:
                     itemDef.ID = "ESRI.ArcGIS.JTXExt.StoreTAHistory";
                     itemDef.Group = true;
                     break;
-                case 12:
+                case 10:
                     itemDef.ID = "ESRI.ArcGIS.JTXExt.ShowHelp";
                     itemDef.Group = true;
                     break;
@@ -109,12 +106,12 @@ namespace ESRI.ArcGIS.JTXExt
 		}
 
         /// <summary>
-        /// Must cover the highest case handled in GetItemInfo (12), so 13; lowering it drops the
+        /// Must cover the highest case handled in GetItemInfo (10), so 11; lowering it drops the
         /// last items from the toolbar.
         /// </summary>
         public int ItemCount
         {
-            get { return 13; }
+            get { return 11; }
         }
         #endregion
     }

@@ -46,9 +46,12 @@ namespace ESRI.ArcGIS.JTXExt
         ///<summary>Occurs when this command is clicked.</summary>
         public void OnClick()
         {
-          frmSetJobId theForm = new frmSetJobId();
-          theForm.ShowDialog();
-          ((IJTXExtension)m_pJtxExt).JobID = theForm.JobID;
+          using (frmSetJobId theForm = new frmSetJobId())
+          {
+            if (theForm.ShowDialog() != System.Windows.Forms.DialogResult.OK)
+              return;
+            ((IJTXExtension)m_pJtxExt).JobID = theForm.JobID;
+          }
 
           ((IExtensionConfig)m_pJtxExt).State = esriExtensionState.esriESEnabled;
           ((IJTXExtension)m_pJtxExt).SetJTXToolbarVisible(true);

@@ -160,6 +160,7 @@ namespace Tests
         var listener = new Listener();
         ext.AttachListener(listener);
         var cmd = SetJobIdCommand(host);
+        host.ToolBars.Single().Dock(ESRI.ArcGIS.Framework.esriDockFlags.esriDockHide);
 
         Modal.Run(cmd.OnClick, form =>
         {
@@ -167,6 +168,7 @@ namespace Tests
           ((Button)form.Controls["btnCancel"]).PerformClick();
         });
         Assert.Equal(0, ext.JobID);
+        Assert.False(host.ToolBars.Single().Visible);
 
         var texts = Modal.Run(() => ext.JobID = 99);
         Assert.StartsWith(Res.UnableToLocateJob + ": ", texts.Single());
@@ -390,6 +392,7 @@ namespace Tests
           "ToggleJobListView", "ToggleJobProps", "ToggleWorkflow", "StoreTAHistory", "ShowHelp" },
           bar.Items.Select(i => i.ID.Substring(i.ID.LastIndexOf('.') + 1)));
         Assert.Equal(5, bar.Strip.Items.OfType<ToolStripSeparator>().Count());
+        Assert.Equal(bar.Definition.ItemCount, bar.Items.Count);
         // The bar wraps where the window is too narrow for it, so every button can be reached.
         host.Show();
         Application.DoEvents();
