@@ -16,7 +16,7 @@ namespace ESRI.ArcGIS.JTXExt
     {
         private Button addcommentButton;
         private IContainer components;
-        private static ctrlJobHistory m_Control = null;
+        private ctrlJobHistory m_Control = null;
         private IJTXDatabase m_database = null;
         private IJTXJob m_Job = null;
         private TreeView jobHistoryTree;
@@ -37,6 +37,7 @@ namespace ESRI.ArcGIS.JTXExt
             AddCommentForm form = new AddCommentForm(this.m_Job);
             form.OnCommentAdded += new OnCommentAddedEventHandler(this.commentForm_OnCommentAdded);
             form.ShowDialog();
+            form.Dispose();
         }
 
         private void commentForm_OnCommentAdded(object sender, CommentAddedArgs e)
@@ -102,11 +103,15 @@ namespace ESRI.ArcGIS.JTXExt
         {
             string str = null;
             DateTime date = record.Date;
-            // Only this test converts the record date to local time. The month tests below use
-            // record.Date as it is.
+            // Only this test converts the record date to local time. The year and month tests
+            // below use record.Date as it is.
             if (date.ToLocalTime().Date.Equals(DateTime.Today.Date.ToLocalTime()))
             {
                 str = Resources.JobHistoryGroupToday;
+            }
+            else if (record.Date.Year != DateTime.Today.Year)
+            {
+                str = Resources.JobHistoryGroupOlder;
             }
             else if (record.Date.Month != DateTime.Today.Month)
             {
@@ -122,9 +127,8 @@ namespace ESRI.ArcGIS.JTXExt
                     today = DateTime.Today;
                     month = today.Month;
                     date = record.Date;
-                    // A record month later than the current month means an earlier year. For
-                    // example, a December record seen in January gives 1 - 12 = -11, which is
-                    // Older.
+                    // A record month later than the current month would mean an earlier year,
+                    // which the year test above already groups as Older.
                     if (((month - date.Month) > 1) || (record.Date.Month > DateTime.Today.Month))
                     {
                         str = Resources.JobHistoryGroupOlder;
@@ -205,8 +209,7 @@ namespace ESRI.ArcGIS.JTXExt
         /// </summary>
         private void LoadJobHistory()
         {
-            // The tree is reached through the static m_Control, which is the most recently
-            // constructed instance, not necessarily this one.
+            // The tree is reached through m_Control, which is this instance.
             m_Control.jobHistoryTree.Nodes.Clear();
             if ((this.m_Job != null) && (this.m_database != null))
             {

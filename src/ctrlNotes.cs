@@ -53,10 +53,11 @@ namespace ESRI.ArcGIS.JTXExt
                 m_bJobChanged = true;
                 // A different job drops any unsaved edits. Passing the same job again keeps the
                 // text and the dirty flag.
-                m_bIsDirty = false;
-
                 // Blank the text box...
                 textBox_notes.Clear();
+                // Clearing raises TextChanged, which marks the panel dirty, so the flag is
+                // cleared after it.
+                m_bIsDirty = false;
             }
             // Store the job pointer as the current job
             m_pJob = ipJob;

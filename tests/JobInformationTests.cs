@@ -189,6 +189,19 @@ namespace Tests
         Assert.Empty(MapSession.Click(s.Info, "saveButton"));
         Assert.Equal("Check the hydrants", s.Job(s.F.JobID).Notes);
         Assert.False(notes.CanSave);
+
+        // Another job loaded while the window is behind the workflow tab shows its own notes when the tab is back.
+        IJTXJob two = s.F.Builder.AddJob(s.F.JobTypeID, "Job two");
+        two.Notes = "Second";
+        two.Store();
+        var window = s.Host.DockableWindows.Single(w => w.UserData == s.Info);
+        s.Host.Show();
+        window.Show(true);
+        s.Host.DockableWindows.Single(w => w.UserData == s.Workflow).Show(true);
+        s.Open(two.ID);
+        window.Show(true);
+        Assert.Equal("Second", MapSession.Get<RichTextBox>(notes, "textBox_notes").Text);
+        Assert.False(notes.CanSave);
       }
     }
 
@@ -203,6 +216,7 @@ namespace Tests
         activity.Rows.Add(2, s.F.JobID, 99, Environment.UserName, DateTime.UtcNow.AddDays(-70), "Unknown type", "");
         s.JobStore.Save();
         s.Open(s.F.JobID);
+        new ctrlJobHistory(); // another history view, as a second job window has
         Assert.Empty(MapSession.Click(s.Info, "jobHistoryButton"));
         Assert.False(MapSession.Get<ToolStripButton>(s.Info, "saveButton").Enabled);
         var history = Tab<ctrlJobHistory>(s, "ctrlHistory");
