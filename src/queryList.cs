@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
@@ -146,7 +147,8 @@ namespace ESRI.ArcGIS.JTXExt
         newNode.Tag = ipContainer;
         newNode.LeftImages.Add(m_iconOpenFolder);
         newNode.Nodes.Override.Sort = Infragistics.Win.UltraWinTree.SortType.Ascending;
-        newNode.Nodes.Override.SortComparer = StringComparer.CurrentCultureIgnoreCase;
+        // The comparer is handed the nodes, so it compares their texts.
+        newNode.Nodes.Override.SortComparer = Comparer<UltraTreeNode>.Create((a, b) => StringComparer.CurrentCultureIgnoreCase.Compare(a.Text, b.Text));
 
         // A null parent makes this a top-level node.
         if (parentNode != null)
@@ -163,7 +165,7 @@ namespace ESRI.ArcGIS.JTXExt
     {
       IJTXJobQuery selectedQuery = null;
       // Only a node tagged with a query enables OK. Containers and empty selections disable it.
-      UltraTreeNode selectedNode = e.NewSelections[0];
+      UltraTreeNode selectedNode = e.NewSelections.Count > 0 ? e.NewSelections[0] : null;
       if (selectedNode != null)
         if ((selectedQuery = selectedNode.Tag as IJTXJobQuery) != null)
         {

@@ -58,9 +58,12 @@ namespace Tests
         okEnabled.Add(ok.Enabled);
         tree.ActiveNode = openJobs;
         okEnabled.Add(ok.Enabled);
+        tree.ActiveNode = null;
+        okEnabled.Add(ok.Enabled);
+        tree.ActiveNode = openJobs;
         ok.PerformClick();
-        // No handler yet: OK stays off; a container: off; a query: on.
-        Assert.Equal(new[] { false, false, true }, okEnabled);
+        // No handler yet: OK stays off; a container: off; a query: on; nothing selected: off.
+        Assert.Equal(new[] { false, false, true, false }, okEnabled);
         Assert.Equal("Open jobs", chosen.Name);
         Assert.False(form.Visible);
         form.Dispose();

@@ -78,6 +78,8 @@ namespace Infragistics.Win.UltraWinTree
         m_nodes.Add(node);
     }
 
+    public int Count { get { return m_nodes.Count; } }
+
     public UltraTreeNode this[int index] { get { return m_nodes[index]; } }
   }
 
@@ -120,9 +122,9 @@ namespace Infragistics.Win.UltraWinTree
       int index = m_nodes.Count;
       if (Override.Sort == SortType.Ascending)
       {
-        IComparer comparer = Override.SortComparer ?? StringComparer.CurrentCulture;
+        IComparer comparer = Override.SortComparer;
         index = 0;
-        while (index < m_nodes.Count && comparer.Compare(m_nodes[index].Text, node.Text) <= 0)
+        while (index < m_nodes.Count && (comparer != null ? comparer.Compare(m_nodes[index], node) : string.Compare(m_nodes[index].Text, node.Text, StringComparison.CurrentCulture)) <= 0)
           index++;
       }
       m_nodes.Insert(index, node);
@@ -183,11 +185,16 @@ namespace Infragistics.Win.UltraWinTree
       set { m_view.ShowLines = value != NodeConnectorStyle.None; }
     }
 
-    /// <summary>The selected node; setting it selects the node and raises AfterSelect.</summary>
+    /// <summary>The selected node; setting it selects the node (null: none) and raises AfterSelect.</summary>
     public UltraTreeNode ActiveNode
     {
       get { return UltraTreeNode.From(m_view.SelectedNode); }
-      set { m_view.SelectedNode = value == null ? null : value.Inner; }
+      set
+      {
+        m_view.SelectedNode = value == null ? null : value.Inner;
+        if (value == null && AfterSelect != null)
+          AfterSelect(this, new SelectEventArgs(new SelectedNodesCollection(null)));
+      }
     }
 
     internal int ImageIndex(object image)
