@@ -108,9 +108,10 @@ namespace ESRI.ArcGIS.JTXExt
                     TreeNode tempNode = assignmentTree.SelectedNode;
                     TreeNode newNode = e.Node.FirstNode;
                     // When the first child is already selected, the user was moving upward past
-                    // the parent, so the selection goes to the node above the parent instead.
+                    // the parent, so the selection goes to the node above the parent instead, or
+                    // stays put when the parent is the top node.
                     if (tempNode.Name.Equals(newNode.Name, StringComparison.OrdinalIgnoreCase))
-                        newNode = e.Node.PrevVisibleNode;
+                        newNode = e.Node.PrevVisibleNode ?? tempNode;
                     newNode.EnsureVisible();
                     assignmentTree.SelectedNode = newNode; // We are going to cancel this event so set the selected node manually.
                 }

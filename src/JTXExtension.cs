@@ -407,11 +407,17 @@ namespace ESRI.ArcGIS.JTXExt
             LogDebugMessage("JTXExtension: Storing to database");
 
             // Hands a temporary copy to StoreMXD, not the open document, so the open file stays
-            // untouched. The copy is deleted only if the store succeeds.
+            // untouched. The copy is deleted whether or not the store succeeds.
             string filename = System.IO.Path.GetTempFileName();
             File.Copy(mxdsource, filename, true);
-            m_pJtxJob.StoreMXD(filename);
-            File.Delete(filename);
+            try
+            {
+              m_pJtxJob.StoreMXD(filename);
+            }
+            finally
+            {
+              File.Delete(filename);
+            }
 
             LogDebugMessage("JTXExtension: Done storing to database");
           }

@@ -273,6 +273,7 @@ namespace ESRI.ArcGIS.JTXExt
 		{
 			// detach this as an observer to the extension.
 			((JTXExtension)m_pJTXExt).DetachUpdater(this);
+			m_pJTXExt.DetachListener(this);
 
             // References are dropped so that the panel no longer holds the application, document
             // or job after it is destroyed.
@@ -504,7 +505,7 @@ namespace ESRI.ArcGIS.JTXExt
             {
                 // Save is enabled only while UnavailableBy is null or empty, that is, while no
                 // other user holds the job; a null job always disables it.
-                if (String.IsNullOrEmpty((m_pJTXExt.Job as IJTXJob5).UnavailableBy))
+                if (String.IsNullOrEmpty((job as IJTXJob5).UnavailableBy))
                 {
                     this.saveButton.Enabled = true;
                 }
