@@ -42,7 +42,7 @@ namespace ESRI.ArcGIS.JTXExt
         private IJTXJob m_pJob;
         ESRI.ArcGIS.JTXUI.JobCache m_jobCache;
 
-        private static ctrlJobProperties pControl = null;
+        private ctrlJobProperties pControl = null;
         private bool m_isDirty = false;
         private bool m_bjobChanged = false;
         private bool m_bCanUpdateProperties;
@@ -62,6 +62,11 @@ namespace ESRI.ArcGIS.JTXExt
         private Dictionary<string, ICodedValueDomain> m_pDomains = new Dictionary<string, ICodedValueDomain>();
         bool m_bExtendedPropExists = false;
         List<AuxRecordObject> pAuxRecords;
+        /// <summary>
+        /// The container of each shown record, at the record's index in pAuxRecords; it is the
+        /// grid category of the record's fields.
+        /// </summary>
+        List<string> containerNames;
         /// <summary>
         /// Keys of required extended fields that are still empty. Save refuses the extended changes
         /// while any remain.
@@ -107,8 +112,8 @@ namespace ESRI.ArcGIS.JTXExt
         #region Public Methods & event responses
         public void SetDatabase(IJTXDatabase pDB)
         {
-            // The last control given a database becomes the one that the grid-binding code writes
-            // to.
+            // The grid-binding code reads and writes the control through pControl, so it needs
+            // SetDatabase first.
             pControl = this;
             m_pDatabase = pDB;
 
@@ -233,7 +238,7 @@ namespace ESRI.ArcGIS.JTXExt
 
             populateExtendedProperties(jobPropFields, bReadOnly);
 
-            // The grid is reached through the static pControl set in SetDatabase, so SetDatabase
+            // The grid is reached through the pControl set in SetDatabase, so SetDatabase
             // must have run before any population.
             pControl.pgProps.SelectedObject = jobPropFields;
         }
@@ -437,6 +442,9 @@ namespace ESRI.ArcGIS.JTXExt
                     m_parentVer_editor = null;
                 }
             }
+            // The fields above that wait for a job switch are loaded once; later binds of the same
+            // job keep the grid's edits to them.
+            m_bjobChanged = false;
 
             //Populate grid
             PopulatePropertyGrid();
@@ -452,7 +460,7 @@ namespace ESRI.ArcGIS.JTXExt
 
             //Extended Properties
             pAuxRecords = new List<AuxRecordObject>();
-            List<string> containerNames = new List<string>();
+            containerNames = new List<string>();
             m_requiredProps.Clear();
             IJTXAuxProperties pAuxProps = (IJTXAuxProperties)m_pJob;
             Array ar = pAuxProps.ContainerNames;
@@ -461,7 +469,6 @@ namespace ESRI.ArcGIS.JTXExt
             while (enumerator.MoveNext())
             {
                 String containerName = (String)(enumerator.Current);
-                containerNames.Add(containerName);
                 IJTXAuxRecordContainer pAuxContainer = pAuxProps.GetRecordContainer(containerName);
                 IJTXAuxRecordSet pRecordSet = pAuxContainer.GetRecords();
                 if (pRecordSet.Count > 0)
@@ -469,6 +476,7 @@ namespace ESRI.ArcGIS.JTXExt
                     // Only the first record of each container is shown and edited.
                     IJTXAuxRecord record = pRecordSet[0];
                     pAuxRecords.Add(new AuxRecordObject((IJTXAuxRecord2)record, pAuxContainer.TableAlias, pAuxContainer.TableName));
+                    containerNames.Add(containerName);
                 }
             }
 
@@ -696,6 +704,8 @@ namespace ESRI.ArcGIS.JTXExt
                                         propVal = fp.Display;
                                     }
                                 }
+                                if (System.Runtime.InteropServices.Marshal.IsComObject(pCursor))
+                                    System.Runtime.InteropServices.Marshal.ReleaseComObject(pCursor);
                                 // The cached list is also what the value-changed handler uses to
                                 // turn a chosen display text back into its store value.
                                 m_pTableLists.Add(query, pFieldPairs); //Add for future use, not needed for this particular extended property
@@ -1091,21 +1101,24 @@ namespace ESRI.ArcGIS.JTXExt
                     {
                         for (int i = 0; i < pAuxRecords.Count; i++)
                         {
-                            IJTXAuxRecord2 pAuxRec = pAuxRecords[i].AuxRecord;
+                            IJTXAuxRecord3 pAuxRec = pAuxRecords[i].AuxRecord as IJTXAuxRecord3;
                             for (int j = 0; j < pAuxRec.Count; j++)
                             {
                                 // This rebuilds the label exactly as populateExtendedProperties
-                                // does. The first record and field whose label matches receives
-                                // the value, so a second field with the same alias is never
+                                // does. The first field whose label matches in the record whose
+                                // container is the item's category receives the value, so a
+                                // second field with the same alias in that record is never
                                 // written from the grid.
                                 string fldReq = (pAuxRec.get_Required(j)) ? "*" : "";
                                 fldAlias = fldReq + pAuxRec.get_PropAlias(j);
-                                if (e.ChangedItem.Label == fldAlias)
+                                if (e.ChangedItem.Label == fldAlias && e.ChangedItem.PropertyDescriptor.Category == containerNames[i])
                                 {
                                     object propVal = e.ChangedItem.Value;
                                     bool bIsValueNull = (propVal == null || propVal.ToString() == "");
 
-                                    if (pAuxRec.get_DisplayType(j) == jtxExtendedPropertiesDisplayType.jtxExtendedPropertiesDisplayTypeDomainList)
+                                    if (pAuxRec.get_DisplayType(j) == jtxExtendedPropertiesDisplayType.jtxExtendedPropertiesDisplayTypeDomainList ||
+                                        (pAuxRec.get_DisplayType(j) == jtxExtendedPropertiesDisplayType.jtxExtendedPropertiesDisplayTypeDefault &&
+                                        pAuxRec.get_DataType(j) != esriFieldType.esriFieldTypeDate && pAuxRec.get_Domain(j) != ""))
                                     {
                                         // This assumes population already cached the domain. A
                                         // missing entry throws and is reported by the catch below.
@@ -1147,7 +1160,9 @@ namespace ESRI.ArcGIS.JTXExt
                                             throw new Exception(x);
                                         }
                                     }
-                                    else if (pAuxRec.get_DisplayType(j) == jtxExtendedPropertiesDisplayType.jtxExtendedPropertiesDisplayTypeDate)
+                                    else if (pAuxRec.get_DisplayType(j) == jtxExtendedPropertiesDisplayType.jtxExtendedPropertiesDisplayTypeDate ||
+                                        (pAuxRec.get_DisplayType(j) == jtxExtendedPropertiesDisplayType.jtxExtendedPropertiesDisplayTypeDefault &&
+                                        pAuxRec.get_DataType(j) == esriFieldType.esriFieldTypeDate))
                                     {
                                         // This reverses the mapping done during population.
                                         // DateTime(0) from the grid is stored as

@@ -347,6 +347,42 @@ namespace Tests
     }
 
     [Fact]
+    public void DefaultDisplayFieldsStoreDomainCodesAndEmptyDatesAndAnAliasInTwoTablesIsSetInOne()
+    {
+      using (var s = new MapSession(m =>
+      {
+        AddExtendedProperties(m);
+        JTXDatabaseBuilder b = m.F.Builder;
+        var plain = jtxExtendedPropertiesDisplayType.jtxExtendedPropertiesDisplayTypeDefault;
+        b.AddExtendedProperty("JOB_EXTRA", "NOTE", typeof(string), "Note", plain, 3, false, true, true);
+        b.AddExtendedPropertyTable(m.F.JobTypeID, "JOB_NONE", "None");
+        b.AddExtendedPropertyTable(m.F.JobTypeID, "JOB_MORE", "More");
+        b.AddExtendedProperty("JOB_MORE", "NOTE", typeof(string), "Note", plain, 1, false, true, true);
+        b.AddExtendedProperty("JOB_MORE", "GRADE", typeof(string), "Grade", plain, 2, false, true, true, "KINDS");
+        b.AddExtendedProperty("JOB_MORE", "DONE", typeof(DateTime), "Done", plain, 3, true, true, true);
+        // JOB_NONE holds no record of the job; JOB_EXTRA and JOB_MORE each have a "Note".
+        m.JobStore.GetTable(GdbStore.DefaultVersion, "JOB_NONE").Rows.Clear();
+        m.JobStore.Save();
+      }))
+      {
+        s.Open(s.F.JobID);
+        Assert.Equal("JOB_MORE", Prop(s, "Grade").Category);
+        Edit(s, "*Contractor", "ACME");
+        Edit(s, "Note", "Call first");
+        Edit(s, "Grade", "New");
+        Edit(s, "*Done", new DateTime(2024, 5, 6));
+        Assert.Empty(MapSession.Click(s.Info, "saveButton"));
+        DataRow more = s.JobStore.GetTable(GdbStore.DefaultVersion, "JOB_MORE").Rows[0];
+        Assert.Equal("Call first", s.JobStore.GetTable(GdbStore.DefaultVersion, "JOB_EXTRA").Rows[0]["NOTE"]);
+        Assert.Equal(DBNull.Value, more["NOTE"]);
+        Assert.Equal("N", more["GRADE"]);
+
+        Edit(s, "*Done", "");
+        Assert.Equal(new[] { R.Error + ": " + R.ExtPropFieldsRequiredError }, MapSession.Click(s.Info, "saveButton"));
+      }
+    }
+
+    [Fact]
     public void AHeldJobsExtendedPropertiesNotesAndCommentsAreReadOnlyWithoutTheHeldJobPrivileges()
     {
       using (var s = new MapSession(m =>
@@ -443,6 +479,16 @@ namespace Tests
         elsewhere.Store();
         Assert.Empty(MapSession.Click(s.Info, "refreshButton"));
         Assert.Equal("Changed elsewhere", Value(s, R.Description));
+
+        // A second properties control keeps showing its own job when the window saves.
+        var other = new ctrlJobProperties();
+        other.Attach(JTXArcMapApplication.GetInstance(s.Db));
+        other.SetDatabase(s.Db);
+        other.SetJob(s.Job(s.F.JobID));
+        Edit(s, R.JobName, "Job 2");
+        Assert.Empty(MapSession.Click(s.Info, "saveButton"));
+        var grid = MapSession.Get<PropertyGrid>(other, "pgProps");
+        Assert.Equal("Job one", TypeDescriptor.GetProperties(grid.SelectedObject)[R.JobName].GetValue(grid.SelectedObject));
       }
     }
 
@@ -496,9 +542,11 @@ namespace Tests
       }))
       {
         s.Open(s.F.JobID);
+        Edit(s, R.DueDate, new DateTime(2030, 1, 15));
+        MapSession.Click(s.Info, "jobNotesButton");
+        MapSession.Click(s.Info, "jobPropButton");
         Edit(s, R.Priority, "High");
         Edit(s, R.OwnedBy, "Other User");
-        Edit(s, R.DueDate, new DateTime(2030, 1, 15));
         Assert.Empty(MapSession.Click(s.Info, "saveButton"));
         IJTXJob job = s.Job(s.F.JobID);
         Assert.Equal("High", job.Priority.Name);
