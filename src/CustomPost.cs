@@ -495,7 +495,7 @@ namespace ESRI.ArcGIS.JTXExt
                 if (m_pEditor == null)
                     return m_bEnabled;
 
-                ESRI.ArcGIS.Geodatabase.IVersionEdit pVersionEdit = (IVersionEdit)m_pEditor.EditWorkspace;
+                ESRI.ArcGIS.Geodatabase.IVersionEdit pVersionEdit = m_pEditor.EditWorkspace as IVersionEdit;
 
                 if (pVersionEdit == null)
                 {

@@ -336,8 +336,9 @@ namespace ESRI.ArcGIS.JTXExt
 
 		/// <summary>
 		/// Builds a group layer named sLayerName holding three composite graphics layers, added as
-		/// Adds, Modifys, Deletes. A transaction whose indexer throws is skipped and sets
-		/// bExceptions. A transaction with no geometry is skipped.
+		/// Adds, Modifys, Deletes. A transaction whose indexer throws, or whose shape has no graphic
+		/// (see CreateNewGraphic), is skipped and sets bExceptions. A transaction with no geometry
+		/// is skipped.
 		/// </summary>
 		public static ILayer GenerateTransactionLayer(string sLayerName, List<IJTXTransactionSet> transSetList, out bool bExceptions)
 		{
@@ -384,6 +385,7 @@ namespace ESRI.ArcGIS.JTXExt
 					if (pGeomCol.GeometryCount == 1)
 					{
 						pElement = CreateNewGraphic(pGeomCol.get_Geometry(0),thisTrans.TransactionType, false);
+						if (pElement == null) { bExceptions = true; continue; }
 						pElementProps = (IElementProperties)pElement;
 						// Keeps the transaction on the element so it can be read back from the
 						// graphic.
@@ -397,12 +399,14 @@ namespace ESRI.ArcGIS.JTXExt
 					else if (pGeomCol.GeometryCount > 1)
 					{				
 						pElement = CreateNewGraphic(pGeomCol.get_Geometry(0),thisTrans.TransactionType, true);
+						if (pElement == null) { bExceptions = true; continue; }
 						pElementProps = (IElementProperties)pElement;
 						pElementProps.CustomProperty = thisTrans;
 						pElementProps.Type = Properties.Resources.Before;
 						pCurrent.AddElement(pElement);
 
 						pElement = CreateNewGraphic(pGeomCol.get_Geometry(1),thisTrans.TransactionType, false);
+						if (pElement == null) { bExceptions = true; continue; }
 						pElementProps = (IElementProperties)pElement;
 						pElementProps.CustomProperty = thisTrans;
 						pElementProps.Type = Properties.Resources.After;						

@@ -138,7 +138,10 @@ namespace ESRI.ArcGIS.JTXExt
 				}
 				frmLayerSel.ShowDialog();
 				if (frmLayerSel.m_bCancelled)
+				{
+					frmLayerSel.Dispose();
 					return;
+				}
 
 				List<IObjectClass> objectsToLoad = new List<IObjectClass>();
 				string tblName = "";
@@ -196,6 +199,7 @@ namespace ESRI.ArcGIS.JTXExt
                     }
                     tblName = JTXExt.Properties.Resources.CurrentTransactions;
                 }
+                frmLayerSel.Dispose();
 
                 IJTXTransactionManager tMgr = jtxDatabase.TransactionManager;
 				List<IJTXTransactionSet> tSets = new List<IJTXTransactionSet>();

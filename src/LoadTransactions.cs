@@ -81,8 +81,8 @@ namespace ESRI.ArcGIS.JTXExt
 		{
 			// Clears status bar panel 0 before loading.
 			m_pApp.StatusBar.set_Message(0, "");
-			long hWaitCursor;
-			long oldCursor = 0;
+			IntPtr hWaitCursor;
+			IntPtr oldCursor = IntPtr.Zero;
 
 			string caption = JTXExt.Properties.Resources.LoadJTXTransactions;
 
@@ -116,7 +116,8 @@ namespace ESRI.ArcGIS.JTXExt
 					{
 						// oldCursor is only set after the dialog closes, so here it is always 0
 						// and nothing is restored.
-						if (oldCursor > 0) hWaitCursor = SetCursor(oldCursor);
+						if (oldCursor != IntPtr.Zero) hWaitCursor = SetCursor(oldCursor);
+						queryForm.Dispose();
 						return;
 					}
 
@@ -130,11 +131,12 @@ namespace ESRI.ArcGIS.JTXExt
                 // The filter is taken before the form is closed.
                 IQueryFilter filter = queryForm.QueryFilter;
 				queryForm.Close();
+				queryForm.Dispose();
 				// clean up table held by the UI form - we can't handle having 2 instances open at the same time
 				pTable = null;
                 // change cursor to hour glass
-                hWaitCursor = LoadCursor(0, IDC_WAIT);
-                // Each exit path after this calls SetCursor(oldCursor) when oldCursor is positive,
+                hWaitCursor = LoadCursor(IntPtr.Zero, (IntPtr)IDC_WAIT);
+                // Each exit path after this calls SetCursor(oldCursor) when oldCursor is a handle,
                 // to put the previous cursor back.
                 oldCursor = SetCursor(hWaitCursor);
 
@@ -152,7 +154,7 @@ namespace ESRI.ArcGIS.JTXExt
 					{
 						jtxDb.LogMessage((int)esriJTXLogMessageType.esriJTXLogMessageTypeDebug, 1000, "JTXExt: LoadTransactions found no matching transactions..");
 						MessageBox.Show(JTXExt.Properties.Resources.NoMatchingTransactions, caption, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
-						if (oldCursor > 0) hWaitCursor = SetCursor(oldCursor);
+						if (oldCursor != IntPtr.Zero) hWaitCursor = SetCursor(oldCursor);
 						return;
 					}
 
@@ -178,7 +180,7 @@ namespace ESRI.ArcGIS.JTXExt
 					{
 						jtxDb.LogMessage((int)esriJTXLogMessageType.esriJTXLogMessageTypeDebug, 1000, "JTXExt: LoadTransactions found no spatial transactions..");
 						MessageBox.Show(JTXExt.Properties.Resources.NoSpatialTransactions, caption, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
-						if(oldCursor > 0) hWaitCursor = SetCursor(oldCursor);
+						if(oldCursor != IntPtr.Zero) hWaitCursor = SetCursor(oldCursor);
 						return;
 					}
 					jtxDb.LogMessage((int)esriJTXLogMessageType.esriJTXLogMessageTypeDebug, 1000, "JTXExt: LoadTransactions generated the ILayer TransactionLayer..");
@@ -188,11 +190,12 @@ namespace ESRI.ArcGIS.JTXExt
 					jtxDb.LogMessage((int)esriJTXLogMessageType.esriJTXLogMessageTypeDebug, 1000, "JTXExt: LoadTransactions updated the MxDoc contents..");
 					pMxDocument.ActiveView.Refresh();
 					jtxDb.LogMessage((int)esriJTXLogMessageType.esriJTXLogMessageTypeDebug, 1000, "JTXExt: LoadTransactions refreshed the MxDoc ActiveView..");
-					if (oldCursor > 0) hWaitCursor = SetCursor(oldCursor);
+					if (oldCursor != IntPtr.Zero) hWaitCursor = SetCursor(oldCursor);
 				}
 				catch (Exception ex)
 				{
 					jtxDb.LogMessage((int)esriJTXLogMessageType.esriJTXLogMessageTypeDebug, 1000, "JTXExt: LoadTransactions caught exception = "+ex.Message);
+					if (oldCursor != IntPtr.Zero) hWaitCursor = SetCursor(oldCursor);
 					// The inner error is logged at debug level and replaced by a generic message.
 					// The outer catch then shows that message.
 					throw (new Exception(JTXExt.Properties.Resources.UnableToLoadTransactions));
@@ -274,10 +277,10 @@ namespace ESRI.ArcGIS.JTXExt
 
 		#region Win32 API
         [System.Runtime.InteropServices.DllImportAttribute("user32.dll", EntryPoint = "SetCursor")]
-        static extern long SetCursor(long hCursor);
+        static extern IntPtr SetCursor(IntPtr hCursor);
 
         [System.Runtime.InteropServices.DllImportAttribute("user32.dll", EntryPoint = "LoadCursor")]
-        static extern long LoadCursor(long hInstance, long lpCursorName);
+        static extern IntPtr LoadCursor(IntPtr hInstance, IntPtr lpCursorName);
 
 		/// <summary>
 		/// The standard Win32 hourglass cursor ID, passed to LoadCursor with a zero instance to get

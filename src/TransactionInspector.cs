@@ -221,9 +221,9 @@ namespace ESRI.ArcGIS.JTXExt
 				IActiveView pActiveView;
 
 				// The cursor is switched to the wait cursor for the search and restored afterwards
-				// only when SetCursor returned a previous handle greater than zero.
-				long waitCursor = LoadCursor(0, IDC_WAIT);
-				long prevCursor = SetCursor(waitCursor);
+				// only when SetCursor returned a previous handle.
+				IntPtr waitCursor = LoadCursor(IntPtr.Zero, (IntPtr)IDC_WAIT);
+				IntPtr prevCursor = SetCursor(waitCursor);
 
 				IMap pMap = this.GetMap();
 				pActiveView = (IActiveView)pMap;
@@ -243,9 +243,9 @@ namespace ESRI.ArcGIS.JTXExt
 				m_frmInspector.PopulateClosestFeatures(GetMap(), pSearchGeometry, pTolerance, m_pApp);
 				m_frmInspector.Visible = true;
 
-				if (prevCursor > 0)
+				if (prevCursor != IntPtr.Zero)
 				{
-					long retCursor = SetCursor(prevCursor);
+					IntPtr retCursor = SetCursor(prevCursor);
 				}
 			}
 			catch (Exception e)
@@ -261,9 +261,9 @@ namespace ESRI.ArcGIS.JTXExt
         public void OnMouseMove(int button, int shift, int x, int y) { }
 
         [DllImport("user32.dll")]
-        public static extern long SetCursor(long hCursor);
+        public static extern IntPtr SetCursor(IntPtr hCursor);
         [DllImport("user32.dll")]
-        public static extern long LoadCursor(long hInstance, long lpCursorName);
+        public static extern IntPtr LoadCursor(IntPtr hInstance, IntPtr lpCursorName);
 
         [DllImport("USER32.DLL")]
         public static extern int SetWindowLong (int hwnd, int attr, int lVal);
@@ -317,7 +317,7 @@ namespace ESRI.ArcGIS.JTXExt
 
             // Returns the GFID column of a registered layer, or an empty string, which callers
             // treat as "not registered".
-            if (pJTXConfig.IsLayerRegistered(pDataset.Name))
+            if ((pDataset != null) && pJTXConfig.IsLayerRegistered(pDataset.Name))
             {
                 return pJTXConfig.GetGFIDColumn(pDataset.Name);
             }
@@ -349,7 +349,8 @@ namespace ESRI.ArcGIS.JTXExt
 			IPoint pSearchPoint;
 			pHashTable = new Hashtable();
 			// A point search is widened to a square envelope 16 pixels wide centred on the point;
-			// any other geometry is searched as it is, with no search point.
+			// any other geometry is searched as it is, with no search point, and distances are then
+			// measured from that geometry.
 			if (pSearchGeometry is IPoint)
 			{
 				pSearchPoint = (IPoint)pSearchGeometry;
@@ -366,8 +367,8 @@ namespace ESRI.ArcGIS.JTXExt
 				pSearchPoint = null;
 			}
 
-			// Passing true walks the layer tree recursively; the children of a composite layer are
-			// also searched one by one here.
+			// Passing true walks the layer tree recursively, so a group layer's children come next on
+			// their own; only the children of other composite layers are searched one by one here.
 			IEnumLayer pEnmLyr = GetMap().get_Layers(null, true);
 			pEnmLyr.Reset();
 			ILayer pLayer = pEnmLyr.Next();
@@ -377,7 +378,7 @@ namespace ESRI.ArcGIS.JTXExt
 				{
 					FindFeaturesInLayer(pLayer, ref pHashTable, pSearchGeometry);
 				}
-				else if (pLayer is ICompositeLayer)
+				else if ((pLayer is ICompositeLayer) && !(pLayer is IGroupLayer))
 				{
 					ICompositeLayer pCompLyr = (ICompositeLayer)pLayer;
 					for (var lyrIndex = 0; lyrIndex < pCompLyr.Count; lyrIndex++)
@@ -408,17 +409,21 @@ namespace ESRI.ArcGIS.JTXExt
 			double pDist = 0;
 			IFeature pFeature;
 			IGeometry pShape;
-			IProximityOperator pProx = (IProximityOperator)pSearchPoint;
+			// The table is keyed by "layer name/GFID value", so its features are indexed through a
+			// list of its values.
+			ArrayList pFeatures = new ArrayList(pHashTable.Values);
+			IProximityOperator pProx = (IProximityOperator)(pSearchPoint ?? pSearchGeometry);
 
 			for (var fIndex = 0; fIndex < pHashTable.Count; fIndex++)
 			{
-				pFeature = (IFeature)(pHashTable[fIndex]);
+				pFeature = (IFeature)(pFeatures[fIndex]);
 				pShape = pFeature.ShapeCopy;
 				// Shapes are compared with the search point by spatial reference name; a shape in
 				// another reference is projected first.
 				if (pShape.SpatialReference.Name != pSearchGeometry.SpatialReference.Name)
 				{
 					pShape.Project(pSearchGeometry.SpatialReference);
+					pDist = pProx.ReturnDistance(pShape);
 				}
 				else
 				{
@@ -570,6 +575,8 @@ namespace ESRI.ArcGIS.JTXExt
                             colIn.Add((pLayer.Name + "/" + lFeatureID), pFeature);
                             pFeature = pcursor.NextFeature();
                         }
+                        if (Marshal.IsComObject(pcursor))
+                            Marshal.ReleaseComObject(pcursor);
                     }
                 }
             }

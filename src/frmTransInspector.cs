@@ -137,6 +137,8 @@ namespace ESRI.ArcGIS.JTXExt
 		private void OnActiveViewChanged()
 		{
 			IMxDocument pDoc = (IMxDocument)m_pApp.Document;
+			if (m_pActiveView != null)
+				((ESRI.ArcGIS.Carto.IActiveViewEvents_Event)m_pActiveView).AfterDraw -= m_AfterDraw;
             ((ESRI.ArcGIS.Carto.IActiveViewEvents_Event)pDoc.ActiveView).AfterDraw += m_AfterDraw;
 			m_pActiveView = pDoc.ActiveView;
 		}
@@ -241,10 +243,9 @@ namespace ESRI.ArcGIS.JTXExt
 						if (!m_bHideAfter)
 						{
 							IGeometry pGeom = SetCorrectSpatRef((IGeometry)pGeoms.get_Geometry(1), pSearchGeometry.SpatialReference);
-							// The after shape goes in at position 1. When the before shape is
-							// hidden, the bag is still empty at this point.
-							index = 1;
-							m_pGeomCol.AddGeometry(pGeom, ref index, ref missing);
+							// The after shape is appended: after the before shape, or alone in the
+							// bag when the before shape is hidden.
+							m_pGeomCol.AddGeometry(pGeom, ref missing, ref missing);
 							m_pDrawSymCol.Add(this.GetDrawSym(pGeom.GeometryType, pTrans.TransactionType, false));
 						}
 					}
@@ -493,6 +494,8 @@ namespace ESRI.ArcGIS.JTXExt
 						IRowSubtypes pRowSubtypes = (IRowSubtypes)pRow;
 						nSubtypeVal = pRowSubtypes.SubtypeCode;
 					}
+					if (Marshal.IsComObject(pCursor))
+						Marshal.ReleaseComObject(pCursor);
 				}
             }
 
@@ -1390,6 +1393,8 @@ namespace ESRI.ArcGIS.JTXExt
 		                        pNode.Tag = pFeat.ShapeCopy;
 		                        pFeat = pCursor.NextFeature();
 		                    }
+		                    if (Marshal.IsComObject(pCursor))
+		                        Marshal.ReleaseComObject(pCursor);
 		                }
 		            }
 		        }
@@ -1573,12 +1578,13 @@ namespace ESRI.ArcGIS.JTXExt
 			while (pCurLayer != null)
 			{
 				// Annotation layers are composite as well, but they are searched as a single layer
-				// rather than by their sub-layers.
+				// rather than by their sub-layers. A group layer's children come next in the
+				// recursive enumeration, so they are not searched here a second time.
 				if (pCurLayer is IAnnotationLayer)
 				{
 					this.PopulateFeaturesInLayer(pCurLayer, pSearchGeometry, ref strWhereClause);
 				}
-				else if (pCurLayer is ICompositeLayer)
+				else if ((pCurLayer is ICompositeLayer) && !(pCurLayer is IGroupLayer))
 				{
 					pCompLayer = (ICompositeLayer)pCurLayer;
 					for (int i=0;i<pCompLayer.Count;i++)
@@ -1812,89 +1818,99 @@ namespace ESRI.ArcGIS.JTXExt
 				pWksEd.StartEditOperation();
 
                 var pCursor = pTable.Update(pQFilter, true);
-				var pRow = pCursor.NextRow();
-
-				// When applying before-values and no row has that GFID, a new row is created. This
-				// recreates a deleted feature. After-values never create a row.
-				if ((pRow == null) && bBefore)
+				try
 				{
-					pRow = pTable.CreateRow();
-				}
+					var pRow = pCursor.NextRow();
 
-				if (pRow != null)
-				{
-					if (pRow is IFeature)
+					// When applying before-values and no row has that GFID, a new row is created. This
+					// recreates a deleted feature. After-values never create a row.
+					if ((pRow == null) && bBefore)
 					{
-						IFeature pFeat = (IFeature)pRow;
-						// A single stored geometry is written whichever side is applied. With two,
-						// index 0 is the before shape and index 1 is the after shape.
-						if (pTrans.Geometry.GeometryCount == 1)
+						pRow = pTable.CreateRow();
+					}
+
+					if (pRow != null)
+					{
+						if (pRow is IFeature)
 						{
-							pFeat.Shape = pTrans.Geometry.get_Geometry(0);
-						}
-						else if (pTrans.Geometry.GeometryCount == 2)
-						{
-							if (bBefore)
+							IFeature pFeat = (IFeature)pRow;
+							// A single stored geometry is written whichever side is applied. With two,
+							// index 0 is the before shape and index 1 is the after shape.
+							if (pTrans.Geometry.GeometryCount == 1)
 							{
 								pFeat.Shape = pTrans.Geometry.get_Geometry(0);
 							}
-							else
+							else if (pTrans.Geometry.GeometryCount == 2)
 							{
-								pFeat.Shape = pTrans.Geometry.get_Geometry(1);
+								if (bBefore)
+								{
+									pFeat.Shape = pTrans.Geometry.get_Geometry(0);
+								}
+								else
+								{
+									pFeat.Shape = pTrans.Geometry.get_Geometry(1);
+								}
 							}
 						}
-					}
 
-					// The shape is stored first, and the attributes are then set and stored in a
-					// second Store call.
-					pRow.Store();
+						// The shape is stored first, and the attributes are then set and stored in a
+						// second Store call.
+						pRow.Store();
 
-					for (int i = 0; i < pTrans.Attributes.Count; i++)
-					{
-						var pAttr = pTrans.Attributes[i];
-
-					    var index = pTable.FindField(pAttr.FieldName);
-					    pFld = pTable.Fields.get_Field(index);
-
-						// Read-only and geometry fields are left untouched. The shape is handled
-						// above.
-						if (pFld.Editable && (pFld.Type != esriFieldType.esriFieldTypeGeometry))
+						for (int i = 0; i < pTrans.Attributes.Count; i++)
 						{
-							if (bBefore)
+							var pAttr = pTrans.Attributes[i];
+
+						    var index = pTable.FindField(pAttr.FieldName);
+						    pFld = pTable.Fields.get_Field(index);
+
+							// Read-only and geometry fields are left untouched. The shape is handled
+							// above.
+							if (pFld.Editable && (pFld.Type != esriFieldType.esriFieldTypeGeometry))
 							{
-								// An empty logged value becomes DBNull only for nullable fields.
-								// Non-nullable fields get the empty text converted by
-								// ConvertValueToType.
-								if (!(pAttr.PreviousValue == "") || !pFld.IsNullable)
+								if (bBefore)
 								{
-									pRow.set_Value(index, ConvertValueToType(pFld, pAttr.PreviousValue));
+									// An empty logged value becomes DBNull only for nullable fields.
+									// Non-nullable fields get the empty text converted by
+									// ConvertValueToType.
+									if (!(pAttr.PreviousValue == "") || !pFld.IsNullable)
+									{
+										pRow.set_Value(index, ConvertValueToType(pFld, pAttr.PreviousValue));
+									}
+									else
+									{
+										pRow.set_Value(index, System.DBNull.Value);
+									}
 								}
 								else
 								{
-									pRow.set_Value(index, System.DBNull.Value);
-								}
-							}
-							else
-							{
-								if (!(pAttr.NewValue == "") || !pFld.IsNullable)
-								{
-									pRow.set_Value(index, ConvertValueToType(pFld, pAttr.NewValue));
-								}
-								else
-								{
-									pRow.set_Value(index, System.DBNull.Value);
+									if (!(pAttr.NewValue == "") || !pFld.IsNullable)
+									{
+										pRow.set_Value(index, ConvertValueToType(pFld, pAttr.NewValue));
+									}
+									else
+									{
+										pRow.set_Value(index, System.DBNull.Value);
+									}
 								}
 							}
 						}
+
+						pRow.Store();
+
+						MessageBox.Show(Resources.ChangesApplied, Resources.ApplyChanges, 
+							MessageBoxButtons.OK, MessageBoxIcon.Information);
 					}
 
-					pRow.Store();
-
-					MessageBox.Show(Resources.ChangesApplied, Resources.ApplyChanges, 
-						MessageBoxButtons.OK, MessageBoxIcon.Information);
+					pWksEd.StopEditOperation();
 				}
-
-				pWksEd.StopEditOperation();
+				catch (Exception e)
+				{
+					// A value that cannot be converted or written undoes the whole operation, so no
+					// row is left half applied, and the error is shown instead.
+					pWksEd.AbortEditOperation();
+					MessageBox.Show(e.Message, Resources.ApplyChanges, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+				}
 
 				// The update cursor is released explicitly so the COM object is not held until
 				// finalization; a cursor that is not a COM object has nothing to release.
@@ -1919,8 +1935,8 @@ namespace ESRI.ArcGIS.JTXExt
 				return sValue;
 			}
 
-			// A numeric text that fails to convert falls through to the later checks and ends up
-			// returning null.
+			// A numeric text that fails to convert throws, naming the field and the text, so no
+			// null is written in its place.
 			if ((pField.Type == esriFieldType.esriFieldTypeDouble) || (pField.Type == esriFieldType.esriFieldTypeSingle))
 			{
 				try
@@ -1928,8 +1944,9 @@ namespace ESRI.ArcGIS.JTXExt
 					double dVal = Convert.ToDouble(sValue);
 					return dVal;
 				}
-				catch(Exception)
+				catch(Exception e)
 				{
+					throw new FormatException(pField.Name + ": " + sValue, e);
 				}
 			}
 
@@ -1941,14 +1958,15 @@ namespace ESRI.ArcGIS.JTXExt
 					long lVal = Convert.ToInt32(sValue);
 					return lVal;
 				}
-				catch(Exception)
+				catch(Exception e)
 				{
+					throw new FormatException(pField.Name + ": " + sValue, e);
 				}
 			}
 
 			if (pField.Type == esriFieldType.esriFieldTypeDate)
 			{
-				// DateTime.Parse throws on text it cannot read, and the caller does not catch it.
+				// DateTime.Parse throws on text it cannot read; the caller aborts the edit operation.
 				DateTime dTimeVal = DateTime.Parse(sValue);
 				return dTimeVal;
 			}

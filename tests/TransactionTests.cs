@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Drawing;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -216,6 +217,25 @@ namespace Tests
       }
     }
 
+    [Fact]
+    public void LoadTransactionsSkipsAShapeItCannotDrawAndWarnsOfIt()
+    {
+      using (var f = new Fixture())
+      {
+        var host = Host(f);
+        GdbStore gdb = GdbStore.Open(f.GdbPath);
+        gdb.CreateFeatureClass(f.JobVersion, "WELLS", esriGeometryType.esriGeometryMultipoint, "WGS84").Rows.Add(gdb.NextObjectId("WELLS"), "MULTIPOINT ((1 1), (2 2))");
+        ((IJTXConfigurationEdit2)((IJTXDatabase)f.Database).ConfigurationManager).RegisterLayerForTransactions2(
+          (IObjectClass)((IFeatureWorkspace)Data(f, f.JobVersion)).OpenFeatureClass("WELLS"), "OBJECTID", f.DataWorkspaceID, true, true, true);
+        LogJobTransactions(f);
+        var texts = Modal.Run(Create<LoadTransactions>(host).OnClick, Query("JOB_ID = " + f.JobID, "All")).Skip(1);
+
+        Assert.Equal(new[] { R.LoadJTXTransactions + ": " + R.TransactionExceptions }, texts);
+        Assert.Equal("All", host.MapDocument.FocusMap.get_Layer(0).Name);
+        host.Shutdown();
+      }
+    }
+
     static Point Pixel(IMap map, double x, double y)
     {
       IDisplayTransformation t = ((IActiveView)map).ScreenDisplay.DisplayTransformation;
@@ -279,6 +299,35 @@ namespace Tests
     }
 
     [Fact]
+    public void TransactionInspectorWritesNoValueItCannotConvertAndUndoesTheRest()
+    {
+      using (var f = new Fixture())
+      {
+        GdbStore gdb = GdbStore.Open(f.GdbPath);
+        foreach (string v in new[] { "DEFAULT", f.JobVersion })
+          GdbStore.AddField(gdb.GetTable(v, "HYDRANTS"), "PRESSURE", esriFieldType.esriFieldTypeDouble).Table.Rows[0]["PRESSURE"] = v == "DEFAULT" ? 1.5 : 2.5;
+        var host = Host(f);
+        LogJobTransactions(f);
+        StartEditing(host, f);
+        var tool = Create<TransactionInspector>(host);
+        frmTransInspector form = Inspect(host, tool, 12, 12);
+        Private(form, "m_pClickedNode").SetValue(form, Find<TreeView>(form).SelectedNode);
+        // The logged 1.5 is no number where the decimal mark is a comma.
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("fr-FR");
+        List<string> texts;
+        try { texts = Modal.Run(() => MapSession.Get<ContextMenu>(form, "contextMenu1").MenuItems[2].PerformClick()); }
+        finally { CultureInfo.CurrentCulture = culture; }
+
+        Assert.Equal(new[] { R.ApplyChanges + ": PRESSURE: 1.5" }, texts);
+        DataRow row = gdb.GetTable(f.JobVersion, "HYDRANTS").Select("OBJECTID = 1")[0];
+        Assert.Equal("POINT (12 12)|2.5", row["SHAPE"] + "|" + ((double)row["PRESSURE"]).ToString(CultureInfo.InvariantCulture));
+        tool.Dispose();
+        host.Shutdown();
+      }
+    }
+
+    [Fact]
     public void TransactionInspectorHidesBeforeOrAfterShapesFlashesTheFeatureAndClearsOnDeactivate()
     {
       using (var f = new Fixture())
@@ -289,7 +338,7 @@ namespace Tests
         frmTransInspector form = Inspect(host, tool, 12, 12);
         Menu.MenuItemCollection items = MapSession.Get<ContextMenu>(form, "contextMenu1").MenuItems;
 
-        items[0].PerformClick();
+        Assert.Empty(Modal.Run(items[0].PerformClick));
         Assert.Equal(new[] { "POINT (12 12) RGB(100,180,255)" }, Drawn(host));
         items[1].PerformClick();
         Assert.Empty(Drawn(host));
@@ -321,6 +370,15 @@ namespace Tests
         Assert.Empty(Find<TreeView>(Inspect(host, tool, 14, 14)).Nodes);
         ((FeatureLayerClass)host.MapDocument.FocusMap.get_Layer(0)).Visible = false;
         Assert.Empty(Find<TreeView>(Inspect(host, tool, 12, 12)).Nodes);
+        // A layer in a group is listed once.
+        IMap map = host.MapDocument.FocusMap;
+        var layer = (FeatureLayerClass)map.get_Layer(0);
+        var group = new GroupLayerClass();
+        layer.Visible = true;
+        group.Add(layer);
+        map.DeleteLayer(layer);
+        map.AddLayer(group);
+        Assert.Single(Find<TreeView>(Inspect(host, tool, 12, 12)).Nodes);
         tool.Dispose();
         host.Shutdown();
       }

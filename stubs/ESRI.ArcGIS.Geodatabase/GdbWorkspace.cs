@@ -19,7 +19,7 @@ namespace ESRI.ArcGIS.Geodatabase
     static readonly ConditionalWeakTable<GdbStore, Dictionary<string, GdbWorkspace>> s_open =
       new ConditionalWeakTable<GdbStore, Dictionary<string, GdbWorkspace>>();
     readonly Dictionary<DataTable, GdbTable> m_tables = new Dictionary<DataTable, GdbTable>();
-    Dictionary<DataTable, DataTable> m_session;
+    Dictionary<DataTable, DataTable> m_session, m_operation;
     bool m_inOperation;
     GdbWorkspace m_reconciled;
 
@@ -337,7 +337,15 @@ namespace ESRI.ArcGIS.Geodatabase
 
     public void StartEditOperation()
     {
+      m_operation = Snapshot();
       m_inOperation = true;
+    }
+
+    /// <summary>Puts back the rows as they were when the operation started.</summary>
+    public void AbortEditOperation()
+    {
+      Restore(m_operation);
+      m_inOperation = false;
     }
 
     public void StopEditOperation()

@@ -248,6 +248,7 @@ namespace ESRI.ArcGIS.Geodatabase
 
   public interface IWorkspaceEdit
   {
+    void AbortEditOperation();
     void StartEditing(bool withUndoRedo);
     void StartEditOperation();
     void StopEditing(bool saveEdits);

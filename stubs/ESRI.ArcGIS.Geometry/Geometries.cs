@@ -266,7 +266,7 @@ namespace ESRI.ArcGIS.Geometry
     }
 
     /// <summary>Inserts before the index given as before, or after the one given as after, or at the
-    /// end when both are missing (an index past the end also appends).</summary>
+    /// end when both are missing; an index past the end is refused.</summary>
     public void AddGeometry(IGeometry inGeometry, ref object before, ref object after)
     {
       int at = m_items.Count;
@@ -274,9 +274,11 @@ namespace ESRI.ArcGIS.Geometry
         at = (int)before;
       else if (after is int)
         at = (int)after + 1;
+      if (at < 0 || at > m_items.Count)
+        throw new ArgumentOutOfRangeException("before", "The index is out of range.");
       if (m_spatialReference != null)
         inGeometry.Project(m_spatialReference);
-      m_items.Insert(Math.Max(0, Math.Min(at, m_items.Count)), inGeometry);
+      m_items.Insert(at, inGeometry);
     }
 
     public void AddGeometryCollection(IGeometryCollection newGeometries)
