@@ -228,7 +228,7 @@ namespace ESRI.ArcGIS.JTXExt
 					// 0 is the before shape (drawn faded) and item 1 is the after shape.
 					if (pGeoms.GeometryCount == 1)
 					{
-						IGeometry pGeom = SetCorrectSpatRef((IGeometry)pGeoms.get_Geometry(0), pSearchGeometry.SpatialReference);
+						IGeometry pGeom = SetCorrectSpatRef(pGeoms.get_Geometry(0), pSearchGeometry.SpatialReference);
 						m_pGeomCol.AddGeometry(pGeom, ref index, ref missing);
 						m_pDrawSymCol.Add(this.GetDrawSym(pGeom.GeometryType, pTrans.TransactionType, false));
 					}
@@ -236,13 +236,13 @@ namespace ESRI.ArcGIS.JTXExt
 					{
 						if (!m_bHideBefore)
 						{
-							IGeometry pGeom = SetCorrectSpatRef((IGeometry)pGeoms.get_Geometry(0), pSearchGeometry.SpatialReference);
+							IGeometry pGeom = SetCorrectSpatRef(pGeoms.get_Geometry(0), pSearchGeometry.SpatialReference);
 							m_pGeomCol.AddGeometry(pGeom, ref index, ref missing);
 							m_pDrawSymCol.Add(this.GetDrawSym(pGeom.GeometryType, pTrans.TransactionType, true));
 						}
 						if (!m_bHideAfter)
 						{
-							IGeometry pGeom = SetCorrectSpatRef((IGeometry)pGeoms.get_Geometry(1), pSearchGeometry.SpatialReference);
+							IGeometry pGeom = SetCorrectSpatRef(pGeoms.get_Geometry(1), pSearchGeometry.SpatialReference);
 							// The after shape is appended: after the before shape, or alone in the
 							// bag when the before shape is hidden.
 							m_pGeomCol.AddGeometry(pGeom, ref missing, ref missing);
@@ -317,13 +317,13 @@ namespace ESRI.ArcGIS.JTXExt
 			switch(lGeomType)
 			{
 				case esriGeometryType.esriGeometryPoint:
-					pSymbol = this.GetPointSymbol((IColor)pColor);
+					pSymbol = this.GetPointSymbol(pColor);
 					break;
 				case esriGeometryType.esriGeometryPolyline:
-					pSymbol = GetLineSymbol((IColor)pColor);
+					pSymbol = GetLineSymbol(pColor);
 					break;
 				case esriGeometryType.esriGeometryPolygon:
-					pSymbol = GetPolySymbol((IColor)pColor);
+					pSymbol = GetPolySymbol(pColor);
 					break;
 
 			}
@@ -364,7 +364,7 @@ namespace ESRI.ArcGIS.JTXExt
 				{
 					// A running edit session's workspace is preferred. Without one, the workspace
 					// comes from the current job's active database.
-					IExtension pExtension = m_pApp.FindExtensionByName("ESRI Object Editor") as IExtension;
+					IExtension pExtension = m_pApp.FindExtensionByName("ESRI Object Editor");
 					if (pExtension != null)
 					{
 						IEditor pEd = pExtension as IEditor;
@@ -1303,7 +1303,7 @@ namespace ESRI.ArcGIS.JTXExt
 					e.Node.Nodes.Clear();
 					for (int i=0;i<pSet.Count;i++)
 					{
-						IJTXTransaction pTrans = (IJTXTransaction)pSet[i];
+						IJTXTransaction pTrans = pSet[i];
 						// Each entry is labelled with the transaction date, then " - Job " and the
 						// job id.
 						string sIndexString = pTrans.TransactionDate + " - Job " + pTrans.JobID.ToString();
@@ -1358,7 +1358,7 @@ namespace ESRI.ArcGIS.JTXExt
 		                        pSpatFilter.Geometry = pSearchGeometry;
 		                    }
 
-		                    var pCursor = pFeatureClass.Search((IQueryFilter) pSpatFilter, false);
+		                    var pCursor = pFeatureClass.Search(pSpatFilter, false);
 		                    var pFeat = pCursor.NextFeature();
 		                    TreeNode pLayNode = null;
 		                    if (pFeat != null)
