@@ -1505,10 +1505,10 @@ namespace ESRI.ArcGIS.JTXExt
                     for (var j = 0; j < pFeatNode.Nodes.Count; j++)
                     {
                         var tn = pFeatNode.Nodes[j];
-                        var trans1 = tn.Tag as IJTXTransaction;
+                        var pChildTrans = tn.Tag as IJTXTransaction;
                         // A transaction counts as already listed only when its ID is non-zero and
                         // equal to a child's. Transactions with ID 0 are always added.
-                        if (trans1 != null && ((pTrans.ID != 0) && (pTrans.ID == trans1.ID)))
+                        if (pChildTrans != null && ((pTrans.ID != 0) && (pTrans.ID == pChildTrans.ID)))
                         {
                             bFound = true;
                             break;                               
