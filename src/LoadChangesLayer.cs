@@ -208,7 +208,7 @@ namespace ESRI.ArcGIS.JTXExt
                 {
                     // Gets transactions for the current job only, between the edit version and its
                     // parent, for this class.
-                    IJTXTransactionSet trans0 = tMgr.GetTransactions(pVerWs, pParentVerWS, jtxTransactionType.jtxTransactionTypeAll, m_pJtxExtension.JobID, obj as IObjectClass, false, false, false); 
+                    IJTXTransactionSet trans0 = tMgr.GetTransactions(pVerWs, pParentVerWS, jtxTransactionType.jtxTransactionTypeAll, m_pJtxExtension.JobID, obj, false, false, false); 
                     // Resets the set's cursor so that GenerateTransactionLayer reads it from the
                     // first item.
                     trans0.Reset();
