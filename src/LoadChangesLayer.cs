@@ -208,19 +208,18 @@ namespace ESRI.ArcGIS.JTXExt
                 {
                     // Gets transactions for the current job only, between the edit version and its
                     // parent, for this class.
-                    IJTXTransactionSet trans0 = tMgr.GetTransactions(pVerWs, pParentVerWS, jtxTransactionType.jtxTransactionTypeAll, m_pJtxExtension.JobID, obj, false, false, false); 
+                    IJTXTransactionSet tSet = tMgr.GetTransactions(pVerWs, pParentVerWS, jtxTransactionType.jtxTransactionTypeAll, m_pJtxExtension.JobID, obj, false, false, false); 
                     // Resets the set's cursor so that GenerateTransactionLayer reads it from the
                     // first item.
-                    trans0.Reset();
-                    tSets.Add(trans0);
+                    tSet.Reset();
+                    tSets.Add(tSet);
                 }
-				string release = JTXExt.Properties.Resources.LoadJTXTransactions;
+				string caption = JTXExt.Properties.Resources.LoadJTXTransactions;
 				// Empty when nothing was selected or nothing matched. A set with zero transactions
 				// still counts here.
 				if (tSets.Count == 0)
 				{
-					string noTrans = JTXExt.Properties.Resources.NoMatchingTransactions;
-					MessageBox.Show(noTrans, release, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+					MessageBox.Show(JTXExt.Properties.Resources.NoMatchingTransactions, caption, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
 					return;
 				}
 		
@@ -230,7 +229,7 @@ namespace ESRI.ArcGIS.JTXExt
 				// A null layer means none of the transactions had geometry to draw.
 				if (lyr == null)
 				{
-					MessageBox.Show(JTXExt.Properties.Resources.NoSpatialTransactions, release, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+					MessageBox.Show(JTXExt.Properties.Resources.NoSpatialTransactions, caption, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
 					return;
 				}
 				pMap.AddLayer(lyr);
