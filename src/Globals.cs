@@ -171,7 +171,7 @@ namespace ESRI.ArcGIS.JTXExt
 			ArrayList rows = new ArrayList(text.Length / maxLength);
 			string itemLine = "";
 			bool atHTMLTag = false;
-			string itemLine2 = "";
+			string wrappedText = "";
 			
 			foreach(string item in originalLines)
 			{
@@ -223,7 +223,7 @@ namespace ESRI.ArcGIS.JTXExt
 						else
 						{
 							rows.Add(itemLine);
-							itemLine2 += itemLine + "\n";
+							wrappedText += itemLine + "\n";
 							itemLine = item;
 							charcount = item.Length;
 						}
@@ -233,12 +233,12 @@ namespace ESRI.ArcGIS.JTXExt
 			if (itemLine != "")
 			{
 				rows.Add(itemLine);
-				itemLine2 += itemLine;
+				wrappedText += itemLine;
 			}
 
 			string[] lines = new string[rows.Count];
 			rows.CopyTo(lines, 0);
-			return itemLine2;
+			return wrappedText;
 		}
 
 		public static bool IsAdminVersion()
