@@ -330,8 +330,7 @@ namespace ESRI.ArcGIS.JTXExt
 		public static ILayer GenerateTransactionLayer(string sLayerName, List<IJTXTransactionSet> transSetList)
 		{
 			bool bExceptions;
-			ILayer layer = GenerateTransactionLayer(sLayerName, transSetList, out bExceptions);
-			return layer;
+			return GenerateTransactionLayer(sLayerName, transSetList, out bExceptions);
 		}
 
 		/// <summary>
