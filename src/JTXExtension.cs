@@ -616,8 +616,7 @@ namespace ESRI.ArcGIS.JTXExt
       {
         double jobBuffer = 0;
 
-        IJTXConfiguration jtxConfig = m_pDB.ConfigurationManager;
-        IJTXConfigurationProperties config = (IJTXConfigurationProperties)jtxConfig;
+        IJTXConfigurationProperties config = (IJTXConfigurationProperties)m_pDB.ConfigurationManager;
 
         if (config.PropertyExists("RESTRICT_AOI_BUFFER"))
         {
@@ -916,10 +915,7 @@ namespace ESRI.ArcGIS.JTXExt
       m_modifiedClasses = null;
       if (m_ipEditor.EditWorkspace is IVersionEdit)
       {
-        IVersion fromversion;
-        IVersionEdit verEdit;
-        fromversion = m_ipEditor.EditWorkspace as IVersion;
-        verEdit = m_ipEditor.EditWorkspace as IVersionEdit;
+        IVersionEdit verEdit = m_ipEditor.EditWorkspace as IVersionEdit;
         IEnumBSTR enumBSTR = verEdit.ModifiedClasses;
         IStringArray _modifiedClasses = new StrArray();
         enumBSTR.Reset();
@@ -949,7 +945,7 @@ namespace ESRI.ArcGIS.JTXExt
         {
           IJTXGDBHistoryManager2 gdbHistory = (IJTXGDBHistoryManager2)m_pDB.TransactionManager;
           //pass the session to TransactionManager to create the history for the current edits.
-          gdbHistory.CreateGDBHistorySession2(m_JobID, m_pJtxJob.ActiveDatabase.DatabaseID, m_ipEditor.EditWorkspace, (DateTime)archiveTransactionTime, m_modifiedClasses);
+          gdbHistory.CreateGDBHistorySession2(m_JobID, m_pJtxJob.ActiveDatabase.DatabaseID, m_ipEditor.EditWorkspace, createDate, m_modifiedClasses);
         }
         catch
         {
@@ -1049,7 +1045,7 @@ namespace ESRI.ArcGIS.JTXExt
     /// </summary>
     public void LaunchCommand(string strCommandProgID)
     {
-      ICommandBars ccb = (ICommandBars)m_pApp.Document.CommandBars;
+      ICommandBars ccb = m_pApp.Document.CommandBars;
       UID cmdposUID = new UIDClass();
       bool isGuid = true;
       try
@@ -1339,8 +1335,7 @@ namespace ESRI.ArcGIS.JTXExt
       {
         try
         {
-          IJTXJobType type = m_pJtxJob.JobType;
-          path = type.RetrieveTemplateJobMapDoc();
+          path = m_pJtxJob.JobType.RetrieveTemplateJobMapDoc();
         }
         catch
         { }
