@@ -352,15 +352,14 @@ namespace ESRI.ArcGIS.JTXExt
 
       LogDebugMessage("JTXExtension: About to delete job MXDs");
 
-      IJTXLocalSettings jxtLocalSettings = m_pDB.ConfigurationManager as IJTXLocalSettings;
-      string folder = jxtLocalSettings.JobsPath;
+      IJTXLocalSettings jtxLocalSettings = m_pDB.ConfigurationManager as IJTXLocalSettings;
+      string folder = jtxLocalSettings.JobsPath;
       foreach (string name in mxdName)
       {
         string path = System.IO.Path.Combine(folder, name);
         // The underscore copy is the second file name that StoreMXD(bool) accepts as the job's
         // document.
-        string tempPath = "_" + name;
-        string tempPath2 = System.IO.Path.Combine(folder, tempPath);
+        string tempPath = System.IO.Path.Combine(folder, "_" + name);
 
         if (File.Exists(path))
         {
@@ -373,11 +372,11 @@ namespace ESRI.ArcGIS.JTXExt
             //Ignore delete failures
           }
         }
-        if (File.Exists(tempPath2))
+        if (File.Exists(tempPath))
         {
           try
           {
-            System.IO.File.Delete(tempPath2);
+            System.IO.File.Delete(tempPath);
           }
           catch
           {
@@ -541,9 +540,9 @@ namespace ESRI.ArcGIS.JTXExt
       if (!GetValue<bool>(Constants.STORE_MAPS_KEY, true) && m_bShowAOIGraphic)
         AddAOI();
 
-      IJTXLocalSettings jxtLocalSettings = m_pDB.ConfigurationManager as IJTXLocalSettings;
+      IJTXLocalSettings jtxLocalSettings = m_pDB.ConfigurationManager as IJTXLocalSettings;
       string filename = m_pJtxJob.MXDName;
-      string folder = jxtLocalSettings.JobsPath;
+      string folder = jtxLocalSettings.JobsPath;
 
       // A missing jobs folder stops the load before listeners hear of it, even though the job
       // itself did load.
@@ -620,19 +619,19 @@ namespace ESRI.ArcGIS.JTXExt
 
         if (config.PropertyExists("RESTRICT_AOI_BUFFER"))
         {
-          string cbStr = config.GetProperty("RESTRICT_AOI_BUFFER");
-          double cbDouble;
-          if (double.TryParse(cbStr, out cbDouble))
-            jobBuffer = cbDouble;
+          string bufferText = config.GetProperty("RESTRICT_AOI_BUFFER");
+          double bufferValue;
+          if (double.TryParse(bufferText, out bufferValue))
+            jobBuffer = bufferValue;
         }
 
         esriUnits jobBufferUnit = esriUnits.esriMeters;
         if (config.PropertyExists("RESTRICT_AOI_BUFFER_UNITS"))
         {
-          string ubStr = config.GetProperty("RESTRICT_AOI_BUFFER_UNITS");
-          int ublut;
-          if (int.TryParse(ubStr, out ublut))
-            jobBufferUnit = (esriUnits)ublut;
+          string unitText = config.GetProperty("RESTRICT_AOI_BUFFER_UNITS");
+          int unitValue;
+          if (int.TryParse(unitText, out unitValue))
+            jobBufferUnit = (esriUnits)unitValue;
         }
 
         IMxDocument pMXDoc = m_pApp.Document as IMxDocument;
@@ -661,8 +660,8 @@ namespace ESRI.ArcGIS.JTXExt
     private void AddAOI()
     {
       IJTXJob7 jj7 = m_pJtxJob as IJTXJob7;
-      IGeometry outquery = jj7.LOIExtent;
-      if (outquery == null) return;
+      IGeometry loiGeometry = jj7.LOIExtent;
+      if (loiGeometry == null) return;
 
       IMxDocument mxd = m_pApp.Document as IMxDocument;
       if (mxd == null)
@@ -688,13 +687,13 @@ namespace ESRI.ArcGIS.JTXExt
 
         layer = new CompositeGraphicsLayerClass();
         layer.Name = Properties.Resources.AOILayerName;
-        layer.SpatialReference = outquery.SpatialReference;
+        layer.SpatialReference = loiGeometry.SpatialReference;
 
         IRgbColor pColor = new RgbColorClass();
         pColor.Red = 255;
 
         IGraphicsContainer pContainer = (IGraphicsContainer)layer;
-        if (outquery.GeometryType == esriGeometryType.esriGeometryMultipoint)
+        if (loiGeometry.GeometryType == esriGeometryType.esriGeometryMultipoint)
         {
           ISimpleMarkerSymbol pMarker = new SimpleMarkerSymbolClass();
           pMarker.Color = pColor;
@@ -702,8 +701,8 @@ namespace ESRI.ArcGIS.JTXExt
           pMarker.Outline = true;
           pMarker.Size = 10;
 
-          IPointCollection pPolygon = outquery as IPointCollection;
-          int count = pPolygon.PointCount;
+          IPointCollection pPoints = loiGeometry as IPointCollection;
+          int count = pPoints.PointCount;
           for (int i = 0; i < count; i++)
           {
             IMarkerElement pMarkerEle = new MarkerElementClass();
@@ -713,7 +712,7 @@ namespace ESRI.ArcGIS.JTXExt
             {
               return;
             }
-            pEle.Geometry = pPolygon.get_Point(i);
+            pEle.Geometry = pPoints.get_Point(i);
             pContainer.AddElement(pEle, i);
           }
         }
@@ -731,7 +730,7 @@ namespace ESRI.ArcGIS.JTXExt
           {
             return;
           }
-          pEle.Geometry = outquery;
+          pEle.Geometry = loiGeometry;
           pContainer.AddElement(pEle, 0);
         }
 
@@ -917,18 +916,18 @@ namespace ESRI.ArcGIS.JTXExt
       {
         IVersionEdit verEdit = m_ipEditor.EditWorkspace as IVersionEdit;
         IEnumBSTR enumBSTR = verEdit.ModifiedClasses;
-        IStringArray _modifiedClasses = new StrArray();
+        IStringArray modifiedClasses = new StrArray();
         enumBSTR.Reset();
         // Reading stops at the first null or blank name.
         string s = enumBSTR.Next();
         while (s != null && s.Trim() != "")
         {
-          _modifiedClasses.Add(s);
+          modifiedClasses.Add(s);
           s = enumBSTR.Next();
 
         }
 
-        m_modifiedClasses = _modifiedClasses;
+        m_modifiedClasses = modifiedClasses;
       }
     }
 
@@ -1135,15 +1134,15 @@ namespace ESRI.ArcGIS.JTXExt
       }
 
       IJTXJob7 jj7 = m_pJtxJob as IJTXJob7;
-      IGeometry outquery = jj7.LOIExtent;
-      if (outquery != null && outquery.Envelope != null)
+      IGeometry loiGeometry = jj7.LOIExtent;
+      if (loiGeometry != null && loiGeometry.Envelope != null)
       {
-        IEnvelope pEnv = (IEnvelope)((IClone)outquery.Envelope).Clone();
+        IEnvelope pEnv = (IEnvelope)((IClone)loiGeometry.Envelope).Clone();
 
-        if (outquery.GeometryType == esriGeometryType.esriGeometryMultipoint)
+        if (loiGeometry.GeometryType == esriGeometryType.esriGeometryMultipoint)
         {
-          IPointCollection pPolygon = outquery as IPointCollection;
-          int count = pPolygon.PointCount;
+          IPointCollection pPoints = loiGeometry as IPointCollection;
+          int count = pPoints.PointCount;
           if (count == 1)
           {
             //expand the envelope by 5 finite pixles (assuming a finite pixel = .27m) in every direction
@@ -1323,8 +1322,8 @@ namespace ESRI.ArcGIS.JTXExt
       }
       //retrieve mxd to jobsPath directory from database and Open MXD
 
-      IJTXLocalSettings jxtLocalSettings = (IJTXLocalSettings)m_pDB.ConfigurationManager;
-      string folder = jxtLocalSettings.JobsPath;
+      IJTXLocalSettings jtxLocalSettings = (IJTXLocalSettings)m_pDB.ConfigurationManager;
+      string folder = jtxLocalSettings.JobsPath;
       string path = folder + "\\Job_" + m_JobID.ToString();
       if (File.Exists(path))
       {
@@ -1595,9 +1594,9 @@ namespace ESRI.ArcGIS.JTXExt
       if (this.m_pDB != null && this.m_pJtxJob != null)
       {
         LogDebugMessage("JTXExtension: Storing document..");
-        IJTXLocalSettings jxtLocalSettings = m_pDB.ConfigurationManager as IJTXLocalSettings;
+        IJTXLocalSettings jtxLocalSettings = m_pDB.ConfigurationManager as IJTXLocalSettings;
         string filename = m_pJtxJob.MXDName;
-        string folder = jxtLocalSettings.JobsPath;
+        string folder = jtxLocalSettings.JobsPath;
 
         ITemplates temps = m_pApp.Templates;
         // Returns when there are fewer than two templates, taking that to mean no document has
