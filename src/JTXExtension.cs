@@ -518,16 +518,16 @@ namespace ESRI.ArcGIS.JTXExt
       // effect, even though db is never used.
       IJTXDatabase db = this.Database;
 
-      m_pDB.LogMessage(5, 1000, "Attempting to load Job ID " + m_JobID.ToString());
+      m_pDB.LogMessage((int)WorkflowMessageType.esriWorkflowMessageDebug, 1000, "Attempting to load Job ID " + m_JobID.ToString());
       // Get Job from JTXJob table and configuration
       IJTXJobManager jobManager = m_pDB.JobManager;
 
       try
       {
-        m_pDB.LogMessage(5, 1000, "Attempting to Load Job ");
+        m_pDB.LogMessage((int)WorkflowMessageType.esriWorkflowMessageDebug, 1000, "Attempting to Load Job ");
         m_pJtxJob = (IJTXJob2)jobManager.GetJob(m_JobID);
 
-        m_pDB.LogMessage(5, 1000, "After Load Job. Job is Null?" + (m_pJtxJob == null));
+        m_pDB.LogMessage((int)WorkflowMessageType.esriWorkflowMessageDebug, 1000, "After Load Job. Job is Null?" + (m_pJtxJob == null));
       }
       catch (Exception e)  //for release only
       {
@@ -876,7 +876,7 @@ namespace ESRI.ArcGIS.JTXExt
           //always connect to the default instance
           IJTXDatabaseManager dbMgr = (IJTXDatabaseManager)objFactory.Create("esriJTX.JTXDatabaseManager");
           m_pDB = dbMgr.GetActiveDatabase(false);
-          m_pDB.LogMessage(5, 1000, "JTXExtension: Connected to default database");
+          m_pDB.LogMessage((int)WorkflowMessageType.esriWorkflowMessageDebug, 1000, "JTXExtension: Connected to default database");
         }
 
         LogDebugMessage("Before InitializeCache");
@@ -975,7 +975,7 @@ namespace ESRI.ArcGIS.JTXExt
           }
 
           if (m_pDB != null)
-            m_pDB.LogMessage(5, 1000, "JTXExtension: Set Job ID Called with value " + value.ToString());
+            m_pDB.LogMessage((int)WorkflowMessageType.esriWorkflowMessageDebug, 1000, "JTXExtension: Set Job ID Called with value " + value.ToString());
 
           //before we load the job, check if we need to store the mxd
           try
@@ -1092,7 +1092,7 @@ namespace ESRI.ArcGIS.JTXExt
     private void LogDebugMessage(string strMessage)
     {
       if (m_pDB != null)
-        m_pDB.LogMessage(5, 1000, strMessage);
+        m_pDB.LogMessage((int)WorkflowMessageType.esriWorkflowMessageDebug, 1000, strMessage);
     }
 
     public void SetJTXToolbarVisible(bool bVisible)
@@ -1280,19 +1280,19 @@ namespace ESRI.ArcGIS.JTXExt
     {
       if (pDB.SupportsMultipleDatabases)
       {
-        pDB.LogMessage(5, 500, "Getting active database from job...");
+        pDB.LogMessage((int)WorkflowMessageType.esriWorkflowMessageDebug, 500, "Getting active database from job...");
         IJTXDataWorkspaceName dwsn = pJob.ActiveDatabase;
-        pDB.LogMessage(5, 500, "Checking if active database is null...");
+        pDB.LogMessage((int)WorkflowMessageType.esriWorkflowMessageDebug, 500, "Checking if active database is null...");
         if (dwsn != null)
         {
-          pDB.LogMessage(5, 500, "Active database is not null");
+          pDB.LogMessage((int)WorkflowMessageType.esriWorkflowMessageDebug, 500, "Active database is not null");
           //pick a version to use
-          pDB.LogMessage(5, 500, "Checking which version (job's or data workspace's) to use...");
+          pDB.LogMessage((int)WorkflowMessageType.esriWorkflowMessageDebug, 500, "Checking which version (job's or data workspace's) to use...");
           string versionName = (pJob.VersionExists() ? pJob.VersionName : dwsn.Version);
-          pDB.LogMessage(5, 500, "Checking if database ID is null or empty");
+          pDB.LogMessage((int)WorkflowMessageType.esriWorkflowMessageDebug, 500, "Checking if database ID is null or empty");
           if (!string.IsNullOrEmpty(dwsn.DatabaseID))
           {
-            pDB.LogMessage(5, 500, string.Format("Getting the data workspace by database ID {0} and version name {1}",
+            pDB.LogMessage((int)WorkflowMessageType.esriWorkflowMessageDebug, 500, string.Format("Getting the data workspace by database ID {0} and version name {1}",
                            dwsn.DatabaseID, versionName));
             return pDB.GetDataWorkspace(dwsn.DatabaseID, versionName);
           }
@@ -1423,16 +1423,16 @@ namespace ESRI.ArcGIS.JTXExt
         ConfigurationCache.InitializeCache(m_pDB);
       LogDebugMessage("After InitializeCache");
 
-      m_pDB.LogMessage(5, 1000, "Attempting to load Job ID " + m_JobID.ToString());
+      m_pDB.LogMessage((int)WorkflowMessageType.esriWorkflowMessageDebug, 1000, "Attempting to load Job ID " + m_JobID.ToString());
       // Get Job from JTXJob table and configuration
       IJTXJobManager jobManager = m_pDB.JobManager;
 
       try
       {
-        m_pDB.LogMessage(5, 1000, "Attempting to Load Job ");
+        m_pDB.LogMessage((int)WorkflowMessageType.esriWorkflowMessageDebug, 1000, "Attempting to Load Job ");
         m_pJtxJob = (IJTXJob2)jobManager.GetJob(m_JobID);
 
-        m_pDB.LogMessage(5, 1000, "After Load Job. Job is Null?" + (m_pJtxJob == null));
+        m_pDB.LogMessage((int)WorkflowMessageType.esriWorkflowMessageDebug, 1000, "After Load Job. Job is Null?" + (m_pJtxJob == null));
       }
       catch (Exception e)  //for release only
       {

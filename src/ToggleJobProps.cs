@@ -90,13 +90,13 @@ namespace ESRI.ArcGIS.JTXExt
             else
             {
                 // Each step of the show path is written to the job database log.
-                this.m_pJTXExtension.Database.LogMessage(5, 1000, "Invisible 1");
+                this.m_pJTXExtension.Database.LogMessage((int)WorkflowMessageType.esriWorkflowMessageDebug, 1000, "Invisible 1");
                 // The panel behind the dockable window must be a JobPropsDockWin, or this cast
                 // throws. Init runs before Show(true), so the panel is filled before it appears.
                 JobPropsDockWin m_DockWin = (JobPropsDockWin)this.m_pDockWin.UserData;
-                this.m_pJTXExtension.Database.LogMessage(5, 1000, "Invisible 2");
+                this.m_pJTXExtension.Database.LogMessage((int)WorkflowMessageType.esriWorkflowMessageDebug, 1000, "Invisible 2");
                 m_DockWin.Init();
-                this.m_pJTXExtension.Database.LogMessage(5, 1000, "Invisible 3");
+                this.m_pJTXExtension.Database.LogMessage((int)WorkflowMessageType.esriWorkflowMessageDebug, 1000, "Invisible 3");
                 this.m_pDockWin.Show(true);
             }
         }
