@@ -74,12 +74,12 @@ namespace ESRI.ArcGIS.JTXExt
         {
             if (this.m_pDockWin == null)
             {
-                IDockableWindowManager m_pDockWinMan = (IDockableWindowManager)this.m_pApp;
+                IDockableWindowManager pDockWinMan = (IDockableWindowManager)this.m_pApp;
                 UID pUID = new UIDClass();
                 // This identifier must match the one used in Checked, or the two may resolve
                 // different windows.
                 pUID.Value = "{df1322af-d5b3-4900-b8c4-16b50f4c1d17}";
-                this.m_pDockWin = m_pDockWinMan.GetDockableWindow(pUID);
+                this.m_pDockWin = pDockWinMan.GetDockableWindow(pUID);
             }
 
             if (this.m_pDockWin.IsVisible())
@@ -93,9 +93,9 @@ namespace ESRI.ArcGIS.JTXExt
                 this.m_pJTXExtension.Database.LogMessage((int)WorkflowMessageType.esriWorkflowMessageDebug, 1000, "Invisible 1");
                 // The panel behind the dockable window must be a JobPropsDockWin, or this cast
                 // throws. Init runs before Show(true), so the panel is filled before it appears.
-                JobPropsDockWin m_DockWin = (JobPropsDockWin)this.m_pDockWin.UserData;
+                JobPropsDockWin jobPropsWin = (JobPropsDockWin)this.m_pDockWin.UserData;
                 this.m_pJTXExtension.Database.LogMessage((int)WorkflowMessageType.esriWorkflowMessageDebug, 1000, "Invisible 2");
-                m_DockWin.Init();
+                jobPropsWin.Init();
                 this.m_pJTXExtension.Database.LogMessage((int)WorkflowMessageType.esriWorkflowMessageDebug, 1000, "Invisible 3");
                 this.m_pDockWin.Show(true);
             }
@@ -169,10 +169,10 @@ namespace ESRI.ArcGIS.JTXExt
                 // here.
                 if (this.m_pDockWin == null)
                 {
-                    IDockableWindowManager m_pDockWinMan = (IDockableWindowManager)this.m_pApp;
+                    IDockableWindowManager pDockWinMan = (IDockableWindowManager)this.m_pApp;
                     UID pUID = new UIDClass();
                     pUID.Value = "{df1322af-d5b3-4900-b8c4-16b50f4c1d17}";
-                    this.m_pDockWin = m_pDockWinMan.GetDockableWindow(pUID);
+                    this.m_pDockWin = pDockWinMan.GetDockableWindow(pUID);
                 }
 
                 return m_pDockWin.IsVisible();

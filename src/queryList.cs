@@ -53,13 +53,13 @@ namespace ESRI.ArcGIS.JTXExt
 
       if (m_ipApplication != null)
       {
-        IJTXDatabase m_ipJTXDatabase = m_ipApplication.CurrentDatabase;
-        if (m_ipJTXDatabase != null)
+        IJTXDatabase ipJTXDatabase = m_ipApplication.CurrentDatabase;
+        if (ipJTXDatabase != null)
         {
-          IJTXConfiguration m_ipRegistry = m_ipJTXDatabase.ConfigurationManager;
+          IJTXConfiguration ipConfiguration = ipJTXDatabase.ConfigurationManager;
 
           //validate the existence of the public and user query containers
-          IJTXJobQueryContainer RootPublicContainer = m_ipRegistry.GetPublicQueryContainer();
+          IJTXJobQueryContainer RootPublicContainer = ipConfiguration.GetPublicQueryContainer();
           // A container with an empty name is given the default label and stored, so its root node
           // has visible text.
           if (RootPublicContainer.Name.Length == 0)
@@ -69,7 +69,7 @@ namespace ESRI.ArcGIS.JTXExt
           }
 
           String UserName = ConfigurationCache.GetCurrentJTXUser().UserName;
-          IJTXJobQueryContainer RootUserContainer = m_ipRegistry.GetUserQueryContainer(UserName);
+          IJTXJobQueryContainer RootUserContainer = ipConfiguration.GetUserQueryContainer(UserName);
           if (RootUserContainer.Name.Length == 0)
           {
             RootUserContainer.Name = ESRI.ArcGIS.JTXExt.Properties.Resources.LabelUserQueries;
@@ -99,7 +99,7 @@ namespace ESRI.ArcGIS.JTXExt
       for (int i = 0; i < lCount; i++)
       {
         IJTXJobQueryContainer containerItem = containerSet[i];
-        UltraTreeNode SubContainerNode = ExpandQueryContainerNode(rootNode, containerItem);
+        ExpandQueryContainerNode(rootNode, containerItem);
       }
 
       IJTXJobQuerySet jobQuerySet = ipContainer.Queries;
