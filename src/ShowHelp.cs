@@ -57,7 +57,7 @@ namespace ESRI.ArcGIS.JTXExt
           }
           catch
           {
-            m_hBitmap = new IntPtr(0);
+            m_hBitmap = IntPtr.Zero;
           }
         }
 
