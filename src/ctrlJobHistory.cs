@@ -63,7 +63,7 @@ namespace ESRI.ArcGIS.JTXExt
         /// </summary>
         private int FindStartofWeek(DateTime recordDate)
         {
-            int num = 0;
+            int startOfWeek = 0;
             if (recordDate.DayOfWeek.ToString().Equals(Resources.JobHistoryGroupMonday))
             {
                 return recordDate.Day;
@@ -90,9 +90,9 @@ namespace ESRI.ArcGIS.JTXExt
             }
             if (recordDate.DayOfWeek.ToString().Equals(Resources.JobHistoryGroupSunday))
             {
-                num = recordDate.Day - 6;
+                startOfWeek = recordDate.Day - 6;
             }
-            return num;
+            return startOfWeek;
         }
 
         /// <summary>
@@ -101,72 +101,63 @@ namespace ESRI.ArcGIS.JTXExt
         /// </summary>
         private string GetDay(IJTXActivityRecord record)
         {
-            string str = null;
-            DateTime date = record.Date;
+            string groupLabel = null;
             // Only this test converts the record date to local time. The year and month tests
             // below use record.Date as it is.
-            if (date.ToLocalTime().Date.Equals(DateTime.Today.Date.ToLocalTime()))
+            if (record.Date.ToLocalTime().Date.Equals(DateTime.Today.Date.ToLocalTime()))
             {
-                str = Resources.JobHistoryGroupToday;
+                groupLabel = Resources.JobHistoryGroupToday;
             }
             else if (record.Date.Year != DateTime.Today.Year)
             {
-                str = Resources.JobHistoryGroupOlder;
+                groupLabel = Resources.JobHistoryGroupOlder;
             }
             else if (record.Date.Month != DateTime.Today.Month)
             {
-                DateTime today = DateTime.Today;
-                int month = today.Month;
-                date = record.Date;
-                if ((month - date.Month) == 1)
+                if ((DateTime.Today.Month - record.Date.Month) == 1)
                 {
-                    str = Resources.JobHistoryGroupLastMonth;
+                    groupLabel = Resources.JobHistoryGroupLastMonth;
                 }
                 else
                 {
-                    today = DateTime.Today;
-                    month = today.Month;
-                    date = record.Date;
                     // A record month later than the current month would mean an earlier year,
                     // which the year test above already groups as Older.
-                    if (((month - date.Month) > 1) || (record.Date.Month > DateTime.Today.Month))
+                    if (((DateTime.Today.Month - record.Date.Month) > 1) || (record.Date.Month > DateTime.Today.Month))
                     {
-                        str = Resources.JobHistoryGroupOlder;
+                        groupLabel = Resources.JobHistoryGroupOlder;
                     }
                     else
                     {
-                        str = record.Date.DayOfWeek.ToString();
+                        groupLabel = record.Date.DayOfWeek.ToString();
                     }
                 }
             }
             else
             {
-                DateTime today = DateTime.Today;
-                today = today.Date;
                 // Week starts are compared as day numbers within the same month. For example, with
                 // today Wednesday the 17th (start 15) and a record on Thursday the 4th (start 1),
                 // the gap is 14, which gives 2 weeks ago. A gap under 7 means the same week, so
                 // the weekday name is shown.
-                int num2 = this.FindStartofWeek(today.Date);
-                int num3 = this.FindStartofWeek(record.Date);
-                if ((num2 - num3) < 7)
+                int weekOfToday = this.FindStartofWeek(DateTime.Today);
+                int weekOfRecord = this.FindStartofWeek(record.Date);
+                if ((weekOfToday - weekOfRecord) < 7)
                 {
-                    str = record.Date.DayOfWeek.ToString();
+                    groupLabel = record.Date.DayOfWeek.ToString();
                 }
-                else if ((num2 - num3) >= 0x15)
+                else if ((weekOfToday - weekOfRecord) >= 21)
                 {
-                    str = Resources.JobHistoryGroup3WeeksAgo;
+                    groupLabel = Resources.JobHistoryGroup3WeeksAgo;
                 }
-                else if ((num2 - num3) >= 14)
+                else if ((weekOfToday - weekOfRecord) >= 14)
                 {
-                    str = Resources.JobHistoryGroup2WeeksAgo;
+                    groupLabel = Resources.JobHistoryGroup2WeeksAgo;
                 }
-                else if ((num2 - num3) >= 7)
+                else if ((weekOfToday - weekOfRecord) >= 7)
                 {
-                    str = Resources.JobHistoryGroupLastWeek;
+                    groupLabel = Resources.JobHistoryGroupLastWeek;
                 }
             }
-            return str;
+            return groupLabel;
         }
 
         private void InitializeComponent()
