@@ -208,76 +208,75 @@ namespace ESRI.ArcGIS.JTXExt
                 {
                     SortedList<string, string> userList = ConfigurationCache.GetUserList();
                     DateTimeFormatInfo currentInfo = DateTimeFormatInfo.CurrentInfo;
-                    string str2 = currentInfo.ShortDatePattern + " " + currentInfo.LongTimePattern;
-                    IJTXJobHolds m_Job = this.m_Job as IJTXJobHolds;
+                    string dateTimePattern = currentInfo.ShortDatePattern + " " + currentInfo.LongTimePattern;
+                    IJTXJobHolds jobHolds = this.m_Job as IJTXJobHolds;
                     // Without holds, commenting is not restricted by privilege. With any hold, the
                     // user also needs the held-job comment privilege.
-                    bool flag = true;
-                    if (m_Job.Holds.Count > 0)
+                    bool canComment = true;
+                    if (jobHolds.Holds.Count > 0)
                     {
-                        flag = ConfigurationCache.GetPrivileges().Contains(Constants.PRIV_CAN_ADD_COMMENTS_FOR_HELD_JOBS);
+                        canComment = ConfigurationCache.GetPrivileges().Contains(Constants.PRIV_CAN_ADD_COMMENTS_FOR_HELD_JOBS);
                     }
-                    this.addcommentButton.Enabled = ((this.m_Job.Stage != jtxJobStage.jtxJobStageClosed) && string.IsNullOrEmpty(((IJTXJob5)this.m_Job).UnavailableBy) && ConfigurationCache.IsValidEditorOfJob(this.m_Job)) && flag;
+                    this.addcommentButton.Enabled = ((this.m_Job.Stage != jtxJobStage.jtxJobStageClosed) && string.IsNullOrEmpty(((IJTXJob5)this.m_Job).UnavailableBy) && ConfigurationCache.IsValidEditorOfJob(this.m_Job)) && canComment;
                     IJTXActivityRecordSet activities = this.m_Job.Activities;
                     int count = activities.Count;
                     List<IJTXActivityRecord> list = new List<IJTXActivityRecord>();
                     for (int j = 0; j < count; j++)
                     {
-                        IJTXActivityRecord item = activities[j];
-                        list.Add(item);
+                        list.Add(activities[j]);
                     }
                     // Sorts the records oldest first with a swap sort. Group nodes are created in
                     // the order their first record appears, so the order of the groups follows
                     // this sort.
                     for (int i = 0; i < (count - 1); i++)
                     {
-                        for (int num5 = 0; num5 < (count - 1); num5++)
+                        for (int n = 0; n < (count - 1); n++)
                         {
-                            if (list[num5].Date > list[num5 + 1].Date)
+                            if (list[n].Date > list[n + 1].Date)
                             {
-                                IJTXActivityRecord record = list[num5];
-                                list[num5] = list[num5 + 1];
-                                list[num5 + 1] = record;
+                                IJTXActivityRecord record = list[n];
+                                list[n] = list[n + 1];
+                                list[n + 1] = record;
                             }
                         }
                     }
                     count = list.Count;
                     for (int k = 0; k < count; k++)
                     {
-                        IJTXActivityRecord record2 = list[k];
+                        IJTXActivityRecord activity = list[k];
                         IJTXActivityType type;
-                        ConfigurationCache.GetActivityTypeIDs().TryGetValue(record2.ActivityTypeID, out type);
-                        string day = this.GetDay(record2);
+                        ConfigurationCache.GetActivityTypeIDs().TryGetValue(activity.ActivityTypeID, out type);
+                        string day = this.GetDay(activity);
                         // Records whose activity type is not found are left out of the tree.
                         if (type != null)
                         {
-                            string str3 = userList.ContainsKey(record2.User) ? userList[record2.User] : record2.User;
+                            string userName = userList.ContainsKey(activity.User) ? userList[activity.User] : activity.User;
                             m_Control.jobHistoryTree.BeginUpdate();
                             if (m_Control.jobHistoryTree.Nodes.Count == 0)
                             {
                                 m_Control.jobHistoryTree.Nodes.Add(day);
                                 m_Control.jobHistoryTree.Nodes[0].BackColor = Color.LightGray;
-                                m_Control.jobHistoryTree.Nodes[0].Nodes.Add(type.Name + "(" + str3 + ")");
-                                m_Control.jobHistoryTree.Nodes[0].Nodes[0].Nodes.Add("Message: " + record2.Message + " [" + record2.Date.ToLocalTime() + "]");
+                                m_Control.jobHistoryTree.Nodes[0].Nodes.Add(type.Name + "(" + userName + ")");
+                                m_Control.jobHistoryTree.Nodes[0].Nodes[0].Nodes.Add("Message: " + activity.Message + " [" + activity.Date.ToLocalTime() + "]");
                             }
                             else
                             {
                                 // Groups are matched by their label text. Each record adds a type
                                 // node with one message child, placed at the end of its group.
-                                int num4 = this.NodeExists(m_Control.jobHistoryTree.Nodes, day);
-                                if (num4 == -1)
+                                int groupIndex = this.NodeExists(m_Control.jobHistoryTree.Nodes, day);
+                                if (groupIndex == -1)
                                 {
                                     m_Control.jobHistoryTree.Nodes.Add(day);
                                     int nodeCount = m_Control.jobHistoryTree.Nodes.Count;
                                     m_Control.jobHistoryTree.Nodes[nodeCount - 1].BackColor = Color.LightGray;
-                                    m_Control.jobHistoryTree.Nodes[nodeCount - 1].Nodes.Add(type.Name + "(" + str3 + ")");
-                                    m_Control.jobHistoryTree.Nodes[nodeCount - 1].Nodes[0].Nodes.Add("Message: " + record2.Message + " [" + record2.Date.ToLocalTime() + "]");
+                                    m_Control.jobHistoryTree.Nodes[nodeCount - 1].Nodes.Add(type.Name + "(" + userName + ")");
+                                    m_Control.jobHistoryTree.Nodes[nodeCount - 1].Nodes[0].Nodes.Add("Message: " + activity.Message + " [" + activity.Date.ToLocalTime() + "]");
                                 }
                                 else
                                 {
-                                    m_Control.jobHistoryTree.Nodes[num4].Nodes.Add(type.Name + "(" + str3 + ")");
-                                    int num6 = m_Control.jobHistoryTree.Nodes[num4].Nodes.Count;
-                                    m_Control.jobHistoryTree.Nodes[num4].Nodes[num6 - 1].Nodes.Add("Message: " + record2.Message + " [" + record2.Date.ToLocalTime() + "]");
+                                    m_Control.jobHistoryTree.Nodes[groupIndex].Nodes.Add(type.Name + "(" + userName + ")");
+                                    int typeCount = m_Control.jobHistoryTree.Nodes[groupIndex].Nodes.Count;
+                                    m_Control.jobHistoryTree.Nodes[groupIndex].Nodes[typeCount - 1].Nodes.Add("Message: " + activity.Message + " [" + activity.Date.ToLocalTime() + "]");
                                 }
                             }
                             m_Control.jobHistoryTree.EndUpdate();
@@ -300,21 +299,21 @@ namespace ESRI.ArcGIS.JTXExt
         private int NodeExists(TreeNodeCollection treeNodeCollection, string findText)
         {
             int count = treeNodeCollection.Count;
-            int num2 = 0;
+            int index = 0;
             while (true)
             {
-                if (num2 >= count)
+                if (index >= count)
                 {
                     return -1;
                 }
-                TreeNode node = treeNodeCollection[num2];
+                TreeNode node = treeNodeCollection[index];
                 if (node.Text.Equals(findText))
                 {
                     break;
                 }
-                num2++;
+                index++;
             }
-            return num2;
+            return index;
         }
 
         public void SetDatabase(IJTXDatabase pDB)
