@@ -1155,9 +1155,9 @@ namespace ESRI.ArcGIS.JTXExt
                                         }
                                         else
                                         {
-                                            string x = string.Format("Table List not found.  Table: {0}, Store: {1}, Destination: {2}",
+                                            string message = string.Format("Table List not found.  Table: {0}, Store: {1}, Destination: {2}",
                                                 query.Table, query.StoreField, query.DisplayField); 
-                                            throw new Exception(x);
+                                            throw new Exception(message);
                                         }
                                     }
                                     else if (pAuxRec.get_DisplayType(j) == jtxExtendedPropertiesDisplayType.jtxExtendedPropertiesDisplayTypeDate ||
@@ -1333,18 +1333,18 @@ namespace ESRI.ArcGIS.JTXExt
         /// <summary>
         /// Unrecognised labels map to unassigned.
         /// </summary>
-        private jtxAssignmentType SaveAssignType(string m_assignType)
+        private jtxAssignmentType SaveAssignType(string assignTypeLabel)
         {
             jtxAssignmentType assignType = jtxAssignmentType.jtxAssignmentTypeUnassigned;
-            if (m_assignType == Resources.Unassigned)
+            if (assignTypeLabel == Resources.Unassigned)
             {
                 assignType = jtxAssignmentType.jtxAssignmentTypeUnassigned;
             }
-            else if (m_assignType == Resources.User)
+            else if (assignTypeLabel == Resources.User)
             {
                 assignType = jtxAssignmentType.jtxAssignmentTypeUser;
             }
-            else if (m_assignType == Resources.Group)
+            else if (assignTypeLabel == Resources.Group)
             {
                 assignType = jtxAssignmentType.jtxAssignmentTypeGroup;
             }
@@ -1358,11 +1358,11 @@ namespace ESRI.ArcGIS.JTXExt
         {
             IJTXPriority priority = iPriority;
             SortedList<int, IJTXPriority> priorities = ConfigurationCache.GetPrioritiesSortedByPriority();
-            foreach (IJTXPriority priority2 in priorities.Values)
+            foreach (IJTXPriority candidate in priorities.Values)
             {
-                if (priority2.Name == m_priority)
+                if (candidate.Name == m_priority)
                 {
-                    priority = priority2;
+                    priority = candidate;
                     break;
                 }
             }
