@@ -5,7 +5,7 @@ using ESRI.ArcGIS.SystemUI;
 using ESRI.ArcGIS.Framework;
 using ESRI.ArcGIS.JTX;
 
-using MenuDefClass = ESRI.ArcGIS.ADF.CATIDs.MxCommands;
+using MxCommands = ESRI.ArcGIS.ADF.CATIDs.MxCommands;
 using GxCommandBars = ESRI.ArcGIS.ADF.CATIDs.GxCommandBars;
 
 
@@ -27,14 +27,14 @@ namespace ESRI.ArcGIS.JTXExt
         [System.Runtime.InteropServices.ComRegisterFunction()]
         static void Reg(string regKey)
         {
-            MenuDefClass.Register(regKey);
+            MxCommands.Register(regKey);
             GxCommandBars.Register(regKey);
         }
 
         [System.Runtime.InteropServices.ComUnregisterFunction()]
         static void Unreg(string regKey)
         {
-            MenuDefClass.Unregister(regKey);
+            MxCommands.Unregister(regKey);
             GxCommandBars.Unregister(regKey);
         }
         #endregion

@@ -1,4 +1,4 @@
-using MenuDefClass = ESRI.ArcGIS.ADF.CATIDs.MxCommands;
+using MxCommands = ESRI.ArcGIS.ADF.CATIDs.MxCommands;
 using GxCommandBars = ESRI.ArcGIS.ADF.CATIDs.GxCommandBars;
 
 
@@ -19,14 +19,14 @@ namespace ESRI.ArcGIS.JTXExt
         [System.Runtime.InteropServices.ComRegisterFunction()]
         static void Reg(string regKey)
         {
-            MenuDefClass.Register(regKey);
+            MxCommands.Register(regKey);
             GxCommandBars.Register(regKey);
         }
 
         [System.Runtime.InteropServices.ComUnregisterFunction()]
         static void Unreg(string regKey)
         {
-            MenuDefClass.Unregister(regKey);
+            MxCommands.Unregister(regKey);
             GxCommandBars.Unregister(regKey);
         }
 
