@@ -83,7 +83,7 @@ namespace ESRI.ArcGIS.JTXExt
 			this.databaseLogin.Service = "";
 			this.databaseLogin.UserName = "";
 			this.databaseLogin.Version = "";
-			this.databaseLogin.Load += new System.EventHandler(this.databaseLogin1_Load);
+			this.databaseLogin.Load += new System.EventHandler(this.databaseLogin_Load);
 			// 
 			// txtWinLogin
 			// 
@@ -141,7 +141,7 @@ namespace ESRI.ArcGIS.JTXExt
 			// 
 			resources.ApplyResources(this.txtServer, "txtServer");
 			this.txtServer.Name = "txtServer";
-            this.txtServer.TextChanged += new System.EventHandler(this.textBox2_TextChanged);
+            this.txtServer.TextChanged += new System.EventHandler(this.txtServer_TextChanged);
 			// 
 			// txtInstance
 			// 
@@ -170,7 +170,7 @@ namespace ESRI.ArcGIS.JTXExt
 		}
 		#endregion
 
-		private void databaseLogin1_Load(object sender, System.EventArgs e)
+		private void databaseLogin_Load(object sender, System.EventArgs e)
 		{
 		}
 
@@ -241,7 +241,7 @@ namespace ESRI.ArcGIS.JTXExt
 			this.DialogResult = DialogResult.Cancel;
 		}
 
-		private void textBox2_TextChanged(object sender, System.EventArgs e)
+		private void txtServer_TextChanged(object sender, System.EventArgs e)
 		{
 			// Writes straight into the login object and re-enables the connection test, since an
 			// earlier test result no longer applies.
