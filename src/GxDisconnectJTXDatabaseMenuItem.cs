@@ -32,8 +32,8 @@ namespace ESRI.ArcGIS.JTXExt
         /// </summary>
         public void OnClick()
         {
-            IGxObject pFolder = m_pGxCatalog.SelectedObject;
-            GxJTXDatabase pDB = (GxJTXDatabase)pFolder;
+            IGxObject pGxObject = m_pGxCatalog.SelectedObject;
+            GxJTXDatabase pDB = (GxJTXDatabase)pGxObject;
             pDB.Disconnect();
         }
 
@@ -98,8 +98,8 @@ namespace ESRI.ArcGIS.JTXExt
         {
             get
             {
-                IGxObject pFolder = m_pGxCatalog.SelectedObject;
-                GxJTXDatabase pDB = pFolder as GxJTXDatabase;
+                IGxObject pGxObject = m_pGxCatalog.SelectedObject;
+                GxJTXDatabase pDB = pGxObject as GxJTXDatabase;
 
                 return pDB != null && pDB.Connected && m_extConfig != null && m_extConfig.State == esriExtensionState.esriESEnabled;
             }
