@@ -38,11 +38,11 @@ namespace ESRI.ArcGIS.JTXExt
             
             try
             {
-                IJTXWorkspaceConfiguration pGxWorkspace = pGxDBConn.DatabaseConnection.JTXSystemWorkspace;
+                IJTXWorkspaceConfiguration pWSConfig = pGxDBConn.DatabaseConnection.JTXSystemWorkspace;
                 // The system workspace is passed by ref, so the dialog may replace the reference
-                // held in pGxWorkspace. Errors while reading or showing it are shown as a message
+                // held in pWSConfig. Errors while reading or showing it are shown as a message
                 // box rather than thrown.
-                dlg.ViewWorkspace(pGxDBConn.DatabaseConnection, ref pGxWorkspace, true, false, Resources.JTXSystemWorkspace);
+                dlg.ViewWorkspace(pGxDBConn.DatabaseConnection, ref pWSConfig, true, false, Resources.JTXSystemWorkspace);
             }
 
             catch (Exception exc)
