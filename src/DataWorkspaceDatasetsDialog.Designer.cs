@@ -139,7 +139,7 @@ namespace ESRI.ArcGIS.JTXExt
             pSqlSyntax.ParseTableName(pDSName.Name, out strDB, out strOwner, out strTable);
 
             pRegLayerInfo = null;
-            bool flag = false;
+            bool bFound = false;
             for (int i = 0; i < m_pRegLayerInfoSet.Count; i++)
             {
                 IJTXRegisteredLayerInfo2 pRegLayerInfo2 = (IJTXRegisteredLayerInfo2)m_pRegLayerInfoSet[i];
@@ -148,12 +148,12 @@ namespace ESRI.ArcGIS.JTXExt
                     (pRegLayerInfo2.UseForAllDataWorkspaces == false && pRegLayerInfo2.LongName.Equals(pDSName.Name, StringComparison.OrdinalIgnoreCase) == true && pRegLayerInfo2.DataWorkspaceID.ToString() == m_pWSConfig.DatabaseID.ToString()))
                 {
                     pRegLayerInfo = pRegLayerInfo2;
-                    flag = true;
+                    bFound = true;
                     break;
                 }
             }
 
-            if (flag == true)
+            if (bFound == true)
                 return true;
 
             pRegLayerInfo = null;
