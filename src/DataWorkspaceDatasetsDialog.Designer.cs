@@ -119,14 +119,11 @@ namespace ESRI.ArcGIS.JTXExt
 #endif
                 }
             }
-            IEnumDatasetName pFCEnumDSName2 = m_pWS.get_DatasetNames(esriDatasetType.esriDTFeatureClass);
-            PopulateTree(pFCEnumDSName2, trvDatasets.Nodes);
+            PopulateTree(m_pWS.get_DatasetNames(esriDatasetType.esriDTFeatureClass), trvDatasets.Nodes);
 
-            IEnumDatasetName pTabEnumDSName2 = m_pWS.get_DatasetNames(esriDatasetType.esriDTTable);
-            PopulateTree(pTabEnumDSName2, trvDatasets.Nodes);
+            PopulateTree(m_pWS.get_DatasetNames(esriDatasetType.esriDTTable), trvDatasets.Nodes);
 
-            IEnumDatasetName pRelEnumDSName2 = m_pWS.get_DatasetNames(esriDatasetType.esriDTRelationshipClass);
-            PopulateTree(pRelEnumDSName2, trvDatasets.Nodes);
+            PopulateTree(m_pWS.get_DatasetNames(esriDatasetType.esriDTRelationshipClass), trvDatasets.Nodes);
 
             this.ShowDialog();
             return true;
@@ -244,7 +241,7 @@ namespace ESRI.ArcGIS.JTXExt
 
                 IJTXRegisteredLayerInfo2 pNewLayerInfo;
 
-                DialogResult iResult = frmEdit.ShowDialog(m_pDatabase, pDSName, m_pWSConfig.DatabaseID, pDSInfo.RegistrationInfo, out pNewLayerInfo);
+                frmEdit.ShowDialog(m_pDatabase, pDSName, m_pWSConfig.DatabaseID, pDSInfo.RegistrationInfo, out pNewLayerInfo);
                 pDSInfo.RegistrationInfo = pNewLayerInfo;
 
                 m_pRegLayerInfoSet = ((IJTXConfigurationEdit2)m_pDatabase.ConfigurationManager).RegisteredLayerInfos;
