@@ -676,16 +676,15 @@ namespace ESRI.ArcGIS.JTXExt
                         else if (pAuxRec.get_DisplayType(i) == jtxExtendedPropertiesDisplayType.jtxExtendedPropertiesDisplayTypeTableList)
                         {
                             object data = pAuxRec.get_Data(i);
-                            IJTXAuxRecord2 aux2 = pAuxRec;
-                            TableListQuery query = new TableListQuery(aux2.get_TableListClass(i), aux2.get_TableListDisplayField(i), aux2.get_TableListStoreField(i));
+                            TableListQuery query = new TableListQuery(pAuxRec.get_TableListClass(i), pAuxRec.get_TableListDisplayField(i), pAuxRec.get_TableListStoreField(i));
                             List<FieldPair> pFieldPairs;
                             // Table lists are cached per table, display field and store field, so
                             // several fields sharing one list query it once per job.
                             if (!GetTableList(query, out pFieldPairs)) // If not found, query and add the list to the record
                             {
                                 IQueryDef pQueryDef = ((IFeatureWorkspace)m_pDatabase.JTXWorkspace).CreateQueryDef();
-                                pQueryDef.Tables = aux2.get_TableListClass(i);
-                                pQueryDef.SubFields = aux2.get_TableListDisplayField(i) + "," + aux2.get_TableListStoreField(i);
+                                pQueryDef.Tables = pAuxRec.get_TableListClass(i);
+                                pQueryDef.SubFields = pAuxRec.get_TableListDisplayField(i) + "," + pAuxRec.get_TableListStoreField(i);
 
                                 ICursor pCursor = pQueryDef.Evaluate();
                                 pFieldPairs = new List<FieldPair>();
@@ -731,13 +730,12 @@ namespace ESRI.ArcGIS.JTXExt
                         else if (pAuxRec.get_DisplayType(i) == jtxExtendedPropertiesDisplayType.jtxExtendedPropertiesDisplayTypeTableListMultiLevel)
                         {
                             propVal = pAuxRec.get_Data(i);
-                            IJTXAuxRecord2 aux2 = pAuxRec;
                             fldType = typeof(object);
                             // The multi-level list is not typed into. Values are chosen only
                             // through the browse editor.
                             converter = new ReadOnlyConverter();
 
-                            fldDispType = new BrowseMultiLevelTableList(m_pDatabase.JTXWorkspace, aux2, i);
+                            fldDispType = new BrowseMultiLevelTableList(m_pDatabase.JTXWorkspace, pAuxRec, i);
                         }
                         else
                         {
