@@ -76,8 +76,8 @@ namespace ESRI.ArcGIS.JTXExt
                 // Get the database configuration and present the dialog
                 IJTXWorkspaceConfiguration pConfig = ((GxJTXDataWorkspace)pGxObject).DataWorkspaceConfiguration;
                 DataWorkspaceDatasetsDialog dlg = new DataWorkspaceDatasetsDialog();
-                // The dialog is titled with the grandparent's name, which assumes the workspace
-                // sits under a folder that sits under the database node.
+                // The grandparent's name is the alias of the job database the dialog opens, which
+                // assumes the workspace sits under a folder that sits under the database node.
                 dlg.ShowDialog(pGxObject.Parent.Parent.Name, pConfig); // the DB connection is the parent's parent                
             }
         }
