@@ -5,13 +5,11 @@ namespace ESRI.ArcGIS.JTXExt
 {
     /// <summary>
     /// Non-graphical class to do Invokes on.
+    /// Hidden control whose handle is bound to the thread that constructs it. Calls from other
+    /// threads are marshalled there through Invoke.
     /// </summary>
     sealed class InvokeHelper : Control
     {
-        /// <summary>
-        /// Hidden control whose handle is bound to the thread that constructs it. Calls from other
-        /// threads are marshalled there through Invoke.
-        /// </summary>
         public delegate void MessageHandler(JTXExtOp extensionOp);
 
         public delegate void MessageHandler2(String strArg);
